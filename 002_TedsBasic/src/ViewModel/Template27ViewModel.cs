@@ -1,0 +1,933 @@
+using System;
+using Core.Common;
+using Core.Model;
+using System.Collections.ObjectModel;
+using Core.Services;
+using System.ComponentModel;
+
+namespace TedsBasic.ViewModel
+{
+    /// <summary>
+    /// Editor model for template 27. It converts between the model object, string fields for
+    /// editing, and the bit layout shared through GlobalData and Utilities.
+    /// </summary>
+    public class Template27ViewModel : ViewModelBase, IDataErrorInfo, ITemplateViewModel
+    {
+        #region Private Properties
+        private Template27 _model;
+        private MainViewModel _parent;
+        #endregion
+
+        #region public properties
+
+        /// <summary>
+        /// Fixed choice lists for the three selector bits: extended functionality, system test and
+        /// transfer function. Each item's leading digit is the bit value.
+        /// </summary>
+        public ObservableCollection<string>    Selector1Contents { get; set; }
+        public ObservableCollection<string>    Selector2Contents { get; set; }
+        public ObservableCollection<string>    Selector3Contents { get; set; }
+
+        private ManufacturerService _manufacturerService;
+        #endregion
+
+        #region Model Interface
+        private int _extendedFunctionality;
+        public int ExtendedFunctionality
+        {
+            get { return _extendedFunctionality; }
+            set
+            {
+                _extendedFunctionality = value;
+                NotifyPropertyChanged("ExtendedFunctionality");
+            }
+        }
+
+        private string _sensitivityAtRefCondition;
+        public string SensitivityAtRefCondition
+        {
+            get { return _sensitivityAtRefCondition; }
+            set
+            {
+                _sensitivityAtRefCondition = value;
+                NotifyPropertyChanged("SensitivityAtRefCondition");
+            }
+        }
+
+
+
+        private string _defaultSensitivity;
+        public string DefaultSensitivity
+        {
+            get { return _defaultSensitivity; }
+            set
+            {
+                _defaultSensitivity = value;
+                NotifyPropertyChanged("DefaultSensitivity");
+            }
+        }
+
+
+        private string _supportsMultiplexerMode;
+        public string SupportsMultiplexerMode
+        {
+            get { return _supportsMultiplexerMode; }
+            set
+            {
+                _supportsMultiplexerMode = value;
+                NotifyPropertyChanged("SupportsMultiplexerMode");
+            }
+        }
+
+
+        private string _lowSensitivityAtRefCondition;
+        public string LowSensitivityAtRefCondition
+        {
+            get { return _lowSensitivityAtRefCondition; }
+            set
+            {
+                _lowSensitivityAtRefCondition = value;
+                NotifyPropertyChanged("LowSensitivityAtRefCondition");
+            }
+        }
+
+
+        private string _highSensitivityAtRefCondition;
+        public string HighSensitivityAtRefCondition
+        {
+            get { return _highSensitivityAtRefCondition; }
+            set
+            {
+                _highSensitivityAtRefCondition = value;
+                NotifyPropertyChanged("HighSensitivityAtRefCondition");
+            }
+        }
+
+
+        private string _referenceFrequency;
+        public string ReferenceFrequency
+        {
+            get { return _referenceFrequency; }
+            set
+            {
+                _referenceFrequency = value;
+                NotifyPropertyChanged("ReferenceFrequency");
+            }
+        }
+
+
+        private int _polarizationVoltage;
+        public int PolarizationVoltage
+        {
+            get { return _polarizationVoltage; }
+            set
+            {
+                _polarizationVoltage = value;
+                NotifyPropertyChanged("PolarizationVoltage");
+            }
+        }
+
+
+        private int _systemTestAvailable;
+        public int SystemTestAvailable
+        {
+            get { return _systemTestAvailable; }
+            set
+            {
+                _systemTestAvailable = value;
+                NotifyPropertyChanged("SystemTestAvailable");
+            }
+        }
+
+
+        private string _testGain;
+        public string TestGain
+        {
+            get { return _testGain; }
+            set
+            {
+                _testGain = value;
+                NotifyPropertyChanged("TestGain");
+            }
+        }
+
+
+        private int _microphoneType;
+        /// <summary>
+        /// The property name spelling is used in bindings and in the change notification, so both
+        /// must be renamed together.
+        /// </summary>
+        public int MicophoneType
+        {
+            get { return _microphoneType; }
+            set
+            {
+                _microphoneType = value;
+                NotifyPropertyChanged("MicophoneType");
+            }
+        }
+
+
+        private int _microphoneSize;
+        public int MicrophoneSize
+        {
+            get { return _microphoneSize; }
+            set
+            {
+                _microphoneSize = value;
+                NotifyPropertyChanged("MicrophoneSize");
+            }
+        }
+
+
+        private string _equivMicrophoneVolume;
+        public string EquivMicrophoneVolume
+        {
+            get { return _equivMicrophoneVolume; }
+            set
+            {
+                _equivMicrophoneVolume = value;
+                NotifyPropertyChanged("EquivMicrophoneVolume");
+            }
+        }
+
+
+        private int _transferFunctionSpecified;
+        public int TransferFunctionSpecified
+        {
+            get { return _transferFunctionSpecified; }
+            set
+            {
+                _transferFunctionSpecified = value;
+                NotifyPropertyChanged("TransferFunctionSpecified");
+            }
+        }
+
+
+        private int _actuatorCorrectedResponse;
+        public int ActuatorCorrectedResponse
+        {
+            get { return _actuatorCorrectedResponse; }
+            set
+            {
+                _actuatorCorrectedResponse = value;
+                NotifyPropertyChanged("ActuatorCorrectedResponse");
+            }
+        }
+
+
+
+        private string _lowestHighPassCutOffFrequency;
+        public string LowestHighPassCutOffFrequency
+        {
+            get { return _lowestHighPassCutOffFrequency; }
+            set
+            {
+                _lowestHighPassCutOffFrequency = value;
+                NotifyPropertyChanged("LowestHighPassCutOffFrequency");
+            }
+        }
+
+
+        private string _highPassCutOffFrequency;
+        public string HighPassCutOffFrequency
+        {
+            get { return _highPassCutOffFrequency; }
+            set
+            {
+                _highPassCutOffFrequency = value;
+                NotifyPropertyChanged("HighPassCutOffFrequency");
+            }
+        }
+
+
+        private string _fLowLift;
+        public string FLowLift
+        {
+            get { return _fLowLift; }
+            set
+            {
+                _fLowLift = value;
+                NotifyPropertyChanged("FLowLift");
+            }
+        }
+
+
+        private string _fHighFLowLift;
+        public string FHighFLowLift
+        {
+            get { return _fHighFLowLift; }
+            set
+            {
+                _fHighFLowLift = value;
+                NotifyPropertyChanged("FHighFLowLift");
+            }
+        }
+
+
+        private string _resonanceFrequency;
+        public string ResonanceFrequency
+        {
+            get { return _resonanceFrequency; }
+            set
+            {
+                _resonanceFrequency = value;
+                NotifyPropertyChanged("ResonanceFrequency");
+            }
+        }
+
+
+        private string _qualityFactorAtFRes;
+        public string QualityFactorAtFRes
+        {
+            get { return _qualityFactorAtFRes; }
+            set
+            {
+                _qualityFactorAtFRes = value;
+                NotifyPropertyChanged("QualityFactorAtFRes");
+            }
+        }
+
+
+        private string _secondResonanceFrequency;
+        public string SecondResonanceFrequency
+        {
+            get { return _secondResonanceFrequency; }
+            set
+            {
+                _secondResonanceFrequency = value;
+                NotifyPropertyChanged("SecondResonanceFrequency");
+            }
+        }
+
+
+        private string _qualityFactorAtSecondFRes;
+        public string QualityFactorAtSecondFRes
+        {
+            get { return _qualityFactorAtSecondFRes; }
+            set
+            {
+                _qualityFactorAtSecondFRes = value;
+                NotifyPropertyChanged("QualityFactorAtSecondFRes");
+            }
+        }
+
+
+        private int _polarity;
+        public int Polarity
+        {
+            get { return _polarity; }
+            set
+            {
+                _polarity = value;
+                NotifyPropertyChanged("Polarity");
+            }
+        }
+
+
+        private DateTime _calibrationDate;
+        public DateTime CalibrationDate
+        {
+            get { return _calibrationDate; }
+            set
+            {
+                _calibrationDate = value;
+                NotifyPropertyChanged("CalibrationDate");
+            }
+        }
+
+
+        private string _calibrationInitials;
+        public string CalibrationInitials
+        {
+            get { return _calibrationInitials; }
+            set
+            {
+                _calibrationInitials = value;
+                NotifyPropertyChanged("CalibrationInitials");
+            }
+        }
+
+
+        private string _calibrationPeriod;
+        public string CalibrationPeriod
+        {
+            get { return _calibrationPeriod; }
+            set
+            {
+                _calibrationPeriod = value;
+                NotifyPropertyChanged("CalibrationPeriod");
+            }
+        }
+
+
+        private string _measurementLocationId;
+        public string MeasurementLocationId
+        {
+            get { return _measurementLocationId; }
+            set
+            {
+                _measurementLocationId = value;
+                NotifyPropertyChanged("MeasurementLocationId");
+            }
+        }
+
+        #endregion
+
+        #region IDataErrorInfo
+
+        /// <summary>
+        /// Validation always reports no errors. Bad text surfaces only as a parse exception on save
+        /// or encode.
+        /// </summary>
+        public string Error
+        {
+            get { return null; }
+        }
+
+        public string this[string columnName]
+        {
+            get { return null; }
+        }
+        #endregion
+
+        /// <summary>
+        /// The selector lists are built before LoadFromModel, so bound views have their items ready
+        /// when the first values are set.
+        /// </summary>
+        public Template27ViewModel(Template27 model, MainViewModel parent)
+        {
+            _model = model;
+            _parent = parent;
+
+            _manufacturerService = ManufacturerService.Instance;
+
+
+           Selector1Contents = new ObservableCollection<string>
+                                        {
+                                          "0 - No extended functionality",
+                                          "1 - Programmable Gain"
+                
+                                         };
+           Selector2Contents = new ObservableCollection<string>
+                                        {
+                                          "0 - System test not available",
+                                          "1 - Test gain"
+                
+                                         };
+           Selector3Contents = new ObservableCollection<string>
+                                        {
+                                          "0 - No transfer function selected",
+                                          "1 - Transfer function selected"
+                
+                                         };
+
+            LoadFromModel(_model);
+        }
+
+        /// <summary>
+        /// Numeric model values are turned into strings with the current culture. SaveToModel
+        /// parses them back the same way.
+        /// </summary>
+        private void LoadFromModel(Template27 model)
+        {
+            ExtendedFunctionality = model.ExtendedFunctionality;
+            SensitivityAtRefCondition = model.SensitivityAtRefCondition.ToString();
+            DefaultSensitivity = model.DefaultSensitivity.ToString();
+            SupportsMultiplexerMode = model.SupportsMultiplexerMode.ToString();
+            LowSensitivityAtRefCondition = model.LowSensitivityAtRefCondition.ToString();
+            HighSensitivityAtRefCondition = model.HighSensitivityAtRefCondition.ToString();
+            ReferenceFrequency = model.ReferenceFrequency.ToString();
+            PolarizationVoltage = model.PolarizationVoltage;
+            SystemTestAvailable = model.SystemTestAvalilable;
+            TestGain = model.TestGain.ToString();
+            MicophoneType = model.MicrophoneType;
+            MicrophoneSize = model.MicrophoneSize;
+            EquivMicrophoneVolume = model.EquivMicrophoneVolume.ToString();
+            TransferFunctionSpecified = model.TransferFunctionSpecified;
+            ActuatorCorrectedResponse = model.ActuatorCorrectedResponse;
+            LowestHighPassCutOffFrequency = model.LowestHighPassCutOffFrequency.ToString();
+            HighPassCutOffFrequency = model.HighPassCutOffFrequency.ToString();
+            FLowLift = model.FLowLift.ToString();
+            FHighFLowLift = model.FHighFLowLift.ToString();
+            ResonanceFrequency = model.ResonanceFrequency.ToString();
+            QualityFactorAtFRes = model.QualityFactorAtFRes.ToString();
+            SecondResonanceFrequency = model.SecondResonanceFrequency.ToString();
+            QualityFactorAtSecondFRes = model.QualityFactorAtSecondFRes.ToString();
+            Polarity = model.Polarity;
+            CalibrationDate = model.CalibrationDate;
+            CalibrationInitials = model.CalibrationInitials;
+            CalibrationPeriod = model.CalibrationPeriod.ToString();
+            MeasurementLocationId = model.MeasurementLocationId.ToString();
+            
+        }
+
+        /// <summary>
+        /// Builds a new model rather than changing the one passed in. float.Parse and int.Parse
+        /// throw on empty or malformed text, so a single bad field aborts the whole save.
+        /// </summary>
+        public Template27 SaveToModel()
+        {
+            Template27 model = new Template27
+                                   {
+                                       ExtendedFunctionality = this.ExtendedFunctionality,
+                                       SensitivityAtRefCondition = float.Parse(this.SensitivityAtRefCondition),
+                                       DefaultSensitivity = int.Parse(this.DefaultSensitivity),
+                                       SupportsMultiplexerMode = int.Parse(this.SupportsMultiplexerMode),
+                                       LowSensitivityAtRefCondition = float.Parse(this.LowSensitivityAtRefCondition),
+                                       HighSensitivityAtRefCondition = float.Parse(this.HighSensitivityAtRefCondition),
+                                       ReferenceFrequency = float.Parse(this.ReferenceFrequency),
+                                       PolarizationVoltage = this.PolarizationVoltage,
+                                       SystemTestAvalilable = this.SystemTestAvailable,
+                                       TestGain = float.Parse(this.TestGain),
+                                       MicrophoneType = this.MicophoneType,
+                                       MicrophoneSize = this.MicrophoneSize,
+                                       EquivMicrophoneVolume = float.Parse(this.EquivMicrophoneVolume),
+                                       TransferFunctionSpecified  = this.TransferFunctionSpecified,
+                                       ActuatorCorrectedResponse = this.ActuatorCorrectedResponse,
+                                       LowestHighPassCutOffFrequency = float.Parse(this.LowestHighPassCutOffFrequency),
+                                       HighPassCutOffFrequency = float.Parse(this.HighPassCutOffFrequency),
+                                       FLowLift = float.Parse(this.FLowLift),
+                                       FHighFLowLift = float.Parse(this.FHighFLowLift),
+                                       ResonanceFrequency = float.Parse(this.ResonanceFrequency),
+                                       QualityFactorAtFRes = float.Parse(this.QualityFactorAtFRes),
+                                       SecondResonanceFrequency = float.Parse(this.SecondResonanceFrequency),
+                                       QualityFactorAtSecondFRes = float.Parse(this.QualityFactorAtSecondFRes),
+                                       Polarity = this.Polarity,
+                                       CalibrationDate = this.CalibrationDate,
+                                       CalibrationInitials = this.CalibrationInitials,
+                                       CalibrationPeriod = int.Parse(this.CalibrationPeriod),
+                                       MeasurementLocationId = int.Parse(this.MeasurementLocationId)
+
+                                   };
+
+            return model;
+        }
+
+        /// <summary>
+        /// Reads the bit layout field by field into this view model and into the parent's basic
+        /// data. Each field spans to..bo inclusive: "bo = to + n - 1" gives an n-bit field, and the
+        /// next field starts at bo + 1. Fields must be read in this exact order, because later
+        /// offsets depend on every earlier width and on the selector bits.
+        /// </summary>
+        public void Decode(bool locked = false)
+        {
+            int temp;
+            int bo = 0;
+            int to = 0;
+
+            // Decoding starts at bit 8, so the manufacturer field covers bits 8..21 here. Encode
+            // writes the same field at bits 0..13.
+            to = 8;
+            bo = to + 14 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(temp);
+
+            to = bo + 1;
+            bo = to + 15 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            _parent.BasicTeds.ModelNumber = temp;
+
+            to = bo + 1;
+            bo = to + 5 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            string letter = Utilities.VersionLetter(temp);
+            _parent.BasicTeds.VersionLetter = letter;
+            to = bo + 1;
+            bo = to + 6 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            _parent.BasicTeds.VersionNumber = temp;
+            to = bo + 1;
+            bo = to + 24 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            _parent.BasicTeds.SerialNumber = temp;
+            // Three fields are read into temp and then dropped: 8 bits, 2 bits and 8 bits. Encode
+            // fills these positions with the checksum placeholder, a zero and the template ID.
+            // They are still read so the offsets stay aligned.
+            to = bo + 1;
+            bo = to + 8 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            to = bo + 1;
+            bo = to + 2 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            to = bo + 1;
+            bo = to + 8 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            // This single bit selects which sensitivity layout follows. 0 gives one 16-bit
+            // sensitivity, and 1 gives 2 + 1 + 16 + 16 bits. Any other value throws, which stops
+            // the decode before later fields are set.
+            to = bo + 1;
+            bo = to + 1 - 1;
+            ExtendedFunctionality = Utilities.ComputeValue(bo, to);
+
+            // The two branches use different widths, so the bit offset after this switch depends
+            // on which branch ran.
+            switch (ExtendedFunctionality)
+            {
+                case 0:
+
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    SensitivityAtRefCondition = Utilities.ComputeSingle(bo, to).ToString();
+
+                    break;
+                case 1:
+
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    DefaultSensitivity = Utilities.ComputeValue(bo, to).ToString();
+                    to = bo + 1;
+                    bo = to + 1 - 1;
+                    SupportsMultiplexerMode = Utilities.ComputeValue(bo, to).ToString();
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    // Each 16-bit raw value goes through ConRelRes with the same two constants
+                    // that Encode passes to InvConRelRes. Keep both sides' constants equal, or
+                    // saved and reloaded values will not match.
+                    LowSensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    HighSensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
+
+
+                    break;
+                default:
+                    throw new Exception();
+            }
+            to = bo + 1;
+            bo = to + 8 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            // 8-bit reference frequency. The constants 0.35 and 0.0175 must match the InvConRelRes
+            // call in Encode.
+            ReferenceFrequency = Utilities.ConRelRes(0.35, 0.0175, temp).ToString();
+            to = bo + 1;
+            bo = to + 2 - 1;
+            PolarizationVoltage = Utilities.ComputeValue(bo, to);
+            to = bo + 1;
+            bo = to + 1 - 1;
+            SystemTestAvailable = Utilities.ComputeValue(bo, to);
+            // Test fields exist only when the bit is 1. In that case they add 10 + 2 + 2 + 8 = 22
+            // bits before the transfer-function bit. When the bit is 0, none of these properties
+            // are updated, so they keep their previous values.
+            switch (SystemTestAvailable)
+            {
+                case 0:
+                    break;
+
+                case 1:
+
+                    to = bo + 1;
+                    bo = to + 10 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    TestGain = Utilities.ConRes(0.0, 0.1, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    MicophoneType = Utilities.ComputeValue(bo, to);
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    MicrophoneSize = Utilities.ComputeValue(bo, to);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    // The 8-bit volume uses ConRes with start 0.0 and a step of 0.000000001,
+                    // unlike the relative form used for frequencies.
+                    EquivMicrophoneVolume = Utilities.ConRes(0.0, 0.000000001, temp).ToString();
+                    break;
+
+                default:
+                    throw new Exception();
+            }
+
+            to = bo + 1;
+            bo = to + 1 - 1;
+            TransferFunctionSpecified = Utilities.ComputeValue(bo, to);
+            // When the bit is 1, the curve block adds 1 + 7 + 8 + 7 + 8 + 8 + 8 + 6 + 7 = 60 bits.
+            // When it is 0, those properties keep their earlier values. An unexpected value skips
+            // the block rather than throwing.
+            switch (TransferFunctionSpecified)
+            {
+                case 0:
+                    break;
+
+                case 1:
+                    to = bo + 1;
+                    bo = to + 1 - 1;
+                    ActuatorCorrectedResponse = Utilities.ComputeValue(bo, to);
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    LowestHighPassCutOffFrequency = Utilities.ConRelRes(0.005, 0.05, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    HighPassCutOffFrequency = Utilities.ConRelRes(0.05, 0.01, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    FLowLift = Utilities.ConRelRes(5.0, 0.02, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    FHighFLowLift = Utilities.ConRelRes(1.0, 0.0015, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    ResonanceFrequency = Utilities.ConRelRes(1000.0, 0.01, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    QualityFactorAtFRes = Utilities.ConRelRes(0.2, 0.01, temp).ToString();
+                    to = bo + 1; 
+                    bo = to + 6 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    SecondResonanceFrequency = Utilities.ConRelRes(10000.0, 0.03, temp).ToString();
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    temp = Utilities.ComputeValue(bo, to);
+                    QualityFactorAtSecondFRes = Utilities.ConRelRes(0.2, 0.03, temp).ToString();
+                    break;
+
+                default:
+                    break;
+            }
+            // Polarity and the calibration fields come after all optional blocks, so their
+            // positions shift with every selector bit above.
+            to = bo + 1;
+            bo = to + 1 - 1;
+            Polarity = Utilities.ComputeValue(bo, to);
+            to = bo + 1;
+            bo = to + 16 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            // 16 raw bits become a DateTime through ReturnDate. Encode uses InvReturnDate for the
+            // reverse step.
+            DateTime tempDate = Utilities.ReturnDate(temp);
+            CalibrationDate = tempDate;
+            to = bo + 1;
+            bo = to + 15 - 1;
+            temp = Utilities.ComputeValue(bo, to);
+            string tempi = Utilities.DecodeCalibrationInitials(temp);
+             CalibrationInitials = tempi;
+             to = bo + 1;
+             bo = to + 12 - 1;
+             temp = Utilities.ComputeValue(bo, to);
+              CalibrationPeriod = temp.ToString();
+              to = bo + 1;
+              bo = to + 11 - 1;
+              temp = Utilities.ComputeValue(bo, to);
+             MeasurementLocationId = temp.ToString();
+
+
+        }
+
+        /// <summary>
+        /// Writes the fields into the bit layout through Utilities.FillData, starting at bit 0. It
+        /// returns GlobalData.Data rather than the local 336-byte array. Unparsable numeric text
+        /// throws before the remaining fields are written.
+        /// </summary>
+        public byte[] Encode()
+        {
+            byte[] data = new byte[336];
+
+            int bo = 0;
+            int to = 0;
+            int temp = 0;
+            double tempDouble = 0.0;
+
+
+
+
+            to = 0;
+            bo = to + 14 - 1;
+            temp = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 15 - 1;
+            temp = _parent.BasicTeds.ModelNumber;
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 5 - 1;
+            temp = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 6 - 1;
+            temp = _parent.BasicTeds.VersionNumber;
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 24 - 1;
+            temp = _parent.BasicTeds.SerialNumber;
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 8 - 1;
+            // The checksum field is written as a fixed value for now. Its bit range is recorded in
+            // GlobalData so the real sum can be placed there later. ChecksumStart receives bo (the
+            // last bit) and ChecksumStop receives to (the first bit).
+            temp = 80; //CheckSum
+            GlobalData.ChecksumStart = bo;
+            GlobalData.ChecksumStop = to;
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 2 - 1;
+            temp = 0;
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 8 - 1;
+            // Template ID written into its 8-bit field, bits 74..81 when counting from bit 0.
+            temp = 27; //Template ID
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 1 - 1;
+            temp = ExtendedFunctionality;
+            Utilities.FillData(bo, to, temp);
+
+
+            // Must mirror Decode's branch for the same bit. The field widths here decide where
+            // every later field lands.
+            switch (ExtendedFunctionality)
+            {
+                case 0:
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    double sensitivity;
+                    // TryParse uses the current culture, as ToString did in Decode. Text written
+                    // under one culture may fail to parse under another.
+                    if (!double.TryParse(SensitivityAtRefCondition, out sensitivity))
+                    {
+                        throw new Exception();
+                    }
+                    tempDouble = sensitivity;
+                    temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    break;
+                case 1:
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    // int.Parse throws FormatException on bad text, unlike the TryParse checks
+                    // elsewhere, which throw a plain Exception.
+                    temp = int.Parse(DefaultSensitivity);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 1 - 1;
+                    temp = int.Parse(SupportsMultiplexerMode);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    double lowSensitivity;
+                    if (!double.TryParse(LowSensitivityAtRefCondition, out lowSensitivity))
+                    {
+                        throw new Exception();
+                    }
+                    tempDouble = lowSensitivity;
+
+                    temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 16 - 1;
+                    double highSensitivity;
+                    if (!double.TryParse(HighSensitivityAtRefCondition, out highSensitivity))
+                    {
+                        throw new Exception();
+                    }
+                    tempDouble = highSensitivity;
+
+                    temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    break;
+                default:
+                    throw new Exception();
+            }
+            to = bo + 1;
+            bo = to + 8 - 1;
+            double referenceFrequency;
+            if (!double.TryParse(ReferenceFrequency, out referenceFrequency))
+            {
+                throw new Exception();
+            }
+            tempDouble = referenceFrequency;
+            temp = Utilities.InvConRelRes(0.35, 0.0175, tempDouble);
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 2 - 1;
+            Utilities.FillData(bo, to, PolarizationVoltage);
+            to = bo + 1;
+            bo = to + 1 - 1;
+
+            // The selector bit is written before the switch, so it is stored even for values the
+            // switch ignores. A value other than 0 or 1 writes no test fields.
+            int systemTestAvailable = SystemTestAvailable;
+            Utilities.FillData(bo, to, systemTestAvailable);
+            switch (systemTestAvailable)
+            {
+                case 0:
+                    break;
+                case 1:
+                    to = bo + 1;
+                    bo = to + 10 - 1;
+                    double testGain;
+                    if (!double.TryParse(TestGain, out testGain))
+                    {
+                        throw new Exception();
+                    }
+                    tempDouble = testGain;
+                    // InvConRes with 0.0 and 0.1 mirrors the ConRes call in Decode.
+                    temp = Utilities.InvConRes(0.0, 0.1, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    int microphoneType = MicophoneType;
+                    Utilities.FillData(bo, to, microphoneType);
+                    to = bo + 1;
+                    bo = to + 2 - 1;
+                    int microphoneSize = MicrophoneSize;
+                    Utilities.FillData(bo, to, microphoneSize);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    double volume;
+                    if(!double.TryParse(EquivMicrophoneVolume, out volume))
+                    {
+                        throw new Exception();
+                    }
+                    tempDouble = volume;
+                    temp = Utilities.InvConRes(0.0, 0.000000001, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    break;
+                default:
+                    break;
+            }
+            // Calibration fields follow the test block directly: date 16 bits, initials 15, period
+            // 12, location 11.
+            to = bo + 1;
+            bo = to + 16 - 1;
+            temp = Utilities.InvReturnDate(CalibrationDate);
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 15 - 1;
+            temp = Utilities.EncodeCalibrationInitials(CalibrationInitials);
+            Utilities.FillData(bo, to, temp);
+            to = bo + 1;
+            bo = to + 12 - 1;
+            int calibrationPeriod = 0;
+            if (!int.TryParse(CalibrationPeriod, out calibrationPeriod))
+            {
+                throw new Exception();
+            }
+            tempDouble = calibrationPeriod;
+            Utilities.FillData(bo, to, calibrationPeriod);
+            to = bo + 1;
+            bo = to + 11 - 1;
+            int id = 0;
+            if (!int.TryParse(MeasurementLocationId, out id))
+            {
+                throw new Exception();
+            }
+            tempDouble = id;
+            Utilities.FillData(bo, to, id);
+
+            // Records the last bit index written, which is the inclusive end of the location
+            // field.
+            GlobalData.Bits = bo;
+            return GlobalData.Data;
+        }
+    }
+}

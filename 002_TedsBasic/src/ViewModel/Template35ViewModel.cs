@@ -1,0 +1,655 @@
+using System;
+using System.ComponentModel;
+using Core.Services;
+using Core.Common;
+
+namespace TedsBasic.ViewModel
+{
+    /// <summary>
+    /// View model for one strain-gauge data sheet template. Decode fills its text properties from
+    /// the packed bit stream and Encode packs them back, so both must walk the same fields in the
+    /// same order with the same widths and ranges.
+    /// </summary>
+    public class Template35ViewModel : ViewModelBase, IDataErrorInfo, ITemplateViewModel
+    {
+        private Template35 _model;
+        private ManufacturerService _manufacturerService;
+        private MainViewModel _parent;
+        /// <summary>
+        /// Numeric fields are held as strings so the user can type freely. They are parsed only
+        /// when saving or encoding, and text that does not parse fails there rather than in the
+        /// setter.
+        /// </summary>
+        private string _negativefullscalestrain;
+        private string _positivefullscalestrain;
+        private string _minimumelectricaloutput;
+        private string _maxmimumelectricaloutput;
+        private int _gagetype;
+        private string _gagefactor;
+        private string _transversesensitiviy;
+        private string _zerooffsetafterinstallation;
+        private string _poissoncoefficientafterinstallation;
+        private string _youngsmodulus;
+        private string _areofeachgageelement;
+        private int _typeofbridge;
+        private string _resistanceofeachbridgeelement;
+        private string _responsetime;
+        private string _excitationvoltagenominal;
+        private string _excitationvoltagemax;
+        private DateTime _calibrationDate;
+        private string _calibrationInitials;
+        private string _calibrationPeriod;
+        private string _measurementLocationId;
+
+        public string NegativeFullScaleStrain
+        {
+            get { return _negativefullscalestrain; }
+            set { _negativefullscalestrain = value;
+            NotifyPropertyChanged("NegativeFullScaleStrain");}
+        }
+
+        public string PositiveFullScaleStrain
+        {
+            get { return _positivefullscalestrain; }
+            set { _positivefullscalestrain = value;
+            NotifyPropertyChanged("PositiveFullScaleStrain");}
+        }
+
+        public string MinimumElectricalOutput
+        {
+            get { return _minimumelectricaloutput; }
+            set { _minimumelectricaloutput = value;
+            NotifyPropertyChanged("MinimumElectricalOutput");}
+        }
+
+        public string MaxmimumElectricalOutput
+        {
+            get { return _maxmimumelectricaloutput; }
+            set { _maxmimumelectricaloutput = value;
+            NotifyPropertyChanged("MaxmimumElectricalOutput");}
+        }
+
+        public int GageType
+        {
+            get { return _gagetype; }
+            set { _gagetype = value;
+            NotifyPropertyChanged("GageType");}
+        }
+
+        public string GageFactor
+        {
+            get { return _gagefactor; }
+            set { _gagefactor = value;
+            NotifyPropertyChanged("GageFactor");}
+        }
+
+        public string TransverseSensitiviy
+        {
+            get { return _transversesensitiviy; }
+            set { _transversesensitiviy = value;
+            NotifyPropertyChanged("TransverseSensitiviy");}
+        }
+
+        public string ZeroOffsetAfterInstallation
+        {
+            get { return _zerooffsetafterinstallation; }
+            set { _zerooffsetafterinstallation = value;
+            NotifyPropertyChanged("ZeroOffsetAfterInstallation");}
+        }
+
+        public string PoissonCoefficientAfterInstallation
+        {
+            get { return _poissoncoefficientafterinstallation; }
+            set { _poissoncoefficientafterinstallation = value;
+            NotifyPropertyChanged("PoissonCoefficientAfterInstallation");}
+        }
+
+        public string YoungsModulus
+        {
+            get { return _youngsmodulus; }
+            set { _youngsmodulus = value;
+            NotifyPropertyChanged("YoungsModulus");}
+        }
+
+        public string AreOfEachGageElement
+        {
+            get { return _areofeachgageelement; }
+            set { _areofeachgageelement = value;
+            NotifyPropertyChanged("AreOfEachGageElement");}
+        }
+
+        public int TypeOfBridge
+        {
+            get { return _typeofbridge; }
+            set { _typeofbridge = value;
+            NotifyPropertyChanged("TypeOfBridge");}
+        }
+
+        public string ResistanceOfEachBridgeElement
+        {
+            get { return _resistanceofeachbridgeelement; }
+            set { _resistanceofeachbridgeelement = value;
+            NotifyPropertyChanged("ResistanceOfEachBridgeElement");}
+        }
+
+        public string ResponseTime
+        {
+            get { return _responsetime; }
+            set { _responsetime = value;
+            NotifyPropertyChanged("ResponseTime");}
+        }
+
+        public string ExcitationVoltageNominal
+        {
+            get { return _excitationvoltagenominal; }
+            set { _excitationvoltagenominal = value;
+            NotifyPropertyChanged("ExcitationVoltageNominal");}
+        }
+
+        public string ExcitationVoltageMax
+        {
+            get { return _excitationvoltagemax; }
+            set { _excitationvoltagemax = value;
+            NotifyPropertyChanged("ExcitationVoltageMax");}
+        }
+
+        public DateTime CalibrationDate
+        {
+            get { return _calibrationDate; }
+            set { _calibrationDate = value;
+            NotifyPropertyChanged("CalibrationDate");}
+        }
+
+        public string CalibrationInitials
+        {
+            get { return _calibrationInitials; }
+            set { _calibrationInitials = value;
+            NotifyPropertyChanged("CalibrationInitials");}
+        }
+
+        public string CalibrationPeriod
+        {
+            get { return _calibrationPeriod; }
+            set { _calibrationPeriod = value;
+            NotifyPropertyChanged("CalibrationPeriod");}
+        }
+
+        public string MeasurementLocationId
+        {
+            get { return _measurementLocationId; }
+            set { _measurementLocationId = value;
+            NotifyPropertyChanged("MeasurementLocationId");}
+        }
+
+        /// <summary>
+        /// No validation is reported, so bad input never shows in the UI and only surfaces as an
+        /// exception from Encode or SaveToModel.
+        /// </summary>
+        public string Error
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Always returns null, so no per-field error is ever flagged for binding.
+        /// </summary>
+        public string this[string columnName]
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The constructor loads values from the model at once. The parent must already expose
+        /// BasicTeds before Decode or Encode is called, because both use it.
+        /// </summary>
+        public Template35ViewModel(Template35 model, MainViewModel parent)
+        {
+            _model = model;
+            _parent = parent;
+            _manufacturerService = ManufacturerService.Instance;
+            LoadFromModel(_model);
+        }
+
+        /// <summary>
+        /// Calibration date, initials, period and location are not loaded here. They keep their
+        /// defaults until Decode sets them.
+        /// </summary>
+        private void LoadFromModel(Template35 model)
+        {
+            NegativeFullScaleStrain = model.NegativeFullScaleStrain.ToString();
+            PositiveFullScaleStrain = model.PositiveFullScaleStrain.ToString();
+            MinimumElectricalOutput = model.MinimumElectricalOutput.ToString();
+            MaxmimumElectricalOutput = model.MaxmimumElectricalOutput.ToString();
+            GageType = model.GageType;
+            GageFactor = model.GageFactor.ToString();
+            TransverseSensitiviy = model.TransverseSensitiviy.ToString();
+            ZeroOffsetAfterInstallation = model.ZeroOffsetAfterInstallation.ToString();
+            PoissonCoefficientAfterInstallation = model.PoissonCoefficientAfterInstallation.ToString();
+            YoungsModulus = model.YoungsModulus.ToString();
+            AreOfEachGageElement = model.AreOfEachGageElement.ToString();
+            TypeOfBridge = model.TypeOfBridge;
+            ResistanceOfEachBridgeElement = model.ResistanceOfEachBridgeElement.ToString();
+            ResponseTime = model.ResponseTime.ToString();
+            ExcitationVoltageNominal = model.ExcitationVoltageNominal.ToString();
+            ExcitationVoltageMax = model.ExcitationVoltageMax.ToString();
+        }
+
+        /// <summary>
+        /// float.Parse throws on empty or non-numeric text and uses the current culture, so the
+        /// decimal separator must match the one ToString produced when loading.
+        /// </summary>
+        public Template35 SaveToModel()
+        {
+            // Gage and bridge types are copied as plain ints. The calibration and location fields
+            // are not carried into the model.
+            return new Template35
+            {
+                NegativeFullScaleStrain = float.Parse(NegativeFullScaleStrain),
+                PositiveFullScaleStrain = float.Parse(PositiveFullScaleStrain),
+                MinimumElectricalOutput = float.Parse(MinimumElectricalOutput),
+                MaxmimumElectricalOutput = float.Parse(MaxmimumElectricalOutput),
+                GageType = GageType,
+                GageFactor = float.Parse(GageFactor),
+                TransverseSensitiviy = float.Parse(TransverseSensitiviy),
+                ZeroOffsetAfterInstallation = float.Parse(ZeroOffsetAfterInstallation),
+                PoissonCoefficientAfterInstallation = float.Parse(PoissonCoefficientAfterInstallation),
+                YoungsModulus = float.Parse(YoungsModulus),
+                AreOfEachGageElement = float.Parse(AreOfEachGageElement),
+                TypeOfBridge = TypeOfBridge,
+                ResistanceOfEachBridgeElement = float.Parse(ResistanceOfEachBridgeElement),
+                ResponseTime = float.Parse(ResponseTime),
+                ExcitationVoltageNominal = float.Parse(ExcitationVoltageNominal),
+                ExcitationVoltageMax = float.Parse(ExcitationVoltageMax)
+            };
+        }
+
+        /// <summary>
+        /// Reads fields in bit order. Each step takes the next width, with bits as the last bit and
+        /// end as the first, and then moves end one past bits. Changing any width shifts every
+        /// later field. The locked argument is not used.
+        /// </summary>
+        public void Decode(bool locked = false)
+        {
+            int data;
+            int bits = 0;
+            int end = 0;
+            // Decoding starts at bit 8. The identity block then takes 14 bits for manufacturer, 15
+            // for model, 5 for version letter, 6 for version number and 24 for serial number,
+            // covering bits 8 to 71.
+            end = 8;
+            // With a width of 14 and a start of 8, bits is 8 + 14 - 1 = 21, so bits 8 through 21
+            // are read.
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(data);
+            end = bits + 1;
+
+            bits = end + 15 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            _parent.BasicTeds.ModelNumber = data;
+            end = bits + 1;
+
+            bits = end + 5 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            string temp_four = Utilities.VersionLetter(data);
+            _parent.BasicTeds.VersionLetter = temp_four;
+            end = bits + 1;
+
+            bits = end + 6 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            _parent.BasicTeds.VersionNumber = data;
+            end = bits + 1;
+
+            bits = end + 24 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            _parent.BasicTeds.SerialNumber = data;
+            end = bits + 1;
+
+            // These three fields, 8, 2 and 8 bits wide, are read only to advance the position, and
+            // their values are discarded. Encode writes just 8 and 2 bits at this point, so the
+            // two layouts are not the same.
+            bits = end + 8 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            end = bits + 1;
+
+            bits = end + 2 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            end = bits + 1;
+
+            bits = end + 8 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            end = bits + 1;
+
+            //# NegativeFullScaleStrain
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // The 14-bit code is mapped linearly into the range -0.4 to 0.4. Encode uses InvConRes
+            // with the same bounds, so the two must change together.
+            NegativeFullScaleStrain = Utilities.ConRes(-0.4, 0.4, data).ToString();
+            end = bits + 1;
+
+            //# PositiveFullScaleStrain
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            PositiveFullScaleStrain = Utilities.ConRes(-0.4, 0.4, data).ToString();
+            end = bits + 1;
+
+            //# MinimumElectricalOutput
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            MinimumElectricalOutput = Utilities.ConRes(-1, 1, data).ToString();
+            end = bits + 1;
+
+            //# MaxmimumElectricalOutput
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            MaxmimumElectricalOutput = Utilities.ConRes(-1, 1, data).ToString();
+            end = bits + 1;
+
+            //# GageType
+            bits = end + 5 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            GageType = data;
+            end = bits + 1;
+
+            //# GageFactor
+            bits = end + 13 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // Relative-resolution mapping starting at 1.5 with a step parameter of 1500. Encode
+            // uses the same pair with InvConRelRes.
+            GageFactor = Utilities.ConRelRes(1.5, 1500, data).ToString();
+            end = bits + 1;
+
+            //# TransverseSensitiviy
+            bits = end + 9 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            TransverseSensitiviy = Utilities.ConRes(-5, 5, data).ToString();
+            end = bits + 1;
+
+            //# ZeroOffsetAfterInstallation
+            bits = end + 20 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            ZeroOffsetAfterInstallation = Utilities.ConRes(-0.05, 0.05, data).ToString();
+            end = bits + 1;
+
+            //# PoissonCoefficientAfterInstallation
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            PoissonCoefficientAfterInstallation = Utilities.ConRes(0, 1, data).ToString();
+            end = bits + 1;
+
+            //# YoungsModulus
+            bits = end + 14 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // The upper bound is 1.6e12. The same expression is used in Encode.
+            YoungsModulus = Utilities.ConRes(0, Math.Pow(10, 12) * 1.6, data).ToString();
+            end = bits + 1;
+
+            //# AreOfEachGageElement
+            bits = end + 7 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            AreOfEachGageElement = Utilities.ConRelRes(0.2, 3250, data).ToString();
+            end = bits + 1;
+
+            //# TypeOfBridge
+            bits = end + 2 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            TypeOfBridge = data;
+            end = bits + 1;
+
+            //# ResistanceOfEachBridgeElement
+            bits = end + 13 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // 5e1 is 50, which matches the literal used in Encode.
+            ResistanceOfEachBridgeElement = Utilities.ConRelRes(5e1, 7.9, data).ToString();
+            end = bits + 1;
+
+            //# ResponseTime
+            bits = end + 6 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            ResponseTime = Utilities.ConRelRes(1e-6, 7.9, data).ToString();
+            end = bits + 1;
+
+            //# ExcitationVoltageNominal
+            bits = end + 8 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            ExcitationVoltageNominal = Utilities.ConRes(0.1, 25.5, data).ToString();
+            end = bits + 1;
+
+            //# ExcitationVoltageMax
+            bits = end + 8 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            ExcitationVoltageMax = Utilities.ConRes(0.1, 25.5, data).ToString();
+            end = bits + 1;
+
+            //# CalibrationDate
+            bits = end + 16 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // The 16-bit date code is turned into a DateTime by ReturnDate. InvReturnDate in
+            // Encode must be its inverse for a round trip to hold.
+            var _calibrationDate = Utilities.ReturnDate(data);
+            CalibrationDate = _calibrationDate;
+            end = bits + 1;
+
+            //# CalibrationInitials
+            bits = end + 15 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            var _calibrationInitials = Utilities.DecodeCalibrationInitials(data);
+            CalibrationInitials = _calibrationInitials;
+            end = bits + 1;
+
+            //# CalibrationPeriod
+            bits = end + 12 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // The period and location are stored as raw integers with no scaling.
+            CalibrationPeriod = data.ToString();
+            end = bits + 1;
+
+            //# Location
+            bits = end + 11 - 1;
+            data = Utilities.ComputeValue(bits, end);
+            // This is the last field, so end is not advanced.
+            MeasurementLocationId = data.ToString();
+        }
+
+        /// <summary>
+        /// Packs the fields into the shared bit buffer through FillData and returns
+        /// GlobalData.Data. The local 336-byte array is never written or returned.
+        /// </summary>
+        public byte[] Encode()
+        {
+            byte[] all_data = new byte[336];
+            int start = 0;
+            int data = 0;
+            double data2;
+
+            // Writing starts at bit 80, while Decode starts reading at bit 8. Any change to the
+            // layout has to keep these two offsets consistent.
+            start = 80;
+            //# manufacturer
+            int MANUFACTURER_LAST = start + 14 - 1;
+            data = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
+            Utilities.FillData(MANUFACTURER_LAST, start, data);
+            start = MANUFACTURER_LAST + 1;
+
+            int MODEL_LAST = start + 15 - 1; //model
+            data = _parent.BasicTeds.ModelNumber;
+            Utilities.FillData(MODEL_LAST, start, data);
+            start = MODEL_LAST + 1;
+
+            int VERSION_LETTER_LAST = start + 5 - 1; //version letter
+            data = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
+            Utilities.FillData(VERSION_LETTER_LAST, start, data);
+            start = VERSION_LETTER_LAST + 1;
+
+            int VERSION_NUMBER_LAST = start + 6 - 1; //version number
+            data = _parent.BasicTeds.VersionNumber;
+            Utilities.FillData(VERSION_NUMBER_LAST, start, data);
+            start = VERSION_NUMBER_LAST + 1;
+
+            int SERIAL_NUMBER_LAST = start + 24 - 1; //serial number
+            data = _parent.BasicTeds.SerialNumber;
+            Utilities.FillData(SERIAL_NUMBER_LAST, start, data);
+            start = SERIAL_NUMBER_LAST + 1;
+
+            // The checksum slot is filled with the constant 80. Its bounds are stored in
+            // GlobalData with ChecksumStart set to the last bit and ChecksumStop set to the first,
+            // so code elsewhere can find and overwrite it.
+            int CHECKSUM_LAST = start + 8 - 1;
+            data = 80;
+            GlobalData.ChecksumStart = CHECKSUM_LAST;
+            GlobalData.ChecksumStop = start;
+            Utilities.FillData(CHECKSUM_LAST, start, data);
+            start = CHECKSUM_LAST + 1;
+
+            int RESERVEDLAST = start + 2 - 1;
+            data = 0;
+            Utilities.FillData(RESERVEDLAST, start, data);
+            start = RESERVEDLAST + 1;
+
+
+            int NEGATIVE_FULL_SCALE_STRAIN_LAST = start + 14 - 1; //NegativeFullScaleStrain
+            // Every scaled field throws a plain Exception when its text does not parse as a
+            // double. Callers must catch it, because the message does not say which field failed.
+            if (!double.TryParse(NegativeFullScaleStrain, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-0.4, 0.4, data2);
+            Utilities.FillData(NEGATIVE_FULL_SCALE_STRAIN_LAST, start, data);
+            start = NEGATIVE_FULL_SCALE_STRAIN_LAST + 1;
+
+            int POSITIVE_FULL_SCALE_STRAIN_LAST = start + 14 - 1; //PositiveFullScaleStrain
+            if (!double.TryParse(PositiveFullScaleStrain, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-0.4, 0.4, data2);
+            Utilities.FillData(POSITIVE_FULL_SCALE_STRAIN_LAST, start, data);
+            start = POSITIVE_FULL_SCALE_STRAIN_LAST + 1;
+
+            int MINIMUM_ELECTRICAL_OUTPUT_LAST = start + 14 - 1; //MinimumElectricalOutput
+            if (!double.TryParse(MinimumElectricalOutput, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-1, 1, data2);
+            Utilities.FillData(MINIMUM_ELECTRICAL_OUTPUT_LAST, start, data);
+            start = MINIMUM_ELECTRICAL_OUTPUT_LAST + 1;
+
+            int MAXIMUM_ELECTRICAL_OUTPUT_LAST = start + 14 - 1; //MaxmimumElectricalOutput
+            if (!double.TryParse(MaxmimumElectricalOutput, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-1, 1, data2);
+            Utilities.FillData(MAXIMUM_ELECTRICAL_OUTPUT_LAST, start, data);
+            start = MAXIMUM_ELECTRICAL_OUTPUT_LAST + 1;
+
+            // Gage type is written raw into 5 bits, which allows values 0 to 31. Bridge type gets
+            // 2 bits, which allows 0 to 3.
+            int GAGE_TYPE_LAST = start + 5 - 1; //GageType
+            data = GageType;
+            Utilities.FillData(GAGE_TYPE_LAST, start, data);
+            start = GAGE_TYPE_LAST + 1;
+
+            int GAGE_FACTOR_LAST = start + 13 - 1; //GageFactor
+            if (!double.TryParse(GageFactor, out data2))
+                throw new Exception();
+            data = Utilities.InvConRelRes(1.5, 1500, data2);
+            Utilities.FillData(GAGE_FACTOR_LAST, start, data);
+            start = GAGE_FACTOR_LAST + 1;
+
+            int TRANSVERSE_SENSITIVITY_LAST = start + 9 - 1; //TransverseSensitiviy
+            if (!double.TryParse(TransverseSensitiviy, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-5, 5, data2);
+            Utilities.FillData(TRANSVERSE_SENSITIVITY_LAST, start, data);
+            start = TRANSVERSE_SENSITIVITY_LAST + 1;
+
+            int ZERO_OFFSET_AFTER_INSTALLATION_LAST = start + 20 - 1; //ZeroOffsetAfterInstallation
+            if (!double.TryParse(ZeroOffsetAfterInstallation, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(-0.05, 0.05, data2);
+            Utilities.FillData(ZERO_OFFSET_AFTER_INSTALLATION_LAST, start, data);
+            start = ZERO_OFFSET_AFTER_INSTALLATION_LAST + 1;
+
+            int POISSON_COEFFICIENT_LAST = start + 14 - 1; //PoissonCoefficientAfterInstallation
+            if (!double.TryParse(PoissonCoefficientAfterInstallation, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(0, 1, data2);
+            Utilities.FillData(POISSON_COEFFICIENT_LAST, start, data);
+            start = POISSON_COEFFICIENT_LAST + 1;
+
+            int YOUNGS_MODULUS_LAST = start + 14 - 1; //YoungsModulus
+            if (!double.TryParse(YoungsModulus, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(0, Math.Pow(10, 12) * 1.6, data2);
+            Utilities.FillData(YOUNGS_MODULUS_LAST, start, data);
+            start = YOUNGS_MODULUS_LAST + 1;
+
+            int AREA_GAUGE_ELEMENT_LAST = start + 7 - 1; //AreOfEachGageElement
+            if (!double.TryParse(AreOfEachGageElement, out data2))
+                throw new Exception();
+            data = Utilities.InvConRelRes(0.2, 3250, data2);
+            Utilities.FillData(AREA_GAUGE_ELEMENT_LAST, start, data);
+            start = AREA_GAUGE_ELEMENT_LAST + 1;
+
+            int BRIDGE_TYPE_LAST = start + 2 - 1; //TypeOfBridge
+            data = TypeOfBridge;
+            Utilities.FillData(BRIDGE_TYPE_LAST, start, data);
+            start = BRIDGE_TYPE_LAST + 1;
+
+            int RESISTANCE_BRIDGE_ELEMENT_LAST = start + 13 - 1; //ResistanceOfEachBridgeElement
+            if (!double.TryParse(ResistanceOfEachBridgeElement, out data2))
+                throw new Exception();
+            data = Utilities.InvConRelRes(50, 7.9, data2);
+            Utilities.FillData(RESISTANCE_BRIDGE_ELEMENT_LAST, start, data);
+            start = RESISTANCE_BRIDGE_ELEMENT_LAST + 1;
+
+            int RESPONSE_TIME_LAST = start + 6 - 1; //ResponseTime
+            if (!double.TryParse(ResponseTime, out data2))
+                throw new Exception();
+            data = Utilities.InvConRelRes(1e-6, 7.9, data2);
+            Utilities.FillData(RESPONSE_TIME_LAST, start, data);
+            start = RESPONSE_TIME_LAST + 1;
+
+            int EXCITATION_NOM_LAST = start + 8 - 1; //ExcitationVoltageNominal
+            if (!double.TryParse(ExcitationVoltageNominal, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(0.1, 25.5, data2);
+            Utilities.FillData(EXCITATION_NOM_LAST, start, data);
+            start = EXCITATION_NOM_LAST + 1;
+
+            int EXCITATION_MAX_LAST = start + 8 - 1; //ExcitationVoltageMax
+            if (!double.TryParse(ExcitationVoltageMax, out data2))
+                throw new Exception();
+            data = Utilities.InvConRes(0.1, 25.5, data2);
+            Utilities.FillData(EXCITATION_MAX_LAST, start, data);
+            start = EXCITATION_MAX_LAST + 1;
+
+            int CALIBRATION_DATE_LAST = start + 16 - 1; //CalibrationDate
+            data = Utilities.InvReturnDate(CalibrationDate);
+            Utilities.FillData(CALIBRATION_DATE_LAST, start, data);
+            start = CALIBRATION_DATE_LAST + 1;
+
+            int CALIBRATION_INITIALS_LAST = start + 15 - 1; //CalibrationInitials
+            data = Utilities.EncodeCalibrationInitials(CalibrationInitials);
+            Utilities.FillData(CALIBRATION_INITIALS_LAST, start, data);
+            start = CALIBRATION_INITIALS_LAST + 1;
+
+            int CALIBRATION_PERIOD_LAST = start + 12 - 1; //CalibrationPeriod
+            // On a failed parse TryParse sets data to 0 before the throw. data2 is assigned here
+            // and never read again.
+            if (!int.TryParse(CalibrationPeriod, out data))
+                throw new Exception();
+            data2 = data;
+            Utilities.FillData(CALIBRATION_PERIOD_LAST, start, data);
+            start = CALIBRATION_PERIOD_LAST + 1;
+
+
+            int MEASUREMENT_LOCATION_LAST = start + 11 - 1; //MeasurementLocationId
+            data = 0;
+            if (!int.TryParse(MeasurementLocationId, out data))
+                throw new Exception();
+            data2 = data;
+            Utilities.FillData(MEASUREMENT_LOCATION_LAST, start, data);
+
+            // Records the last bit written so later code knows how much of the buffer is in use.
+            GlobalData.Bits = MEASUREMENT_LOCATION_LAST;
+            return GlobalData.Data;
+        }
+    }
+}
