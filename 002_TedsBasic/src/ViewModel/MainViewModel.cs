@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Resources;
 using System.Windows;
 using System.Windows.Input;
-using TedsBasic.XAML;
 using WPFLocalizeExtension.Engine;
 
 namespace TedsBasic.ViewModel

@@ -71,6 +71,32 @@ namespace TedsBasic.ViewModel
             }
         }
 
+        /// <summary>
+        /// Empty when the field is valid; a numeric text field that does not parse gets its message.
+        /// </summary>
+        public string this[string columnName]
+        {
+            get
+            {
+                var result = String.Empty;
+                double db;
+                int number;
+                if (columnName == "SensitivityAt250Hz" && !Double.TryParse(SensitivityAt250Hz, out db))
+                {
+                    result = "Sensitivity @ 250 Hz must include only numbers.";
+                }
+                if (columnName == "Prepolarized" && !Int32.TryParse(Prepolarized, out number))
+                {
+                    result = "Prepolarized must include only numbers.";
+                }
+                if (columnName == "MeasurementLocationId" && !Int32.TryParse(MeasurementLocationId, out number))
+                {
+                    result = "Measurement location must include only numbers.";
+                }
+                return result;
+            }
+        }
+
         public Template12ViewModel(Template12 model, MainViewModel parent)
         {
             _parent = parent;

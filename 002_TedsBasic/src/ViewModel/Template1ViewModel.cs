@@ -198,6 +198,60 @@ namespace TedsBasic.ViewModel
             }
         }
 
+        /// <summary>
+        /// Empty when the field is valid; a numeric text field that does not parse gets its message.
+        /// </summary>
+        public string this[string columnName]
+        {
+            get
+            {
+                var result = String.Empty;
+                double db;
+                int number;
+                if (columnName == "SensitivityAtRefCondition" && !Double.TryParse(SensitivityAtRefCondition, out db))
+                {
+                    result = "Sensitivity @ reference condition must include only numbers.";
+                }
+                if (columnName == "ReferenceFrequency" && !Double.TryParse(ReferenceFrequency, out db))
+                {
+                    result = "Reference frequency must include only numbers.";
+                }
+                if (columnName == "HighPassCutOffFrequency" && !Double.TryParse(HighPassCutOffFrequency, out db))
+                {
+                    result = "High pass cut-off frequency must include only numbers.";
+                }
+                if (columnName == "LowPassCutOffFrequency" && !Double.TryParse(LowPassCutOffFrequency, out db))
+                {
+                    result = "Low pass cut-off frequency must include only numbers.";
+                }
+                if (columnName == "ResonanceFrequency" && !Double.TryParse(ResonanceFrequency, out db))
+                {
+                    result = "Resonance frequency must include only numbers.";
+                }
+                if (columnName == "QualityFactorAtFRes" && !Double.TryParse(QualityFactorAtFRes, out db))
+                {
+                    result = "Quality factor at F res must include only numbers.";
+                }
+                if (columnName == "AmplitudeSlope" && !Double.TryParse(AmplitudeSlope, out db))
+                {
+                    result = "Amplitude slope must include only numbers.";
+                }
+                if (columnName == "PhaseCorrectionAtFref" && !Double.TryParse(PhaseCorrectionAtFref, out db))
+                {
+                    result = "Phase correction @ reference frequency must include only numbers.";
+                }
+                if (columnName == "TemperatureCoefficient" && !Double.TryParse(TemperatureCoefficient, out db))
+                {
+                    result = "Temperature coefficient must include only numbers.";
+                }
+                if (columnName == "MeasurementLocationId" && !Int32.TryParse(MeasurementLocationId, out number))
+                {
+                    result = "Measurement location must include only numbers.";
+                }
+                return result;
+            }
+        }
+
         public Template1ViewModel(Template1 model, MainViewModel parent)
         {
             this._model = model;
@@ -313,7 +367,7 @@ namespace TedsBasic.ViewModel
             EndLocation = TMPLOffset + 1 - 1;
             ret = Utilities.ComputeValue(EndLocation, TMPLOffset);
             // The raw bit goes into Polarity. The EnumPolatiry result is not used.
-            int p = Utilities.EnumPolatiry(ret);
+            string p = Utilities.EnumPolatiry(ret);
             Polarity = ret;
 
             //Low Pass Cut-off Frequency

@@ -1,7 +1,7 @@
 using System;
-using TedsBasic.Core.Common;
-using TedsBasic.Core.Model;
-using TedsBasic.Core.Services;
+using Core.Common;
+using Core.Model;
+using Core.Services;
 
 namespace TedsBasic.ViewModel
 {
@@ -175,6 +175,60 @@ namespace TedsBasic.ViewModel
         }
 
         #endregion
+
+        /// <summary>
+        /// Empty when the field is valid; a numeric text field that does not parse gets its message.
+        /// </summary>
+        public string this[string columnName]
+        {
+            get
+            {
+                var result = String.Empty;
+                double db;
+                int number;
+                if (columnName == "SensitivityAtRefCondition" && !Double.TryParse(SensitivityAtRefCondition, out db))
+                {
+                    result = "Sensitivity @ reference condition must include only numbers.";
+                }
+                if (columnName == "ReferenceFrequency" && !Double.TryParse(ReferenceFrequency, out db))
+                {
+                    result = "Reference frequency must include only numbers.";
+                }
+                if (columnName == "HighPassCutOffFrequency" && !Double.TryParse(HighPassCutOffFrequency, out db))
+                {
+                    result = "High pass cut-off frequency must include only numbers.";
+                }
+                if (columnName == "LowPassCutOffFrequency" && !Double.TryParse(LowPassCutOffFrequency, out db))
+                {
+                    result = "Low pass cut-off frequency must include only numbers.";
+                }
+                if (columnName == "ResonanceFrequency" && !Double.TryParse(ResonanceFrequency, out db))
+                {
+                    result = "Resonance frequency must include only numbers.";
+                }
+                if (columnName == "QualityFactorAtFres" && !Double.TryParse(QualityFactorAtFres, out db))
+                {
+                    result = "Quality factor at F res must include only numbers.";
+                }
+                if (columnName == "AmplitudeSlope" && !Double.TryParse(AmplitudeSlope, out db))
+                {
+                    result = "Amplitude slope must include only numbers.";
+                }
+                if (columnName == "TemperatureCoefficient" && !Double.TryParse(TemperatureCoefficient, out db))
+                {
+                    result = "Temperature coefficient must include only numbers.";
+                }
+                if (columnName == "ReferenceTemperature" && !Double.TryParse(ReferenceTemperature, out db))
+                {
+                    result = "Reference temperature must include only numbers.";
+                }
+                if (columnName == "MeasurementLocationId" && !Int32.TryParse(MeasurementLocationId, out number))
+                {
+                    result = "Measurement location must include only numbers.";
+                }
+                return result;
+            }
+        }
 
         #region Constructors
 

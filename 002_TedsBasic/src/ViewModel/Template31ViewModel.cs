@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
-using TedsBasic.Core.Services;
-using TedsBasic.Core.Common;
+using Core.Services;
+using Core.Common;
 
 namespace TedsBasic.ViewModel
 {

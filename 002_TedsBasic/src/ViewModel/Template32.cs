@@ -1,5 +1,5 @@
-using TedsBasic.Core.Common;
-using TedsBasic.Core.Services;
+using Core.Common;
+using Core.Services;
 
 namespace TedsBasic.ViewModel
 {

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using TedsBasic.ViewModel;
 using Core.Common;
-using Core.ViewModel;
-using Core.ViewModel.Model.AD;
 using System;
 using Core.Services;
 

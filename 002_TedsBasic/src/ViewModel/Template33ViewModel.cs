@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 
 using Core.Common;
-using Core.Id;
 using Core.Services;
 namespace TedsBasic.ViewModel
 {
@@ -636,13 +635,13 @@ namespace TedsBasic.ViewModel
                     _end = ((_begin + 11) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MinimumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, (double)test).ToString();
+                    MinimumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, test).ToString();
 
                     _begin = _end + 1;
                     _end = ((_begin + 11) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MaximumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, (double)test).ToString();
+                    MaximumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, test).ToString();
                     break;
 
                 case 1:
@@ -650,13 +649,13 @@ namespace TedsBasic.ViewModel
                     _end = ((_begin + 19) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, (double)test).ToString();
+                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, test).ToString();
 
                     _begin = _end + 1;
                     _end = ((_begin + 19) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, (double)test).ToString();
+                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, test).ToString();
                     break;
 
                 case 2:
@@ -683,32 +682,32 @@ namespace TedsBasic.ViewModel
             _end = ((_begin + 18) - 1);
             test = Utilities.ComputeValue(_end, _begin);
 
-            BridgeElementImpedance = Utilities.ConRes(1, 0.1, (double)test).ToString();
+            BridgeElementImpedance = Utilities.ConRes(1, 0.1, test).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 6) - 1);
             test = Utilities.ComputeValue(_end, _begin);
 
             // Relative resolution: each step scales the previous value rather than adding to it.
-            ResponseTime = Utilities.ConRelRes(0.000001, 0.15, (double)test).ToString();
+            ResponseTime = Utilities.ConRelRes(0.000001, 0.15, test).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 9) - 1);
             test = Utilities.ComputeValue(_end, _begin);
 
-            ExcitationLevelNominal = Utilities.ConRes(0.1, 0.1, (double)test).ToString();
+            ExcitationLevelNominal = Utilities.ConRes(0.1, 0.1, test).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 9) - 1);
             test = Utilities.ComputeValue(_end, _begin);
 
-            ExcitationLevelMin = Utilities.ConRes(0.1, 0.1, (double)test).ToString();
+            ExcitationLevelMin = Utilities.ConRes(0.1, 0.1, test).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 9) - 1);
             test = Utilities.ComputeValue(_end, _begin);
 
-            ExcitationLevelMax = Utilities.ConRes(0.1, 0.1, (double)test).ToString();
+            ExcitationLevelMax = Utilities.ConRes(0.1, 0.1, test).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 16) - 1);

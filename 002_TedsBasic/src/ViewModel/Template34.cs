@@ -1,6 +1,5 @@
 using Core.Common;
 using Core.Services;
-using Core.Id;
 
 namespace TedsBasic.ViewModel
 {
