@@ -6,6 +6,12 @@ namespace TedsBasic
 
     public partial class App : Application
     {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            AppDomain.CurrentDomain.UnhandledException += MyHandler;
+            base.OnStartup(e);
+        }
+
         /// <summary>Global exception handler.</summary>
         private static void MyHandler(object sender, UnhandledExceptionEventArgs args)
         {

@@ -4,6 +4,7 @@ namespace TedsBasic
     using System.Windows.Controls;
     using System.Windows.Threading;
     using System.Globalization;
+    using TedsBasic.ViewModel;
 
     /// <summary>Interaction logic for MainWindow.xaml.</summary>
     public partial class MainWindow : Window
@@ -11,6 +12,7 @@ namespace TedsBasic
         public MainWindow()
         {
             this.InitializeComponent();
+            this.DataContext = new MainViewModel();
         }
 
         private void comboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

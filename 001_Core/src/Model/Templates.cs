@@ -8,7 +8,7 @@ namespace Core.Model
         
         public Templates()
         {
-            TemplateV10 = new List<string>() { "0 Accelerometer", "25 Accelerometer & Force" };
+            TemplateV10 = new List<string>() { "0 Accelerometer", "25 Accelerometer & Force", "100 Special Template", "101 Special Template" };
         }
     }
 }

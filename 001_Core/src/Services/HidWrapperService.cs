@@ -29,6 +29,14 @@ namespace Core.Services
         public HidWrapperService()
         {
             SetUp();
+            DeviceList.Local.Changed += (sender, e) =>
+            {
+                var present = DeviceList.Local.GetHidDevices(1240, 61995).Any();
+                if (present && !IsTedsAttached)
+                    AddRemoveNotification_DeviceAttached();
+                else if (!present && IsTedsAttached)
+                    AddRemoveNotification_DeviceDetached();
+            };
         }
 
         private void SetUp()
