@@ -57,11 +57,12 @@ namespace TedsBasic.Tests
         }
 
         [Fact]
-        public void ConstantResolutionRoundTripsAndTheInverseTruncates()
+        public void ConstantResolutionRoundTripsAndTheInverseRoundsToTheNearestStep()
         {
             Assert.Equal(-1.5, Utilities.ConRes(-6.3, 0.1, 48), 9);
             Assert.Equal(40, Utilities.InvConRes(15, 0.5, Utilities.ConRes(15, 0.5, 40)));
-            Assert.Equal(3, Utilities.InvConRes(0, 1, 3.9999));
+            Assert.Equal(4, Utilities.InvConRes(0, 1, 3.9999));
+            Assert.Equal(19, Utilities.InvConRes(0.1, 0.1, Utilities.ConRes(0.1, 0.1, 19)));
         }
 
         [Fact]
@@ -122,6 +123,7 @@ namespace TedsBasic.Tests
             Assert.Equal(98, service.ManufacturerCodeToId(1105));
             Assert.Equal("EnvyLogic Co., Ltd", service.ManufacturerName(1105));
             Assert.Equal("Special Template", service.ManufacturerName(service.EncodeManufacturer(100)));
+            Assert.Equal(16371, service.EncodeManufacturer(service.ManufacturerCodeToId(16371)));
         }
 
         [Fact]

@@ -40,10 +40,10 @@ namespace TedsBasic.Tests
             Assert.Equal("Calibration initials must be 3 characters or less.", t["CalibrationInitials"]);
             t.CalibrationInitials = "A1";
             Assert.Equal("Calibration initials must be letters.", t["CalibrationInitials"]);
-            t.CalibrationPeriod = "4096";
+            t.CalibrationPeriod = "4095";
             Assert.Equal("", t["CalibrationPeriod"]);
-            t.CalibrationPeriod = "4097";
-            Assert.Equal("Calibration period must be between 0 and 4096.", t["CalibrationPeriod"]);
+            t.CalibrationPeriod = "4096";
+            Assert.Equal("Calibration period must be between 0 and 4095.", t["CalibrationPeriod"]);
             t.CalibrationPeriod = "year";
             Assert.Equal("Calibration period must include only numbers.", t["CalibrationPeriod"]);
             t.MeasurementLocation = "x";
@@ -78,6 +78,16 @@ namespace TedsBasic.Tests
             Assert.Equal("Prepolarized must include only numbers.", _vm.Template12["Prepolarized"]);
             _vm.Template24.ReferenceTemperature = null;
             Assert.Equal("Reference temperature must include only numbers.", _vm.Template24["ReferenceTemperature"]);
+        }
+
+        [Fact]
+        public void Template33ElevenBitElectricalOutputStaysWithinItsField()
+        {
+            var t = _vm.Template33;
+            t.MinimumElectricalOutput11 = "0.001";
+            Assert.Equal("", t["MinimumElectricalOutput11"]);
+            t.MinimumElectricalOutput11 = "0.002";
+            Assert.Equal("Minimum electrical output must be between -0.001 and 0.001047.", t["MinimumElectricalOutput11"]);
         }
     }
 }

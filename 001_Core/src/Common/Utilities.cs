@@ -352,9 +352,9 @@ namespace Core.Common
 
 		public static int InvConRes(double start, double tolerance, double conres)
 		{
-			// The cast truncates toward zero, so a result of 3.9999 from floating error yields 3,
-			// not 4.
-			return (int)((conres - start) / tolerance);
+			// Rounding to the nearest count means a result of 3.9999 from floating
+			// error yields 4, as ConRes encoded it.
+			return (int)Math.Round((conres - start) / tolerance);
 		}
 
 		/// <summary>

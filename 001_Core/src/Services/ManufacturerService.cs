@@ -950,7 +950,7 @@ namespace Core.Services
                     mId = 98;
                     break;
                 case 16371:
-                    mId = 99;
+                    mId = 100;
                     break;
                 default:
                     mId = 100;

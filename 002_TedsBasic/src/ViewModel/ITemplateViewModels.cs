@@ -194,10 +194,13 @@ namespace TedsBasic.ViewModel
                 {
                     int result3 = 0;
 
-                    // Only integer form is checked, not the 9-bit range used by Encode.
                     if (!Int32.TryParse(MeasurementLocationId, out result3))
                     {
                         result = "Measurement location must include only numbers.";
+                    }
+                    else if (result3 < 0 || result3 > 511)
+                    {
+                        result = "Measurement location must be between 0 and 511.";
                     }
                 }
 
@@ -789,6 +792,10 @@ namespace TedsBasic.ViewModel
                     if (!Int32.TryParse(MeasurementLocationId, out result3))
                     {
                         result = "Measurement location must include only numbers.";
+                    }
+                    else if (result3 < 0 || result3 > 511)
+                    {
+                        result = "Measurement location must be between 0 and 511.";
                     }
                 }
 

@@ -145,8 +145,7 @@ namespace TedsBasic.ViewModel
 
             GlobalData.Initialize();
 
-            // -1 means nothing has been decoded yet. WriteBase matches no case for it, so it sends
-            // whatever GlobalData.Data currently holds.
+            // -1 means nothing has been decoded or chosen yet; WriteBase then writes nothing.
             SelectedTemplate = -1;
 
             BasicTeds = new BasicTedsViewModel(new BasicTeds());
@@ -459,6 +458,10 @@ namespace TedsBasic.ViewModel
 
         private void WriteBase(char axis)
         {
+            // With no template read or chosen there is nothing to encode, and an empty image
+            // would erase the sensor.
+            if (SelectedTemplate == -1) return;
+
             // MessageBoxResult.No is the default button, so pressing Enter cancels the write.
             if (MessageBox.Show(
             "Are you sure you want to write to the device? Existing data (if any) will be replaced.",
@@ -473,8 +476,6 @@ namespace TedsBasic.ViewModel
             byte current;
             var myData = new byte[42];
 
-            // If SelectedTemplate matches no case, encoded stays the empty 336-byte array.
-            // GlobalData.Data is then set to that array, so an all-zero image is written.
             switch (SelectedTemplate)
             {
                 case 0:

@@ -174,6 +174,10 @@ namespace TedsBasic.ViewModel
                     {
                         result = "Measurement location must include only numbers.";
                     }
+                    else if (measurement < 0 || measurement > 511)
+                    {
+                        result = "Measurement location must be between 0 and 511.";
+                    }
                 }
                 return result;
             }

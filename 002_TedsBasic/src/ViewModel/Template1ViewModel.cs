@@ -325,9 +325,9 @@ namespace TedsBasic.ViewModel
             EndLocation = TMPLOffset + 2 - 1;
             ret = Utilities.ComputeValue(EndLocation, TMPLOffset);
 
-            // From here on, the positions are fixed. The next 8-bit field is always bits 146..153,
-            // whichever start the header used, so the calibration date is always bits 154..169.
-            TMPLOffset = 146;
+            // The 8-bit template field follows, and the calibration date after it, as Encode
+            // writes them.
+            TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 8 - 1;
             ret = Utilities.ComputeValue(EndLocation, TMPLOffset);
 

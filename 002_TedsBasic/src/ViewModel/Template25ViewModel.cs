@@ -230,18 +230,19 @@ namespace TedsBasic.ViewModel
                         result = "Calibration period must include only numbers.";
                     else
                     {
-                        if (period < 0 || period > 4096)
-                            result = "Calibration period must be between 0 and 4096.";
+                        if (period < 0 || period > 4095)
+                            result = "Calibration period must be between 0 and 4095.";
                     }
                 }
 
                 if (columnName == "MeasurementLocation")
                 {
                     int m = 0;
-                    // Only the parse is checked, with no range test. Encode writes this value into
-                    // an 11-bit field.
+                    // Encode writes this value into an 11-bit field.
                     if (!int.TryParse(MeasurementLocation, out m))
                         result = "Measurement location must include only numbers.";
+                    else if (m < 0 || m > 2047)
+                        result = "Measurement location must be between 0 and 2047.";
                 }
                 return result;
             }
@@ -774,7 +775,7 @@ namespace TedsBasic.ViewModel
                         bitCount = bitStart + 16 - 1;
                         largeInt = Utilities.ComputeValue(bitCount, bitStart);
                         intermediateFloat = Utilities.ConRelRes(0.0000005, 0.00015, largeInt);
-                        HighSensitivityAtRef = intermediateFloat.ToString("F4");
+                        HighSensitivityAtRef = intermediateFloat.ToString("F8");
                         // Low Sensivity High Pass Cut Off Frequency
                         bitStart = bitCount + 1;
                         bitCount = bitStart + 8 - 1;

@@ -568,7 +568,8 @@ namespace TedsBasic.ViewModel
 
                     to = bo + 1;
                     bo = to + 16 - 1;
-                    SensitivityAtRefCondition = Utilities.ComputeSingle(bo, to).ToString();
+                    temp = Utilities.ComputeValue(bo, to);
+                    SensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
 
                     break;
                 case 1:
@@ -895,8 +896,89 @@ namespace TedsBasic.ViewModel
                 default:
                     break;
             }
-            // Calibration fields follow the test block directly: date 16 bits, initials 15, period
-            // 12, location 11.
+            to = bo + 1;
+            bo = to + 1 - 1;
+            Utilities.FillData(bo, to, TransferFunctionSpecified);
+            // Must mirror Decode's curve block for the same bit.
+            switch (TransferFunctionSpecified)
+            {
+                case 1:
+                    to = bo + 1;
+                    bo = to + 1 - 1;
+                    Utilities.FillData(bo, to, ActuatorCorrectedResponse);
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    if (!double.TryParse(LowestHighPassCutOffFrequency, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(0.005, 0.05, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    if (!double.TryParse(HighPassCutOffFrequency, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(0.05, 0.01, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    if (!double.TryParse(FLowLift, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(5.0, 0.02, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    if (!double.TryParse(FHighFLowLift, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(1.0, 0.0015, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    if (!double.TryParse(ResonanceFrequency, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(1000.0, 0.01, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 8 - 1;
+                    if (!double.TryParse(QualityFactorAtFRes, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(0.2, 0.01, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 6 - 1;
+                    if (!double.TryParse(SecondResonanceFrequency, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(10000.0, 0.03, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    to = bo + 1;
+                    bo = to + 7 - 1;
+                    if (!double.TryParse(QualityFactorAtSecondFRes, out tempDouble))
+                    {
+                        throw new Exception();
+                    }
+                    temp = Utilities.InvConRelRes(0.2, 0.03, tempDouble);
+                    Utilities.FillData(bo, to, temp);
+                    break;
+                default:
+                    break;
+            }
+            to = bo + 1;
+            bo = to + 1 - 1;
+            Utilities.FillData(bo, to, Polarity);
+            // Calibration fields follow the polarity bit: date 16 bits, initials 15, period 12,
+            // location 11.
             to = bo + 1;
             bo = to + 16 - 1;
             temp = Utilities.InvReturnDate(CalibrationDate);

@@ -451,6 +451,8 @@ namespace TedsBasic.ViewModel
             PowerSupplyLevelMax = model.PowerSupplyLevelMax.ToString();
             PowerSupplyType = model.PowerSupplyType;
             MaxCurrentAtNomPower = model.MaxCurrentAtNomPower.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
 
         /// <summary>
@@ -629,8 +631,9 @@ namespace TedsBasic.ViewModel
 
         /// <summary>
         /// Writes the form fields into the shared packed data using the same widths and order as
-        /// Decode. Here the first field starts at bit 80: manufacturer 80-93, model 94-108, version
-        /// letter 109-113, version number 114-119, serial 120-143. Any text field that fails to
+        /// Decode. Here the first field starts at bit 0, one byte before Decode reads it, as the
+        /// reader returns the memory after its operation code: manufacturer 0-13, model 14-28,
+        /// version letter 29-33, version number 34-39, serial 40-63. Any text field that fails to
         /// parse throws a plain Exception, and fields written before it stay changed.
         /// </summary>
         public byte[] Encode()
@@ -640,7 +643,7 @@ namespace TedsBasic.ViewModel
             Int32 _mask = 0;
             double temp = 0;
 
-            _tempbits = 80;
+            _tempbits = 0;
             var _bits = (_tempbits + 14) - 1;
             _mask = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
             Utilities.FillData(_bits, _tempbits, _mask);
@@ -662,7 +665,7 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 8) - 1;
-            // The 8-bit field at 144-151 is written with the constant 80. Its end and start bits
+            // The 8-bit field at 64-71 is written with the constant 80. Its end and start bits
             // are recorded as the checksum bounds, end first.
             _mask = 80;
             GlobalData.ChecksumStart = _bits;
@@ -670,8 +673,13 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
-            // The 2-bit field after it, bits 152-153, is always written as zero.
+            // The 2-bit field after it, bits 72-73, is always written as zero.
             _mask = 0;
+            Utilities.FillData(_bits, _tempbits, _mask);
+            _tempbits = _bits + 1;
+            _bits = (_tempbits + 8) - 1;
+            // Template ID.
+            _mask = 30;
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
@@ -793,8 +801,18 @@ namespace TedsBasic.ViewModel
             _mask = Utilities.InvConRes(0.1, 51.1, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
-            _bits = (_tempbits + 1) - 1;
-            Utilities.FillData(_bits, _tempbits, PowerRequirements);
+            _bits = (_tempbits + 2) - 1;
+            Utilities.FillData(_bits, _tempbits, PowerSupplyType);
+            _tempbits = _bits + 1;
+            _bits = (_tempbits + 6) - 1;
+            double d9;
+            if (!double.TryParse(MaxCurrentAtNomPower, out d9))
+            {
+                throw new Exception();
+            }
+            temp = d9;
+            _mask = Utilities.InvConRes(0.000001, 0.13, temp);
+            Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 16) - 1;
             // Sixteen bits, the inverse of ReturnDate in Decode.

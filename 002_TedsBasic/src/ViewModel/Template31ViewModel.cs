@@ -267,6 +267,8 @@ namespace TedsBasic.ViewModel
             PowerSupplyLevelMax = model.PowerSupplyLevelMax.ToString();
             PowerSupplyType = model.PowerSupplyType;
             MaxCurrent = model.MaxCurrent.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
 
         /// <summary>
@@ -491,16 +493,17 @@ namespace TedsBasic.ViewModel
         /// <summary>
         /// Packs the fields into GlobalData and returns its Data buffer, which is shared state and
         /// not a fresh array. Each step fills the bits from startBit to endBit inclusive. Starting
-        /// at 80, the layout is: manufacturer 80–93, model 94–108, version letter 109–113, version
-        /// number 114–119, serial 120–143, checksum start 144–151, checksum 152–153, unit 154–159,
-        /// and so on up to the location id at 391–401.
+        /// at 0, one byte before Decode reads it, the layout is: manufacturer 0–13, model 14–28,
+        /// version letter 29–33, version number 34–39, serial 40–63, checksum start 64–71,
+        /// checksum 72–73, checksum stop 74–81, unit 82–87, and so on up to the location id at
+        /// 319–329.
         /// </summary>
         public byte[] Encode()
         {
             int startBit = 0; int tempInt32 = 0; double tempDouble64 = 0;
 
             // Copy the Basic TEDS information
-            startBit = 80;
+            startBit = 0;
 
             // Manufacturer ID
             int endBit = startBit + 14 - 1;
@@ -548,6 +551,13 @@ namespace TedsBasic.ViewModel
             endBit = startBit + 2 - 1;
             // The 2-bit checksum field is written as 0 here.
             tempInt32 = 0;
+            Utilities.FillData(endBit, startBit, (int)tempInt32);
+
+            // Checksum Stop
+            startBit = endBit + 1;
+            endBit = startBit + 8 - 1;
+            // The template ID.
+            tempInt32 = 31;
             Utilities.FillData(endBit, startBit, (int)tempInt32);
 
             // Unit *****************************************************************
@@ -744,7 +754,7 @@ namespace TedsBasic.ViewModel
             }
             Utilities.FillData(endBit, startBit, tempInt);
             #endregion
-            // Records the last bit written, which is 401 with this layout, so later code knows how
+            // Records the last bit written, which is 329 with this layout, so later code knows how
             // much of the buffer is in use.
             GlobalData.Bits = endBit;
 

@@ -311,6 +311,8 @@ namespace TedsBasic.ViewModel
             ResponseTime = model.ResponseTime.ToString();
             ExcitationCurrentNominal = model.ExcitationCurrentNominal.ToString();
             ExcitationCurrentMax = model.ExcitationCurrentMax.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
 
         #endregion
@@ -527,7 +529,7 @@ namespace TedsBasic.ViewModel
             double tempval = 0.0;
 
 
-            startBit = 80;
+            startBit = 0;
             int stopBit = startBit + 14 - 1;
             dataBits = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
             // FillData writes straight into the shared buffer. If a later field throws, the fields
@@ -567,6 +569,12 @@ namespace TedsBasic.ViewModel
             stopBit = startBit + 2 - 1;
             // The 2-bit field that follows is always written as zero.
             dataBits = 0;
+            Utilities.FillData(stopBit, startBit, dataBits);
+
+            // The template ID.
+            startBit = stopBit + 1;
+            stopBit = startBit + 8 - 1;
+            dataBits = 32;
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;

@@ -234,11 +234,13 @@ namespace TedsBasic.ViewModel
                         result = "Minimum electrical output must include only numbers.";
                     }
 
-                    // The limits are checked as doubles against a float, so values very close to a
-                    // limit can pass or fail depending on float rounding.
-                    if (f < -0.003 || f > 0.003)
+                    // Encode stores the value in 11 bits from -0.001 in steps of 0.000001, so the
+                    // limits are -0.001 and -0.001 + 2047 steps. They are checked as doubles
+                    // against a float, so values very close to a limit can pass or fail depending on
+                    // float rounding.
+                    if (f < -0.001 || f > 0.001047)
                     {
-                        result = "Minimum electrical output must be between -0.003 and 0.003.";
+                        result = "Minimum electrical output must be between -0.001 and 0.001047.";
                     }
                 }
 
@@ -250,9 +252,9 @@ namespace TedsBasic.ViewModel
                         result = "Maximum electrical output must include only numbers.";
                     }
 
-                    if (f < -0.003 || f > 0.003)
+                    if (f < -0.001 || f > 0.001047)
                     {
-                        result = "Maximum electrical output must be between -0.003 and 0.003.";
+                        result = "Maximum electrical output must be between -0.001 and 0.001047.";
                     }
                 }
 
@@ -762,27 +764,27 @@ namespace TedsBasic.ViewModel
             _begin = 0;
             _end = (_begin + 14) - 1;
             _data1 = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(_end, _begin, (long)(_data1));
+            Utilities.FillData(_end, _begin, (int)(_data1));
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
             _data2 = (_parent.BasicTeds.ModelNumber);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 5) - 1;
             _data3 = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(_end, _begin, (long)(_data3));
+            Utilities.FillData(_end, _begin, (int)(_data3));
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
             _data2 = (_parent.BasicTeds.VersionNumber);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 24) - 1;
             _data2 = (_parent.BasicTeds.SerialNumber);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
@@ -791,26 +793,26 @@ namespace TedsBasic.ViewModel
             _data2 = 80;
             Core.Common.GlobalData.ChecksumStart = _end;
             Core.Common.GlobalData.ChecksumStop = _begin;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
             //checksum
 
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = 0;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
             // Template identifier. For this template it must be 33, or a reader will parse the
             // rest with the wrong layout.
             _data2 = 33;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
             // Unit index goes in bits 82-87, so at most 64 units fit; the list here has 46.
             _data2 = Unit;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 32) - 1;
@@ -831,7 +833,7 @@ namespace TedsBasic.ViewModel
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = ValuePrecision;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             // Only the pair for the chosen precision is written. If the other pairs hold invalid
             // text, nothing fails here.
@@ -848,7 +850,7 @@ namespace TedsBasic.ViewModel
                     // integer reflects the float-rounded value, not the typed decimal.
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, (long)(_data2));
+                    Utilities.FillData(_end, _begin, (int)(_data2));
 
                     _begin = _end + 1;
                     _end = (_begin + 11) - 1;
@@ -858,7 +860,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, (long)(_data2));
+                    Utilities.FillData(_end, _begin, (int)(_data2));
                     break;
 
                 case 1:
@@ -870,7 +872,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.00655, 0.0000000025, _data4);
-                    Utilities.FillData(_end, _begin, (long)(_data2));
+                    Utilities.FillData(_end, _begin, (int)(_data2));
 
                     _begin = _end + 1;
                     _end = (_begin + 19) - 1;
@@ -880,7 +882,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.00655, 0.0000000025, _data4);
-                    Utilities.FillData(_end, _begin, (long)(_data2));
+                    Utilities.FillData(_end, _begin, (int)(_data2));
                     break;
 
                 case 2:
@@ -905,7 +907,7 @@ namespace TedsBasic.ViewModel
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = BridgeType;
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 18) - 1;
@@ -918,7 +920,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
@@ -929,7 +931,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRelRes(0.000001, 0.15, _data4);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -940,7 +942,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -951,7 +953,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -962,18 +964,18 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 16) - 1;
             _data2 = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
             // Three letters at 5 bits each fill this 15-bit field.
             _data2 = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(_end, _begin, (long)(_data2));
+            Utilities.FillData(_end, _begin, (int)(_data2));
 
             _begin = _end + 1;
             _end = (_begin + 12) - 1;
@@ -983,7 +985,7 @@ namespace TedsBasic.ViewModel
                 throw new Exception();
             }
             _data4 = _data6;
-            Utilities.FillData(_end, _begin, (long)(_data6));
+            Utilities.FillData(_end, _begin, (int)(_data6));
 
             _begin = _end + 1;
             _end = (_begin + 11) - 1;
@@ -992,7 +994,7 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            Utilities.FillData(_end, _begin, (long)(_data7));
+            Utilities.FillData(_end, _begin, (int)(_data7));
             // Records the last bit index written, which marks the end of the used part of the
             // buffer, for later stages such as checksum calculation.
             Core.Common.GlobalData.Bits = _end;

@@ -271,6 +271,8 @@ namespace TedsBasic.ViewModel
             ExcitationFrequencyMin = model.ExcitationFrequencyMin.ToString();
             ExcitationFrequencyMax = model.ExcitationFrequencyMax.ToString();
             SensorInputImpedance = model.SensorInputImpedance.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
         /// <summary>
         /// Save View to Model
@@ -311,8 +313,7 @@ namespace TedsBasic.ViewModel
             int start = 0;
 
             // Decoding starts at bit 8, while Encode starts writing the same manufacturer field at
-            // bit 80. The two offsets are not symmetric, so keep them apart when moving either
-            // one.
+            // bit 0: the reader returns the memory one byte later, after its operation code.
             start = 8;
             // Each field is addressed by the inclusive bit range [start, len], so the width is len
             // - start + 1. For example, start 8 with width 14 gives len 21, and the next field
@@ -470,7 +471,7 @@ namespace TedsBasic.ViewModel
             int res = 0;
             double dres = 0;
 
-            start = 80;
+            start = 0;
             len = start + 14 - 1;
             res = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
             Utilities.FillData(len, start, res);
@@ -509,6 +510,11 @@ namespace TedsBasic.ViewModel
             len = start + 2 - 1;
             // This 2-bit field is always written as zero.
             res = 0;
+            Utilities.FillData(len, start, res);
+            start = len + 1;
+            len = start + 8 - 1;
+            // The template ID.
+            res = 34;
             Utilities.FillData(len, start, res);
 
             start = len + 1;

@@ -232,6 +232,8 @@ namespace TedsBasic.ViewModel
             ResponseTime = model.ResponseTime.ToString();
             ExcitationVoltageNominal = model.ExcitationVoltageNominal.ToString();
             ExcitationVoltageMax = model.ExcitationVoltageMax.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
 
         /// <summary>
@@ -306,8 +308,8 @@ namespace TedsBasic.ViewModel
             end = bits + 1;
 
             // These three fields, 8, 2 and 8 bits wide, are read only to advance the position, and
-            // their values are discarded. Encode writes just 8 and 2 bits at this point, so the
-            // two layouts are not the same.
+            // their values are discarded. Encode writes the checksum placeholder, a 2-bit zero and
+            // the template ID here.
             bits = end + 8 - 1;
             data = Utilities.ComputeValue(bits, end);
             end = bits + 1;
@@ -463,9 +465,10 @@ namespace TedsBasic.ViewModel
             int data = 0;
             double data2;
 
-            // Writing starts at bit 80, while Decode starts reading at bit 8. Any change to the
-            // layout has to keep these two offsets consistent.
-            start = 80;
+            // Writing starts at bit 0 and Decode starts reading at bit 8, one byte later, as the
+            // reader returns the memory after its operation code. Any change to the layout has to
+            // keep these two offsets consistent.
+            start = 0;
             //# manufacturer
             int MANUFACTURER_LAST = start + 14 - 1;
             data = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
@@ -506,6 +509,10 @@ namespace TedsBasic.ViewModel
             data = 0;
             Utilities.FillData(RESERVEDLAST, start, data);
             start = RESERVEDLAST + 1;
+            int TEMPLATE_ID_LAST = start + 8 - 1;
+            data = 35;
+            Utilities.FillData(TEMPLATE_ID_LAST, start, data);
+            start = TEMPLATE_ID_LAST + 1;
 
 
             int NEGATIVE_FULL_SCALE_STRAIN_LAST = start + 14 - 1; //NegativeFullScaleStrain

@@ -207,7 +207,8 @@ namespace TedsBasic.ViewModel
             ColdJunctionCompensationRequired = model.ColdJunctionCompensationRequired;
             ThermocoupleResistance = model.ThermocoupleResistance.ToString();
             SensorResponseTime = model.SensorResponseTime.ToString();
-
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
         /// <summary>
         /// float.Parse throws FormatException on empty, null or non-numeric text, and it uses the
@@ -366,9 +367,9 @@ namespace TedsBasic.ViewModel
             double temp = 0;
 
             //manufacturer id
-            offset = 80;
-            // Starting at 80, the manufacturer field covers bits 80..93, the model 94..108, the
-            // version letter 109..113, the version number 114..119 and the serial number 120..143.
+            offset = 0;
+            // Starting at 0, the manufacturer field covers bits 0..13, the model 14..28, the
+            // version letter 29..33, the version number 34..39 and the serial number 40..63.
             int bitend = offset + 14 - 1;
             
             value = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
@@ -417,8 +418,12 @@ namespace TedsBasic.ViewModel
 
             //standards and template ids
             bitend = offset + 2 - 1;
-            // This 2-bit field, bits 152..153, is always written as zero.
+            // This 2-bit field, bits 72..73, is always written as zero.
             value = 0;
+            Utilities.FillData(bitend, offset, value);
+            offset = bitend + 1;
+            bitend = offset + 8 - 1;
+            value = 36;
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;
 
@@ -429,7 +434,7 @@ namespace TedsBasic.ViewModel
             // any later field is written. Fields already filled stay in GlobalData.
             if (!Double.TryParse(MinimumTemperature, out inputValue1)) {throw new Exception();}
             temp = inputValue1;
-            // The minimum temperature covers bits 154..164 and the maximum covers 165..175.
+            // The minimum temperature covers bits 82..92 and the maximum covers 93..103.
             value = Utilities.InvConRes(-273,1770,temp);
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;

@@ -289,6 +289,8 @@ namespace TedsBasic.ViewModel
             this.SensorResponseTime = model.SensorResponseTime.ToString();
             this.ExcitationCurrentNominal = model.ExcitationCurrentNominal.ToString();
             this.ExcitationCurrentMax = model.ExcitationCurrentMax.ToString();
+            this.CalibrationPeriod = "0";
+            this.MeasurementLocationId = "0";
         }
 
         /// <summary>
@@ -331,8 +333,8 @@ namespace TedsBasic.ViewModel
             int plainTextInt = 0;
             var bitend = 0; //Index to tell where the decoding is up to as it moves along decoding each value.
             var bitstart = 0;
-            // Decoding starts at bit 8, but Encode starts writing at bit 80. Keep both offsets in
-            // step with how ComputeValue and FillData count bits.
+            // Decoding starts at bit 8, and Encode starts writing at bit 0: the reader returns the
+            // memory one byte later, after its operation code.
             bitstart = 8;
             // A field of width w covers bitstart through bitstart + w - 1. For example, 14 bits
             // starting at 8 end at 21, and the next field starts at 22.
@@ -368,9 +370,7 @@ namespace TedsBasic.ViewModel
             plainTextInt = Utilities.ComputeValue(bitend, bitstart);
             bitstart = bitend + 1;
             bitend = bitstart + 8 - 1;
-            // This extra 8-bit skip has no matching field in Encode. Encode goes straight from the
-            // 2-bit field to the minimum temperature, so the two layouts differ by 8 bits from
-            // this point on.
+            // The 8-bit template ID, which Encode writes after the 2-bit field.
             plainTextInt = Utilities.ComputeValue(bitend, bitstart);
             #region template data
             bitstart = bitend + 1;
@@ -502,7 +502,7 @@ namespace TedsBasic.ViewModel
             var bitstart = 0;
             int valNum = 0;
             Double val = 0;
-            bitstart = 80;
+            bitstart = 0;
 
             {
                 bitend = bitstart + 14 - 1;
@@ -549,6 +549,12 @@ namespace TedsBasic.ViewModel
             {
                 bitend = bitstart + 2 - 1;
                 valNum = 0;
+                Utilities.FillData(bitend, bitstart, valNum);
+                bitstart = bitend + 1;
+            }
+            {
+                bitend = bitstart + 8 - 1;
+                valNum = 37;
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }

@@ -328,6 +328,8 @@ namespace TedsBasic.ViewModel
             NominalCurrentExcitation = model.NominalCurrentExcitation.ToString();
             MaximumCurrentExcitation = model.MaximumCurrentExcitation.ToString();
             SelfHeatingConstant = model.SelfHeatingConstant.ToString();
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
 		}
 
 
@@ -544,7 +546,7 @@ namespace TedsBasic.ViewModel
 
 
             //manufacturerID
-            Initialize = 80;
+            Initialize = 0;
             Int32 last1 = Initialize + 14 - 1;
             data = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
             Utilities.FillData(last1, Initialize, data);
@@ -589,6 +591,11 @@ namespace TedsBasic.ViewModel
             last1 = Initialize + 2 - 1;
             // The two checksum bits are written as zero here.
             data = 0;
+            Utilities.FillData(last1, Initialize, data);
+            //template id
+            Initialize = last1 + 1;
+            last1 = Initialize + 8 - 1;
+            data = 38;
             Utilities.FillData(last1, Initialize, data);
 
             //min temp

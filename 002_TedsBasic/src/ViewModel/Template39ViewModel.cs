@@ -236,6 +236,8 @@ namespace TedsBasic.ViewModel
             ExcitationLevelMin = model.ExcitationLevelMin.ToString();
             ExcitationLevelMax = model.ExcitationLevelMax.ToString();
             PowerSupplyType = model.PowerSupplyType;
+            CalibrationPeriod = "0";
+            MeasurementLocationId = "0";
         }
 
         /// <summary>
@@ -323,7 +325,7 @@ namespace TedsBasic.ViewModel
             #endregion
             #region spare
             // Two reads skip 2 and then 8 more bits, so the template fields begin at bit 90. The
-            // encoder writes only the 2-bit spare, so the two layouts are not the same length.
+            // encoder writes the 2-bit spare and the template ID there.
             start = stop + 1;
             stop = start + 2 - 1;
             _intData = Utilities.ComputeValue(stop, start);
@@ -485,9 +487,9 @@ namespace TedsBasic.ViewModel
 
         /// <summary>
         /// Writes the header and template fields into GlobalData and returns its buffer. Fields are
-        /// packed contiguously in the same order as Decode, but here the header starts at bit 80:
-        /// manufacturer 80-93, model 94-108, letter 109-113, version 114-119, serial 120-143 and
-        /// checksum byte 144-151. Any field whose text does not parse throws a plain Exception,
+        /// packed contiguously in the same order as Decode, here from bit 0, one byte before Decode
+        /// reads it: manufacturer 0-13, model 14-28, letter 29-33, version 34-39, serial 40-63 and
+        /// checksum byte 64-71. Any field whose text does not parse throws a plain Exception,
         /// leaving the fields before it already written.
         /// </summary>
         public byte[] Encode()
@@ -500,7 +502,7 @@ namespace TedsBasic.ViewModel
 
             #endregion
             #region GlobalDataBits
-            start = 80;
+            start = 0;
             stop = start + 14 - 1;
             // The manufacturer id is converted to its packed code here; Decode maps it back.
             _intData = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
@@ -544,6 +546,12 @@ namespace TedsBasic.ViewModel
             start = stop + 1;
             stop = start + 2 - 1;
             _intData = 0x0;
+            Utilities.FillData(stop, start, _intData);
+            #endregion
+            #region TemplateID
+            start = stop + 1;
+            stop = start + 8 - 1;
+            _intData = 39;
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region TypeOfPhysicalMeasurand
