@@ -2,8 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Core.Services;
 using Xunit;
@@ -28,24 +30,41 @@ namespace TedsBasic.Tests
         }
     }
 
-    /// <summary>UpdaterService against the update server's stand-in, reached through the proxy setting.</summary>
+    /// <summary>
+    /// UpdaterService against the update server's stand-in, reached through the proxy setting and
+    /// answering over TLS with a certificate made for the test, which only this test trusts.
+    /// </summary>
     public class UpdaterServiceTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly Process _server;
         private readonly IWebProxy _proxy = WebRequest.DefaultWebProxy;
+        private readonly RemoteCertificateValidationCallback _validation = ServicePointManager.ServerCertificateValidationCallback;
 
         public UpdaterServiceTests()
         {
             Directory.CreateDirectory(Path.Combine(_folder, "teds"));
+            OpenSsl("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=updates.example");
+            OpenSsl("pkcs12 -export -inkey key.pem -in cert.pem -out cert.pfx -passout pass:teds -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
+            var thumbprint = new X509Certificate2(Path.Combine(_folder, "cert.pfx"), "teds").GetCertHashString();
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => certificate.GetCertHashString() == thumbprint;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var exe = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "UpdateServer.exe");
-            _server = Process.Start(new ProcessStartInfo(exe, "\"" + _folder + "\" " + port) { UseShellExecute = false });
+            _server = Process.Start(new ProcessStartInfo(exe, "\"" + _folder + "\" " + port + " \"" + Path.Combine(_folder, "cert.pfx") + "\" teds") { UseShellExecute = false });
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port + "/");
             WaitForServer(port);
+        }
+
+        private void OpenSsl(string arguments)
+        {
+            using (var openssl = Process.Start(new ProcessStartInfo("openssl", arguments) { WorkingDirectory = _folder, UseShellExecute = false, RedirectStandardError = true }))
+            {
+                openssl.StandardError.ReadToEnd();
+                openssl.WaitForExit();
+            }
         }
 
         private static void WaitForServer(int port)
@@ -69,6 +88,7 @@ namespace TedsBasic.Tests
         public void Dispose()
         {
             WebRequest.DefaultWebProxy = _proxy;
+            ServicePointManager.ServerCertificateValidationCallback = _validation;
             _server.Kill();
             Directory.Delete(_folder, true);
         }

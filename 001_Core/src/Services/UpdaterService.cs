@@ -59,7 +59,7 @@ namespace Core.Services
                 _numberOfFiles++;
                 if (_numberOfFiles == 1)
                 {
-                    wc.DownloadFileAsync(new Uri("http://updates.example/teds/np/" + "Core.dll"), "c.dll");
+                    wc.DownloadFileAsync(new Uri("https://updates.example/teds/np/" + "Core.dll"), "c.dll");
                 }
                 if (_numberOfFiles == 2)
                 {
@@ -72,7 +72,7 @@ namespace Core.Services
         {
             try
             {
-                var v = wc.DownloadString("http://updates.example/teds/" + sku + ".txt");
+                var v = wc.DownloadString("https://updates.example/teds/" + sku + ".txt");
                 Int32.TryParse(v, out _latestVersion);
             }
             catch (Exception)
@@ -88,8 +88,8 @@ namespace Core.Services
             {
                 if (UpdateAvailable())
                 {
-                    wc.DownloadFileAsync(new Uri("http://updates.example/teds/" + sku + "/" + "TedsBasic.exe"), "tb.exe");
-                    wc.DownloadFileAsync(new Uri("http://updates.example/teds/" + sku + "/" + "Core.dll"), "c.dll");
+                    wc.DownloadFileAsync(new Uri("https://updates.example/teds/" + sku + "/" + "TedsBasic.exe"), "tb.exe");
+                    wc.DownloadFileAsync(new Uri("https://updates.example/teds/" + sku + "/" + "Core.dll"), "c.dll");
                 }
             }
             catch (Exception)
