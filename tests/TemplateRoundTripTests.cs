@@ -438,7 +438,7 @@ namespace TedsBasic.Tests
         }
 
         [Fact]
-        public void Template33WritesItsWholeNumbersAsIntegers()
+        public void Template33WritesIntegerFieldsAndBothOutputPrecisions()
         {
             var t = Writer().Template33;
             t.Unit = 2;
@@ -471,6 +471,14 @@ namespace TedsBasic.Tests
             Near(350, r.BridgeElementImpedance, 0.1);
             Near(10, r.ExcitationLevelNominal, 0.1);
             AssertCalibration(r.CalibrationDate, r.CalibrationInitials, r.CalibrationPeriod, r.MeasurementLocationId, "180", "77");
+
+            t.ValuePrecision = 1;
+            t.MinimumElectricalOutput19 = "0";
+            t.MaximumElectricalOutput19 = "0.0065";
+            reader = TransferWhole(t.Encode);
+            reader.Template33.Decode();
+            Near(0, reader.Template33.MinimumElectricalOutput19, 1e-7);
+            Near(0.0065, reader.Template33.MaximumElectricalOutput19, 1e-7);
         }
 
         [Fact]

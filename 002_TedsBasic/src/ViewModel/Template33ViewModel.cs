@@ -651,13 +651,13 @@ namespace TedsBasic.ViewModel
                     _end = ((_begin + 19) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, test).ToString();
+                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, test).ToString();
 
                     _begin = _end + 1;
                     _end = ((_begin + 19) - 1);
                     test = Utilities.ComputeValue(_end, _begin);
 
-                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.0000000025, test).ToString();
+                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, test).ToString();
                     break;
 
                 case 2:
@@ -871,7 +871,7 @@ namespace TedsBasic.ViewModel
                         throw new Exception();
                     }
                     _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.00655, 0.0000000025, _data4);
+                    _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
                     Utilities.FillData(_end, _begin, (int)(_data2));
 
                     _begin = _end + 1;
@@ -881,7 +881,7 @@ namespace TedsBasic.ViewModel
                         throw new Exception();
                     }
                     _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.00655, 0.0000000025, _data4);
+                    _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
                     Utilities.FillData(_end, _begin, (int)(_data2));
                     break;
 
