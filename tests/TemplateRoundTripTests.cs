@@ -243,6 +243,11 @@ namespace TedsBasic.Tests
             Assert.Equal(2, r.SensitivityDirection);
             Assert.Equal("12", r.MeasurementLocationId);
             Assert.Equal("LAB/X", r.Producer.TrimEnd());
+
+            t.SensitivityAtRefCondition = "0.0003";
+            reader = Transfer(t.Encode, 101);
+            reader.Template101.Decode();
+            Near(0.0003, reader.Template101.SensitivityAtRefCondition, 0.0003 * 0.0002);
         }
 
         [Fact]

@@ -948,7 +948,7 @@ namespace TedsBasic.ViewModel
             start = stop + 16 - 1;
             numInFields = Utilities.ComputeValue(start, stop);
             realNum = Utilities.ConRelRes(0.0001, 0.0001, numInFields);
-            this.SensitivityAtRefCondition = realNum.ToString("F3");
+            this.SensitivityAtRefCondition = realNum.ToString("F8");
 
             stop = start + 1;
             start = stop + 8 - 1;
