@@ -352,8 +352,8 @@ namespace Core.Common
 
 		public static int InvConRes(double start, double tolerance, double conres)
 		{
-			// Rounding to the nearest count means a result of 3.9999 from floating
-			// error yields 4, as ConRes encoded it.
+			// Rounding to the nearest count turns a result of 3.9999 from floating error into 4,
+			// the count that ConRes was given.
 			return (int)Math.Round((conres - start) / tolerance);
 		}
 
