@@ -973,64 +973,64 @@ namespace Core.Common
 				switch (i)
 				{
 					case 0:
-						encodedChar = (long)(initials[0] & 0x01F);
+						encodedChar = initials[0] & 0x01F;
 						break;
 					case 1:
-						encodedChar = (long)((initials[0] >> 5) & 0x01F);
+						encodedChar = (initials[0] >> 5) & 0x01F;
 						break;
 					case 2:
-						encodedChar = (long)((initials[0] >> 10) & 0x01F);
+						encodedChar = (initials[0] >> 10) & 0x01F;
 						break;
 					case 3:
-						encodedChar = (long)((initials[0] >> 15) & 0x01F);
+						encodedChar = (initials[0] >> 15) & 0x01F;
 						break;
 					case 4:
-						encodedChar = (long)((initials[0] >> 20) & 0x01F);
+						encodedChar = (initials[0] >> 20) & 0x01F;
 						break;
 					case 5:
-						encodedChar = (long)(initials[1] & 0x01F);
+						encodedChar = initials[1] & 0x01F;
 						break;
 					case 6:
-						encodedChar = (long)((initials[1] >> 5) & 0x01F);
+						encodedChar = (initials[1] >> 5) & 0x01F;
 						break;
 					case 7:
-						encodedChar = (long)((initials[1] >> 10) & 0x01F);
+						encodedChar = (initials[1] >> 10) & 0x01F;
 						break;
 					case 8:
-						encodedChar = (long)((initials[1] >> 15) & 0x01F);
+						encodedChar = (initials[1] >> 15) & 0x01F;
 						break;
 					case 9:
-						encodedChar = (long)((initials[1] >> 20) & 0x01F);
+						encodedChar = (initials[1] >> 20) & 0x01F;
 						break;
 					case 10:
-						encodedChar = (long)(initials[2] & 0x01F);
+						encodedChar = initials[2] & 0x01F;
 						break;
 					case 11:
-						encodedChar = (long)((initials[2] >> 5) & 0x01F);
+						encodedChar = (initials[2] >> 5) & 0x01F;
 						break;
 					case 12:
-						encodedChar = (long)((initials[2] >> 10) & 0x01F);
+						encodedChar = (initials[2] >> 10) & 0x01F;
 						break;
 					case 13:
-						encodedChar = (long)((initials[2] >> 15) & 0x01F);
+						encodedChar = (initials[2] >> 15) & 0x01F;
 						break;
 					case 14:
-						encodedChar = (long)((initials[2] >> 20) & 0x01F);
+						encodedChar = (initials[2] >> 20) & 0x01F;
 						break;
 					case 15:
-						encodedChar = (long)(initials[3] & 0x01F);
+						encodedChar = initials[3] & 0x01F;
 						break;
 					case 16:
-						encodedChar = (long)((initials[3] >> 5) & 0x01F);
+						encodedChar = (initials[3] >> 5) & 0x01F;
 						break;
 					case 17:
-						encodedChar = (long)((initials[3] >> 10) & 0x01F);
+						encodedChar = (initials[3] >> 10) & 0x01F;
 						break;
 					case 18:
-						encodedChar = (long)((initials[3] >> 15) & 0x01F);
+						encodedChar = (initials[3] >> 15) & 0x01F;
 						break;
 					case 19:
-						encodedChar = (long)((initials[3] >> 20) & 0x01F);
+						encodedChar = (initials[3] >> 20) & 0x01F;
 						break;
 				}
 
@@ -1294,7 +1294,7 @@ namespace Core.Common
 				// Example: if Data[stop..stop+2] is 1,0,1, the result is 1 + 0*2 + 1*4 = 5. Spans
 				// over 31 bits overflow int.
 				pow = (int)Math.Pow(2, i);
-				number = number + (int)(GlobalData.Data[stop + i] * pow);
+				number = number + GlobalData.Data[stop + i] * pow;
 			}
 			return number;
 		}

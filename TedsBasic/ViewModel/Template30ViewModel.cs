@@ -535,7 +535,7 @@ namespace TedsBasic.ViewModel
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
             // Six bits, so 0 to 63. This is an index into UnitsCollection.
-            PhysicalMeasurand = (int)(Utilities.ComputeValue(_bits, _tempbits));
+            PhysicalMeasurand = Utilities.ComputeValue(_bits, _tempbits);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 32) - 1;
             // Thirty-two bits read as a single-precision float rather than as an integer.
@@ -546,7 +546,7 @@ namespace TedsBasic.ViewModel
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
             // Two bits. Its value selects between the 11-bit and 32-bit voltage fields.
-            ElectricalValuePrecision = (int)(Utilities.ComputeValue(_bits, _tempbits));
+            ElectricalValuePrecision = Utilities.ComputeValue(_bits, _tempbits);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 11) - 1;
             i = Utilities.ComputeValue(_bits, _tempbits);
@@ -565,7 +565,7 @@ namespace TedsBasic.ViewModel
             MaximumVoltageOutput32 = (Utilities.ComputeSingle(_bits, _tempbits)).ToString();
             _tempbits = _bits + 1;
             _bits = (_tempbits + 1) - 1;
-            Acdc = (int)(Utilities.ComputeValue(_bits, _tempbits));
+            Acdc = Utilities.ComputeValue(_bits, _tempbits);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 12) - 1;
             i = Utilities.ComputeValue(_bits, _tempbits);
@@ -579,7 +579,7 @@ namespace TedsBasic.ViewModel
             ResponseTime = (Utilities.ConRelRes(0.000001, 7.9, i)).ToString();
             _tempbits = _bits + 1;
             _bits = (_tempbits + 1) - 1;
-            PowerRequirements = (int)(Utilities.ComputeValue(_bits, _tempbits));
+            PowerRequirements = Utilities.ComputeValue(_bits, _tempbits);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
             i = Utilities.ComputeValue(_bits, _tempbits);
@@ -596,7 +596,7 @@ namespace TedsBasic.ViewModel
             PowerSupplyLevelMax = (Utilities.ConRes(0.1, 51.1, i)).ToString();
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
-            PowerSupplyType = (int)(Utilities.ComputeValue(_bits, _tempbits));
+            PowerSupplyType = Utilities.ComputeValue(_bits, _tempbits);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
             i = Utilities.ComputeValue(_bits, _tempbits);

@@ -510,31 +510,31 @@ namespace TedsBasic.ViewModel
             // The id goes through EncodeManufacturer so that Decode's ManufacturerCodeToId can map
             // it back.
             tempInt32 = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Model Number
             startBit = endBit + 1;
             endBit = startBit + 15 - 1;
             tempInt32 = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Version Letter
             startBit = endBit + 1;
             endBit = startBit + 5 - 1;
-            tempInt32 = (int)Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            tempInt32 = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Version Number
             startBit = endBit + 1;
             endBit = startBit + 6 - 1;
             tempInt32 = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Serial Number
             startBit = endBit + 1;
             endBit = startBit + 24 - 1;
             tempInt32 = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Checksum Start
             startBit = endBit + 1;
@@ -544,21 +544,21 @@ namespace TedsBasic.ViewModel
             // encoding. Code that reads them depends on this running first.
             GlobalData.ChecksumStart = endBit;
             GlobalData.ChecksumStop = startBit;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Checksum
             startBit = endBit + 1;
             endBit = startBit + 2 - 1;
             // The 2-bit checksum field is written as 0 here.
             tempInt32 = 0;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Checksum Stop
             startBit = endBit + 1;
             endBit = startBit + 8 - 1;
             // The template ID.
             tempInt32 = 31;
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Unit *****************************************************************
             startBit = endBit + 1;
@@ -629,7 +629,7 @@ namespace TedsBasic.ViewModel
             // same bounds as ConRelRes in Decode.
             tempInt32 = Utilities.InvConRelRes(0.000001, 7.9, tempDouble64);
 
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Loop-Powered *********************************************************
             startBit = endBit + 1;
@@ -649,7 +649,7 @@ namespace TedsBasic.ViewModel
             // Quantised to a 9-bit code with the 0.1 and 51.1 bounds, which are the same as ConRes
             // in Decode.
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Maximum Compliance ***************************************************
             startBit = endBit + 1;
@@ -662,7 +662,7 @@ namespace TedsBasic.ViewModel
             tempDouble64 = outMaximumCompliance;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Power-Supply Level Nominal *******************************************
             startBit = endBit + 1;
@@ -675,7 +675,7 @@ namespace TedsBasic.ViewModel
             tempDouble64 = outPowerSupplyLevelNominal;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Power-Supply Level Min ***********************************************
             startBit = endBit + 1;
@@ -688,7 +688,7 @@ namespace TedsBasic.ViewModel
             tempDouble64 = outPowerSupplyLevelMin;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Power-Supply Level Max ***********************************************
             startBit = endBit + 1;
@@ -701,7 +701,7 @@ namespace TedsBasic.ViewModel
             tempDouble64 = outPowerSupplyLevelMax;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
 
             // Power-Supply Type ****************************************************
             startBit = endBit + 1;
@@ -721,19 +721,19 @@ namespace TedsBasic.ViewModel
 
             tempInt32 = Utilities.InvConRelRes(0.000001, 2, tempDouble64);
 
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
             #region TemplateCalibrationDataset和MeasurementLocationIDDataSet
             int tempInt;
             // Calibration Date
             startBit = endBit + 1;
             endBit = startBit + 16 - 1;
             tempInt32 = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
             // Calibration Initials
             startBit = endBit + 1;
             endBit = startBit + 15 - 1;
             tempInt32 = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(endBit, startBit, (int)tempInt32);
+            Utilities.FillData(endBit, startBit, tempInt32);
             // Calibration Period
             startBit = endBit + 1;
             endBit = startBit + 12 - 1;

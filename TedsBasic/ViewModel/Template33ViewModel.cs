@@ -515,17 +515,17 @@ namespace TedsBasic.ViewModel
         {
             return new Core.Model.Template33()
             {
-                Unit = (int)Unit,
+                Unit = Unit,
                 MinimumPhysicalValue = float.Parse(MinimumPhysicalValue),
                 MaximumPhysicalValue = float.Parse(MaximumPhysicalValue),
-                ValuePrecision = (int)ValuePrecision,
+                ValuePrecision = ValuePrecision,
                 MinimumElectricalOutput11 = float.Parse(MinimumElectricalOutput11),
                 MaximumElectricalOutput11 = float.Parse(MaximumElectricalOutput11),
                 MinimumElectricalOutput19 = float.Parse(MinimumElectricalOutput19),
                 MaximumElectricalOutput19 = float.Parse(MaximumElectricalOutput19),
                 MinimumElectricalOutput32 = float.Parse(MinimumElectricalOutput32),
                 MaximumElectricalOutput32 = float.Parse(MaximumElectricalOutput32),
-                BridgeType = (int)BridgeType,
+                BridgeType = BridgeType,
                 BridgeElementImpedance = float.Parse(BridgeElementImpedance),
                 ResponseTime = float.Parse(ResponseTime),
                 ExciationLevelNominal = float.Parse(ExcitationLevelNominal),
@@ -764,27 +764,27 @@ namespace TedsBasic.ViewModel
             _begin = 0;
             _end = (_begin + 14) - 1;
             _data1 = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(_end, _begin, (int)(_data1));
+            Utilities.FillData(_end, _begin, _data1);
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
             _data2 = (_parent.BasicTeds.ModelNumber);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 5) - 1;
             _data3 = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(_end, _begin, (int)(_data3));
+            Utilities.FillData(_end, _begin, _data3);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
             _data2 = (_parent.BasicTeds.VersionNumber);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 24) - 1;
             _data2 = (_parent.BasicTeds.SerialNumber);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
@@ -793,26 +793,26 @@ namespace TedsBasic.ViewModel
             _data2 = 80;
             Core.Common.GlobalData.ChecksumStart = _end;
             Core.Common.GlobalData.ChecksumStop = _begin;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
             //checksum
 
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = 0;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
             // Template identifier. For this template it must be 33, or a reader will parse the
             // rest with the wrong layout.
             _data2 = 33;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
             // Unit index goes in bits 82-87, so at most 64 units fit; the list here has 46.
             _data2 = Unit;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 32) - 1;
@@ -833,7 +833,7 @@ namespace TedsBasic.ViewModel
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = ValuePrecision;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             // Only the pair for the chosen precision is written. If the other pairs hold invalid
             // text, nothing fails here.
@@ -850,7 +850,7 @@ namespace TedsBasic.ViewModel
                     // integer reflects the float-rounded value, not the typed decimal.
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, (int)(_data2));
+                    Utilities.FillData(_end, _begin, _data2);
 
                     _begin = _end + 1;
                     _end = (_begin + 11) - 1;
@@ -860,7 +860,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, (int)(_data2));
+                    Utilities.FillData(_end, _begin, _data2);
                     break;
 
                 case 1:
@@ -872,7 +872,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
-                    Utilities.FillData(_end, _begin, (int)(_data2));
+                    Utilities.FillData(_end, _begin, _data2);
 
                     _begin = _end + 1;
                     _end = (_begin + 19) - 1;
@@ -882,7 +882,7 @@ namespace TedsBasic.ViewModel
                     }
                     _data4 = _data5;
                     _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
-                    Utilities.FillData(_end, _begin, (int)(_data2));
+                    Utilities.FillData(_end, _begin, _data2);
                     break;
 
                 case 2:
@@ -907,7 +907,7 @@ namespace TedsBasic.ViewModel
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
             _data2 = BridgeType;
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 18) - 1;
@@ -920,7 +920,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
@@ -931,7 +931,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRelRes(0.000001, 0.15, _data4);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -942,7 +942,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -953,7 +953,7 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
@@ -964,18 +964,18 @@ namespace TedsBasic.ViewModel
             }
             _data4 = _data4;
             _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 16) - 1;
             _data2 = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
             // Three letters at 5 bits each fill this 15-bit field.
             _data2 = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(_end, _begin, (int)(_data2));
+            Utilities.FillData(_end, _begin, _data2);
 
             _begin = _end + 1;
             _end = (_begin + 12) - 1;
@@ -985,7 +985,7 @@ namespace TedsBasic.ViewModel
                 throw new Exception();
             }
             _data4 = _data6;
-            Utilities.FillData(_end, _begin, (int)(_data6));
+            Utilities.FillData(_end, _begin, _data6);
 
             _begin = _end + 1;
             _end = (_begin + 11) - 1;
@@ -994,7 +994,7 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            Utilities.FillData(_end, _begin, (int)(_data7));
+            Utilities.FillData(_end, _begin, _data7);
             // Records the last bit index written, which marks the end of the used part of the
             // buffer, for later stages such as checksum calculation.
             Core.Common.GlobalData.Bits = _end;

@@ -512,7 +512,7 @@ namespace TedsBasic.ViewModel
             }
             {
                 bitend = bitstart + 15 - 1;
-                valNum = (int)_parent.BasicTeds.ModelNumber;
+                valNum = _parent.BasicTeds.ModelNumber;
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -524,13 +524,13 @@ namespace TedsBasic.ViewModel
             }
             {
                 bitend = bitstart + 6 - 1;
-                valNum = (int)_parent.BasicTeds.VersionNumber;
+                valNum = _parent.BasicTeds.VersionNumber;
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
             {
                 bitend = bitstart + 24 - 1;
-                valNum = (int)_parent.BasicTeds.SerialNumber;
+                valNum = _parent.BasicTeds.SerialNumber;
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }

@@ -348,14 +348,14 @@ namespace TedsBasic.ViewModel
             _floatData = 0;
             start = stop + 1;
             stop = start + 32 - 1;
-            _floatData = (Single)Utilities.ComputeSingle(stop, start);
+            _floatData = Utilities.ComputeSingle(stop, start);
             MinimumPhysicalValue = _floatData.ToString();
             #endregion
             #region MaximumPhysicalValue
             _floatData = 0;
             start = stop + 1;
             stop = start + 32 - 1;
-            _floatData = (Single)Utilities.ComputeSingle(stop, start);
+            _floatData = Utilities.ComputeSingle(stop, start);
             MaximumPhysicalValue = _floatData.ToString();
             #endregion
             #region ElectricalValuePrecision
