@@ -59,7 +59,7 @@ namespace Core.Services
                 _numberOfFiles++;
                 if (_numberOfFiles == 1)
                 {
-                    wc.DownloadFileAsync(new Uri("https://updates.example/teds/np/" + "Core.dll"), "c.dll");
+                    wc.DownloadFileAsync(new Uri("https://updates.example/teds/" + sku + "/" + "Core.dll"), "c.dll");
                 }
                 if (_numberOfFiles == 2)
                 {

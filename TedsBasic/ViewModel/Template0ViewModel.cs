@@ -430,38 +430,32 @@ namespace TedsBasic.ViewModel
 
             #region Position 178 -193 - Sensitivity at ref cond
             finishPosition = finishPosition + 16;
-            var sens = 0d;
-            if (!Double.TryParse(SensitivityAtRefCondition, out sens))
+            if (!Double.TryParse(SensitivityAtRefCondition, out check))
             {
                 // A parse failure throws a bare Exception. WriteBase does not catch it, so the
                 // write is aborted before anything is sent.
                 throw new Exception();
             }
-            check = sens;
             value = Utilities.InvConRelRes(0.0001, 0.0001, check);
             Utilities.FillData((finishPosition + 15), finishPosition, value);
             #endregion
 
             #region Position 194 - 201 - Reference frequency
             finishPosition = finishPosition + 16;
-            var referenceFrequency = 0d;
-            if (!Double.TryParse(ReferenceFrequency, out referenceFrequency))
+            if (!Double.TryParse(ReferenceFrequency, out check))
             {
                 throw new Exception();
             }
-            check = referenceFrequency;
             value = Utilities.InvConRelRes(10, 0.015, check);
             Utilities.FillData((finishPosition + 7), finishPosition, value);
             #endregion
 
             #region 202 - 213 - High pass cut off freq
             finishPosition = finishPosition + 8;
-            var hpass = 0d;
-            if (!Double.TryParse(HighPassCutOffFrequency, out hpass))
+            if (!Double.TryParse(HighPassCutOffFrequency, out check))
             {
                 throw new Exception();
             }
-            check = hpass;
             value = Utilities.InvConRelRes(0.01, 0.001, check);
             Utilities.FillData((finishPosition + 11), finishPosition, value);
             #endregion

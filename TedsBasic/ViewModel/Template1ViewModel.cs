@@ -502,26 +502,22 @@ namespace TedsBasic.ViewModel
             //Sensitivity @ Ref condition
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 16 - 1;
-            double result = 0;
             // Any field text that fails to parse in the current culture throws a bare Exception.
             // Fields written before it remain in GlobalData.
-            if (!double.TryParse(SensitivityAtRefCondition, out result))
+            if (!double.TryParse(SensitivityAtRefCondition, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = result;
             iValue = Utilities.InvConRelRes(0.0001, 0.0001, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             //Reference frequency
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 8 - 1;
-            double test = 0;
-            if (!double.TryParse(ReferenceFrequency, out test))
+            if (!double.TryParse(ReferenceFrequency, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test;
             // The constants here must stay identical to those in Decode, or a value read back from
             // the chip changes after a round trip.
             iValue = Utilities.InvConRelRes(8.0, 0.015, dblVal);
@@ -530,12 +526,10 @@ namespace TedsBasic.ViewModel
             //High pass cut off frequency
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 12 - 1;
-            double test1 = 0;
-            if (!double.TryParse(HighPassCutOffFrequency, out test1))
+            if (!double.TryParse(HighPassCutOffFrequency, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test1;
             iValue = Utilities.InvConRelRes(0.01, 0.0015, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
@@ -549,61 +543,50 @@ namespace TedsBasic.ViewModel
             //Low pass cut off frequency
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 12 - 1;
-            double test3 = 0;
-            if (!double.TryParse(LowPassCutOffFrequency, out test3))
+            if (!double.TryParse(LowPassCutOffFrequency, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test3;
             iValue = Utilities.InvConRelRes(20.0, 0.0015, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             //Resonance frequency
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 9 - 1;
-            double test4 = 0;
-            if (!double.TryParse(ResonanceFrequency, out test4))
+            if (!double.TryParse(ResonanceFrequency, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test4;
             iValue = Utilities.InvConRelRes(100.0, 0.01, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             //Quality factor @FRes
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 8 - 1;
-            double test5 = 0;
-            if (!double.TryParse(QualityFactorAtFRes, out test5))
+            if (!double.TryParse(QualityFactorAtFRes, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test5;
             iValue = Utilities.InvConRelRes(0.3, 0.03, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             //Amplitude slope
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 7 - 1;
-            double test6 = 0;
-            if (!double.TryParse(AmplitudeSlope, out test6))
+            if (!double.TryParse(AmplitudeSlope, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test6;
             iValue = Utilities.InvConRelRes(0.85, 0.001, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             //Phase correction @Fref
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 6 - 1;
-            double test7 = 0;
-            if (!double.TryParse(PhaseCorrectionAtFref, out test7))
+            if (!double.TryParse(PhaseCorrectionAtFref, out dblVal))
             {
                 throw new Exception();
             }
-            double test8 = test7;
-            dblVal = test8;
             // This must use the inverse of ConRes with the same -3.2 and 0.1 that Decode uses.
             iValue = Utilities.InvConRes(-3.2, 0.1, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
@@ -611,12 +594,10 @@ namespace TedsBasic.ViewModel
             //Temperature coefficient
             TMPLOffset = EndLocation + 1;
             EndLocation = TMPLOffset + 9 - 1;
-            double test9 = 0;
-            if (!double.TryParse(TemperatureCoefficient, out test9))
+            if (!double.TryParse(TemperatureCoefficient, out dblVal))
             {
                 throw new Exception();
             }
-            dblVal = test9;
             iValue = Utilities.InvConRelRes(0.000001, 0.01, dblVal);
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
@@ -631,13 +612,10 @@ namespace TedsBasic.ViewModel
             TMPLOffset = EndLocation + 1;
             // Bits 187..195. A 9-bit field holds location numbers 0..511.
             EndLocation = TMPLOffset + 9 - 1;
-            int test10 = 0;
-            if (!int.TryParse(MeasurementLocationId, out test10))
+            if (!int.TryParse(MeasurementLocationId, out iValue))
             {
                 throw new Exception();
             }
-            dblVal = test10;
-            iValue = test10;
             Utilities.FillData(EndLocation, TMPLOffset, iValue);
 
             // Marks bit 195 as the last bit written.

@@ -790,14 +790,12 @@ namespace TedsBasic.ViewModel
                 case 0:
                     to = bo + 1;
                     bo = to + 16 - 1;
-                    double sensitivity;
                     // TryParse uses the current culture, as ToString did in Decode. Text written
                     // under one culture may fail to parse under another.
-                    if (!double.TryParse(SensitivityAtRefCondition, out sensitivity))
+                    if (!double.TryParse(SensitivityAtRefCondition, out tempDouble))
                     {
                         throw new Exception();
                     }
-                    tempDouble = sensitivity;
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
                     Utilities.FillData(bo, to, temp);
                     break;
@@ -814,23 +812,19 @@ namespace TedsBasic.ViewModel
                     Utilities.FillData(bo, to, temp);
                     to = bo + 1;
                     bo = to + 16 - 1;
-                    double lowSensitivity;
-                    if (!double.TryParse(LowSensitivityAtRefCondition, out lowSensitivity))
+                    if (!double.TryParse(LowSensitivityAtRefCondition, out tempDouble))
                     {
                         throw new Exception();
                     }
-                    tempDouble = lowSensitivity;
 
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
                     Utilities.FillData(bo, to, temp);
                     to = bo + 1;
                     bo = to + 16 - 1;
-                    double highSensitivity;
-                    if (!double.TryParse(HighSensitivityAtRefCondition, out highSensitivity))
+                    if (!double.TryParse(HighSensitivityAtRefCondition, out tempDouble))
                     {
                         throw new Exception();
                     }
-                    tempDouble = highSensitivity;
 
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
                     Utilities.FillData(bo, to, temp);
@@ -840,12 +834,10 @@ namespace TedsBasic.ViewModel
             }
             to = bo + 1;
             bo = to + 8 - 1;
-            double referenceFrequency;
-            if (!double.TryParse(ReferenceFrequency, out referenceFrequency))
+            if (!double.TryParse(ReferenceFrequency, out tempDouble))
             {
                 throw new Exception();
             }
-            tempDouble = referenceFrequency;
             temp = Utilities.InvConRelRes(0.35, 0.0175, tempDouble);
             Utilities.FillData(bo, to, temp);
             to = bo + 1;
@@ -865,12 +857,10 @@ namespace TedsBasic.ViewModel
                 case 1:
                     to = bo + 1;
                     bo = to + 10 - 1;
-                    double testGain;
-                    if (!double.TryParse(TestGain, out testGain))
+                    if (!double.TryParse(TestGain, out tempDouble))
                     {
                         throw new Exception();
                     }
-                    tempDouble = testGain;
                     // InvConRes with 0.0 and 0.1 mirrors the ConRes call in Decode.
                     temp = Utilities.InvConRes(0.0, 0.1, tempDouble);
                     Utilities.FillData(bo, to, temp);
@@ -994,7 +984,6 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            tempDouble = calibrationPeriod;
             Utilities.FillData(bo, to, calibrationPeriod);
             to = bo + 1;
             bo = to + 11 - 1;
@@ -1003,7 +992,6 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            tempDouble = id;
             Utilities.FillData(bo, to, id);
 
             // Records the last bit index written, which is the inclusive end of the location

@@ -707,24 +707,20 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, ElectricalValuePrecision);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 11) - 1;
-            double d;
-            if (!double.TryParse(MinimumVoltageOutput11, out d))
+            if (!double.TryParse(MinimumVoltageOutput11, out temp))
             {
                 throw new Exception();
             }
-            temp = d;
             // InvConRes takes the same -20.5 to 20.4 limits that Decode passes to ConRes, so a
             // value survives a decode/encode round trip up to the field's resolution.
             _mask = Utilities.InvConRes(-20.5, 20.4, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 11) - 1;
-            double d1;
-            if (!double.TryParse(MaximumVoltageOutput11, out d1))
+            if (!double.TryParse(MaximumVoltageOutput11, out temp))
             {
                 throw new Exception();
             }
-            temp = d1;
             _mask = Utilities.InvConRes(-20.5, 20.4, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
@@ -748,23 +744,19 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, Acdc);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 12) - 1;
-            double d2;
-            if (!double.TryParse(SensorOutputImpendance, out d2))
+            if (!double.TryParse(SensorOutputImpendance, out temp))
             {
                 throw new Exception();
             }
-            temp = d2;
             // The limits must match the ConRelRes call in Decode.
             _mask = Utilities.InvConRelRes(1, 1100000, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
-            double d3;
-            if (!double.TryParse(ResponseTime, out d3))
+            if (!double.TryParse(ResponseTime, out temp))
             {
                 throw new Exception();
             }
-            temp = d3;
             _mask = Utilities.InvConRelRes(0.000001, 7.9, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
@@ -772,32 +764,26 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, PowerRequirements);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
-            double d4;
-            if (!double.TryParse(PowerSupplyLevelNominal, out d4))
+            if (!double.TryParse(PowerSupplyLevelNominal, out temp))
             {
                 throw new Exception();
             }
-            temp = d4;
             _mask = Utilities.InvConRes(0.1, 51.1, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
-            double d5;
-            if (!double.TryParse(PowerSupplyLevelMin, out d5))
+            if (!double.TryParse(PowerSupplyLevelMin, out temp))
             {
                 throw new Exception();
             }
-            temp = d5;
             _mask = Utilities.InvConRes(0.1, 51.1, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
-            double d6;
-            if (!double.TryParse(PowerSupplyLevelMax, out d6))
+            if (!double.TryParse(PowerSupplyLevelMax, out temp))
             {
                 throw new Exception();
             }
-            temp = d6;
             _mask = Utilities.InvConRes(0.1, 51.1, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
@@ -805,12 +791,10 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, PowerSupplyType);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
-            double d9;
-            if (!double.TryParse(MaxCurrentAtNomPower, out d9))
+            if (!double.TryParse(MaxCurrentAtNomPower, out temp))
             {
                 throw new Exception();
             }
-            temp = d9;
             _mask = Utilities.InvConRes(0.000001, 0.13, temp);
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
@@ -824,24 +808,22 @@ namespace TedsBasic.ViewModel
             Utilities.FillData(_bits, _tempbits, _mask);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 12) - 1;
-            int d7;
+            int calibrationPeriod;
             // Must parse as an integer. Text such as "1.5", which Decode never produces, throws
             // here.
-            if (!int.TryParse(CalibrationPeriod, out d7))
+            if (!int.TryParse(CalibrationPeriod, out calibrationPeriod))
             {
                 throw new Exception();
             }
-            temp = d7;
-            Utilities.FillData(_bits, _tempbits, d7);
+            Utilities.FillData(_bits, _tempbits, calibrationPeriod);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 11) - 1;
-            int d8;
-            if (!int.TryParse(MeasurementLocationId, out d8))
+            int measurementLocationId;
+            if (!int.TryParse(MeasurementLocationId, out measurementLocationId))
             {
                 throw new Exception();
             }
-            temp = d8;
-            Utilities.FillData(_bits, _tempbits, d8);
+            Utilities.FillData(_bits, _tempbits, measurementLocationId);
             // Records the last bit written so that later steps know where the packed data ends.
             GlobalData.Bits = _bits;
             return GlobalData.Data;

@@ -639,12 +639,10 @@ namespace TedsBasic.ViewModel
             // Minimum Compliance ***************************************************
             startBit = endBit + 1;
             endBit = startBit + 9 - 1;
-            double outMinimumCompliance = 0;
-            if (!Double.TryParse(this.MinimumCompliance, out outMinimumCompliance))
+            if (!Double.TryParse(this.MinimumCompliance, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outMinimumCompliance;
 
             // Quantised to a 9-bit code with the 0.1 and 51.1 bounds, which are the same as ConRes
             // in Decode.
@@ -654,12 +652,10 @@ namespace TedsBasic.ViewModel
             // Maximum Compliance ***************************************************
             startBit = endBit + 1;
             endBit = startBit + 9 - 1;
-            double outMaximumCompliance = 0;
-            if (!Double.TryParse(this.MaximumCompliance, out outMaximumCompliance))
+            if (!Double.TryParse(this.MaximumCompliance, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outMaximumCompliance;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
             Utilities.FillData(endBit, startBit, tempInt32);
@@ -667,12 +663,10 @@ namespace TedsBasic.ViewModel
             // Power-Supply Level Nominal *******************************************
             startBit = endBit + 1;
             endBit = startBit + 9 - 1;
-            double outPowerSupplyLevelNominal = 0;
-            if (!Double.TryParse(this.PowerSupplyLevelNominal, out outPowerSupplyLevelNominal))
+            if (!Double.TryParse(this.PowerSupplyLevelNominal, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outPowerSupplyLevelNominal;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
             Utilities.FillData(endBit, startBit, tempInt32);
@@ -680,12 +674,10 @@ namespace TedsBasic.ViewModel
             // Power-Supply Level Min ***********************************************
             startBit = endBit + 1;
             endBit = startBit + 9 - 1;
-            double outPowerSupplyLevelMin = 0;
-            if (!Double.TryParse(this.PowerSupplyLevelMin, out outPowerSupplyLevelMin))
+            if (!Double.TryParse(this.PowerSupplyLevelMin, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outPowerSupplyLevelMin;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
             Utilities.FillData(endBit, startBit, tempInt32);
@@ -693,12 +685,10 @@ namespace TedsBasic.ViewModel
             // Power-Supply Level Max ***********************************************
             startBit = endBit + 1;
             endBit = startBit + 9 - 1;
-            double outPowerSupplyLevelMax = 0;
-            if (!Double.TryParse(this.PowerSupplyLevelMax, out outPowerSupplyLevelMax))
+            if (!Double.TryParse(this.PowerSupplyLevelMax, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outPowerSupplyLevelMax;
 
             tempInt32 = Utilities.InvConRes(0.1, 51.1, tempDouble64);
             Utilities.FillData(endBit, startBit, tempInt32);
@@ -712,12 +702,10 @@ namespace TedsBasic.ViewModel
             // Max Current **********************************************************
             startBit = endBit + 1;
             endBit = startBit + 6 - 1;
-            double outMaxCurrent = 0;
-            if (!Double.TryParse(this.MaxCurrent, out outMaxCurrent))
+            if (!Double.TryParse(this.MaxCurrent, out tempDouble64))
             {
                 throw new Exception();
             }
-            tempDouble64 = outMaxCurrent;
 
             tempInt32 = Utilities.InvConRelRes(0.000001, 2, tempDouble64);
 

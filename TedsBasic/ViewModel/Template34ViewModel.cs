@@ -545,10 +545,8 @@ namespace TedsBasic.ViewModel
 
             start = len + 1;
             len = start + 11 - 1;
-            double dres1 = 0;
-            if (!double.TryParse(this.ElectricalOutputAtNegativeFullScale11, out dres1))
+            if (!double.TryParse(this.ElectricalOutputAtNegativeFullScale11, out dres))
                 throw new Exception();
-            dres = dres1;
             // The value is converted back to its 11-bit code over -1 to 1. This is the inverse of
             // the ConRes call in Decode.
             res = Utilities.InvConRes(-1, 1, dres);
@@ -556,10 +554,8 @@ namespace TedsBasic.ViewModel
 
             start = len + 1;
             len = start + 11 - 1;
-            double dres2 = 0;
-            if (!double.TryParse(this.ElectricalOutputAtPositiveFullScale11, out dres2))
+            if (!double.TryParse(this.ElectricalOutputAtPositiveFullScale11, out dres))
                 throw new Exception();
-            dres = dres2;
             res = Utilities.InvConRes(-1, 1, dres);
             Utilities.FillData(len, start, res);
 
@@ -579,64 +575,50 @@ namespace TedsBasic.ViewModel
 
             start = len + 1;
             len = start + 6 - 1;
-            double dres5 = 0;
-            if (!double.TryParse(this.ResponseTime, out dres5))
+            if (!double.TryParse(this.ResponseTime, out dres))
                 throw new Exception();
-            dres = dres5;
             res = Utilities.InvConRelRes(0.000001, 7.9, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 8 - 1;
-            double dres6 = 0;
-            if (!double.TryParse(this.ExcitationAmplitudeNominal, out dres6))
+            if (!double.TryParse(this.ExcitationAmplitudeNominal, out dres))
                 throw new Exception();
-            dres = dres6;
             res = Utilities.InvConRes(0.1, 25.5, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 8 - 1;
-            double dres7 = 0;
-            if (!double.TryParse(this.ExcitationAmplitudeMax, out dres7))
+            if (!double.TryParse(this.ExcitationAmplitudeMax, out dres))
                 throw new Exception();
-            dres = dres7;
             res = Utilities.InvConRes(0.1, 25.5, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 12 - 1;
-            double dres8 = 0;
-            if (!double.TryParse(this.ExcitationFrequencyNominal, out dres8))
+            if (!double.TryParse(this.ExcitationFrequencyNominal, out dres))
                 throw new Exception();
-            dres = dres8;
             res = Utilities.InvConRes(1, 40.95, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 12 - 1;
-            double dres9 = 0;
-            if (!double.TryParse(this.ExcitationFrequencyMin, out dres9))
+            if (!double.TryParse(this.ExcitationFrequencyMin, out dres))
                 throw new Exception();
-            dres = dres9;
             res = Utilities.InvConRes(1, 40.95, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 12 - 1;
-            double dres10 = 0;
-            if (!double.TryParse(this.ExcitationFrequencyMax, out dres10))
+            if (!double.TryParse(this.ExcitationFrequencyMax, out dres))
                 throw new Exception();
-            dres = dres10;
             res = Utilities.InvConRes(1, 40.95, dres);
             Utilities.FillData(len, start, res);
 
             start = len + 1;
             len = start + 7 - 1;
-            double dres11 = 0;
-            if (!double.TryParse(this.SensorInputImpedance, out dres11))
+            if (!double.TryParse(this.SensorInputImpedance, out dres))
                 throw new Exception();
-            dres = dres11;
             res = Utilities.InvConRelRes(1, 32700, dres);
             Utilities.FillData(len, start, res);
 

@@ -429,11 +429,9 @@ namespace TedsBasic.ViewModel
 
             //min temperature
             bitend = offset + 11 - 1;
-            double inputValue1 = 0;
             // A value that fails to parse aborts the whole encode with a bare Exception, before
             // any later field is written. Fields already filled stay in GlobalData.
-            if (!Double.TryParse(MinimumTemperature, out inputValue1)) {throw new Exception();}
-            temp = inputValue1;
+            if (!Double.TryParse(MinimumTemperature, out temp)) {throw new Exception();}
             // The minimum temperature covers bits 82..92 and the maximum covers 93..103.
             value = Utilities.InvConRes(-273,1770,temp);
             Utilities.FillData(bitend, offset, value);
@@ -441,27 +439,21 @@ namespace TedsBasic.ViewModel
 
             //max temperature
             bitend = offset + 11 - 1;
-            double inputValue2 = 0;
-            if (!Double.TryParse(MaximumTemperature, out inputValue2)) {throw new Exception();}
-            temp = inputValue2;
+            if (!Double.TryParse(MaximumTemperature, out temp)) {throw new Exception();}
             value = Utilities.InvConRes(-273, 1770, temp);
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;
 
             //min electrical output
             bitend = offset + 7 - 1;
-            double inputValue3 = 0;
-            if (!Double.TryParse(MinimumElectricalOutput, out inputValue3)) {throw new Exception();}
-            temp = inputValue3;
+            if (!Double.TryParse(MinimumElectricalOutput, out temp)) {throw new Exception();}
             value = Utilities.InvConRes(-0.025, 0.100, temp);
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;
 
             //max electrical output
             bitend = offset + 7 - 1;
-            double inputValue4 = 0;
-            if (!Double.TryParse(MaximumElectricalOutput, out inputValue4)) { throw new Exception(); }
-            temp = inputValue4;
+            if (!Double.TryParse(MaximumElectricalOutput, out temp)) { throw new Exception(); }
             value = Utilities.InvConRes(-0.025, 0.100, temp);
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;
@@ -481,9 +473,7 @@ namespace TedsBasic.ViewModel
 
             //thermoelement resistance
             bitend = offset + 12 - 1;
-            double inputValue5 = 0;
-            if (!Double.TryParse(ThermocoupleResistance, out inputValue5)) {throw new Exception();}
-            temp = inputValue5;
+            if (!Double.TryParse(ThermocoupleResistance, out temp)) {throw new Exception();}
             // Resistance covers bits 195..206 and response time 207..212.
             value = Utilities.InvConRelRes(1, 319000, temp);
             Utilities.FillData(bitend, offset, value);
@@ -491,9 +481,7 @@ namespace TedsBasic.ViewModel
 
             //sensor response time
             bitend = offset + 6 - 1;
-            double inputValue6 = 0;
-            if (!Double.TryParse(SensorResponseTime, out inputValue6)) {throw new Exception();}
-            temp = inputValue6;
+            if (!Double.TryParse(SensorResponseTime, out temp)) {throw new Exception();}
             value = Utilities.InvConRelRes(0.000001, 7.9, temp);
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;

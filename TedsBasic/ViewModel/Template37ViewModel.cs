@@ -566,8 +566,7 @@ namespace TedsBasic.ViewModel
                 // LoadFromModel.
                 if (!Double.TryParse(this.MinimumTemperature, out val))
                     throw new Exception();
-                Double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(-200, 1846, dVal);
+                valNum = Utilities.InvConRes(-200, 1846, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -575,8 +574,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 11 - 1;
                 if (!Double.TryParse(this.MaximumTemperature, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(-200, 1846, dVal);
+                valNum = Utilities.InvConRes(-200, 1846, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -584,8 +582,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 11 - 1;
                 if (!Double.TryParse(this.MinimumElectricalOutput, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(0, 2050, dVal);
+                valNum = Utilities.InvConRes(0, 2050, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -593,8 +590,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 13 - 1;
                 if (!Double.TryParse(this.MaxElectricalOutput, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(0, 8200, dVal);
+                valNum = Utilities.InvConRes(0, 8200, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -608,8 +604,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 20 - 1;
                 if (!Double.TryParse(this.ResistanceR0, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRelRes(1, 12500, dVal);
+                valNum = Utilities.InvConRelRes(1, 12500, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -623,8 +618,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 13 - 1;
                 if (!Double.TryParse(this.CVDCoefficientA, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(0.0038, 0.004, dVal);
+                valNum = Utilities.InvConRes(0.0038, 0.004, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -632,8 +626,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 10 - 1;
                 if (!Double.TryParse(this.CVDCoefficientB, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(-0.00000061, -0.00000056, dVal);
+                valNum = Utilities.InvConRes(-0.00000061, -0.00000056, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -641,8 +634,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 7 - 1;
                 if (!Double.TryParse(this.CVDCoefficientC, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRes(0.000000000006, -0.000000000003, dVal);
+                valNum = Utilities.InvConRes(0.000000000006, -0.000000000003, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -675,8 +667,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 6 - 1;
                 if (!Double.TryParse(this.SensorResponseTime, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRelRes(0.000001, 7.9, dVal);
+                valNum = Utilities.InvConRelRes(0.000001, 7.9, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -684,8 +675,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 8 - 1;
                 if (!Double.TryParse(this.ExcitationCurrentNominal, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRelRes(0.000001, 0.12, dVal);
+                valNum = Utilities.InvConRelRes(0.000001, 0.12, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -693,8 +683,7 @@ namespace TedsBasic.ViewModel
                 bitend = bitstart + 8 - 1;
                 if (!Double.TryParse(this.ExcitationCurrentMax, out val))
                     throw new Exception();
-                double dVal = Convert.ToDouble(val);
-                valNum = Utilities.InvConRelRes(0.000001, 0.12, dVal);
+                valNum = Utilities.InvConRelRes(0.000001, 0.12, val);
                 Utilities.FillData(bitend, bitstart, valNum);
                 bitstart = bitend + 1;
             }
@@ -715,7 +704,6 @@ namespace TedsBasic.ViewModel
                 int intVal = 0;
                 if (!int.TryParse(this.CalibrationPeriod, out intVal))
                     throw new Exception();
-                val = Convert.ToDouble(intVal);
                 // The value is written as an int, so the period must fit in 12 bits, which is 0 to
                 // 4095.
                 Utilities.FillData(bitend, bitstart, intVal);
@@ -726,7 +714,6 @@ namespace TedsBasic.ViewModel
                 int intVal = 0;
                 if (!int.TryParse(this.MeasurementLocationId, out intVal))
                     throw new Exception();
-                val = Convert.ToDouble(intVal);
                 // The location id must fit in 11 bits, which is 0 to 2047. This is the last field,
                 // so bitstart is not advanced afterward.
                 Utilities.FillData(bitend, bitstart, intVal);

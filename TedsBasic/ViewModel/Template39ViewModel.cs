@@ -587,70 +587,56 @@ namespace TedsBasic.ViewModel
             #region MinimumElectricalOutput
             start = stop + 1;
             stop = start + 20 - 1;
-            double _convalue = 0.0;
-            if (!double.TryParse(MinimumElectricalOutput, out _convalue))
+            if (!double.TryParse(MinimumElectricalOutput, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue;
             _intData = Utilities.InvConRes(0.0, 1.0, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region MaximumElectricalOutput
             start = stop + 1;
             stop = start + 20 - 1;
-            double _convalue2 = 0.0;
-            if (!double.TryParse(MaximumElectricalOutput, out _convalue2))
+            if (!double.TryParse(MaximumElectricalOutput, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue2;
             _intData = Utilities.InvConRes(0.0, 1.0, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region SensorInputImpedance
             start = stop + 1;
             stop = start + 12 - 1;
-            double _convalue3 = 0.0;
-            if (!double.TryParse(SensorInputImpedance, out _convalue3))
+            if (!double.TryParse(SensorInputImpedance, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue3;
             _intData = Utilities.InvConRelRes(1.0, 1.1e6, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region SensorResponseTime
             start = stop + 1;
             stop = start + 6 - 1;
-            double _convalue4 = 0.0;
-            if (!double.TryParse(SensorResponseTime, out _convalue4))
+            if (!double.TryParse(SensorResponseTime, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue4;
             _intData = Utilities.InvConRelRes(1.0E-6, 7.9, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region ExcitationLevelNominal
             start = stop + 1;
             stop = start + 9 - 1;
-            double _convalue5 = 0.0;
-            if (!double.TryParse(ExcitationLevelNominal, out _convalue5))
+            if (!double.TryParse(ExcitationLevelNominal, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue5;
             _intData = Utilities.InvConRes(0.1, 51.1, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region ExcitationLevelMin
             start = stop + 1;
             stop = start + 9 - 1;
-            double _convalue6 = 0.0;
-            if (!double.TryParse(ExcitationLevelMin, out _convalue6))
+            if (!double.TryParse(ExcitationLevelMin, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue6;
             _intData = Utilities.InvConRes(0.1, 51.1, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
             #region ExcitationLevelMax
             start = stop + 1;
             stop = start + 9 - 1;
-            double _convalue7 = 0.0;
-            if (!double.TryParse(ExcitationLevelMax, out _convalue7))
+            if (!double.TryParse(ExcitationLevelMax, out _doubleData))
                 throw new Exception();
-            _doubleData = _convalue7;
             _intData = Utilities.InvConRes(0.1, 51.1, _doubleData);
             Utilities.FillData(stop, start, _intData);
             #endregion
@@ -691,10 +677,8 @@ namespace TedsBasic.ViewModel
             start = stop + 1;
             // The range fits 11 bits (0-2047).
             stop = start + 11 - 1;
-            int _idenifierValue=0;
-            if (!int.TryParse(MeasurementLocationId, out _idenifierValue))
+            if (!int.TryParse(MeasurementLocationId, out _intData))
                 throw new Exception();
-            _intData = _idenifierValue;
             Utilities.FillData(stop, start, _intData);
 
             #endregion
