@@ -309,155 +309,155 @@ namespace TedsBasic.ViewModel
         public void Decode(bool locked = false)
         {
             int res;
-            int len;
+            int stop;
             int start = 0;
 
             // Decoding starts at bit 8, while Encode starts writing the same manufacturer field at
             // bit 0: the reader returns the memory one byte later, after its operation code.
             start = 8;
-            // Each field is addressed by the inclusive bit range [start, len], so the width is len
-            // - start + 1. For example, start 8 with width 14 gives len 21, and the next field
+            // Each field is addressed by the inclusive bit range [start, stop], so the width is stop
+            // - start + 1. For example, start 8 with width 14 gives stop 21, and the next field
             // starts at 22.
-            len = start + 14 - 1;
-            res = Utilities.ComputeValue(len, start);
+            stop = start + 14 - 1;
+            res = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(res);
 
-            start = len + 1;
-            len = start + 15 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 15 - 1;
+            res = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.ModelNumber = res;
 
-            start = len + 1;
-            len = start + 5 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 5 - 1;
+            res = Utilities.ComputeValue(stop, start);
             string strVersionLetter = Utilities.VersionLetter(res);
             _parent.BasicTeds.VersionLetter = strVersionLetter;
 
-            start = len + 1;
-            len = start + 6 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 6 - 1;
+            res = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.VersionNumber = res;
 
-            start = len + 1;
-            len = start + 24 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 24 - 1;
+            res = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.SerialNumber = res;
 
             // The three fields read here (8, 2 and 8 bits) are decoded but never stored. They
             // still have to be read so that later fields land on the right bit offsets.
-            start = len + 1;
-            len = start + 8 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            res = Utilities.ComputeValue(stop, start);
 
-            start = len + 1;
-            len = start + 2 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 2 - 1;
+            res = Utilities.ComputeValue(stop, start);
 
-            start = len + 1;
-            len = start + 8 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            res = Utilities.ComputeValue(stop, start);
 
             // From this point the fields belong to this template. Their order and widths must
             // match Encode exactly, or every later value is read from the wrong bits.
-            start = len + 1;
-            len = start + 3 - 1;
-            this.TypeOfPhysicalMeasurand = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 3 - 1;
+            this.TypeOfPhysicalMeasurand = Utilities.ComputeValue(stop, start);
 
-            start = len + 1;
-            len = start + 32 - 1;
-            this.NegativeFullScalePosition = (Utilities.ComputeSingle(len, start)).ToString();
+            start = stop + 1;
+            stop = start + 32 - 1;
+            this.NegativeFullScalePosition = (Utilities.ComputeSingle(stop, start)).ToString();
 
-            start = len + 1;
-            len = start + 32 - 1;
-            this.PositiveFullScalePosition = (Utilities.ComputeSingle(len, start)).ToString();
+            start = stop + 1;
+            stop = start + 32 - 1;
+            this.PositiveFullScalePosition = (Utilities.ComputeSingle(stop, start)).ToString();
 
-            start = len + 1;
-            // This is a single-bit field: width 1 gives len equal to start.
-            len = start + 1 - 1;
-            this.ElectricalValuePrecision = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            // This is a single-bit field: width 1 gives stop equal to start.
+            stop = start + 1 - 1;
+            this.ElectricalValuePrecision = Utilities.ComputeValue(stop, start);
 
-            start = len + 1;
-            len = start + 11 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 11 - 1;
+            res = Utilities.ComputeValue(stop, start);
             // The 11-bit raw value is scaled linearly onto the range -1 to 1. Encode reverses this
             // with InvConRes using the same bounds, so both calls must change together.
             this.ElectricalOutputAtNegativeFullScale11 = (Utilities.ConRes(-1, 1, res)).ToString();
 
-            start = len + 1;
-            len = start + 11 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 11 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ElectricalOutputAtPositiveFullScale11 = (Utilities.ConRes(-1, 1, res)).ToString();
 
-            start = len + 1;
-            len = start + 32 - 1;
-            this.ElectricalOutputAtNegativeFullScale32 = (Utilities.ComputeSingle(len, start)).ToString();
+            start = stop + 1;
+            stop = start + 32 - 1;
+            this.ElectricalOutputAtNegativeFullScale32 = (Utilities.ComputeSingle(stop, start)).ToString();
 
-            start = len + 1;
-            len = start + 32 - 1;
-            this.ElectricalOutputAtPositiveFullScale32 = (Utilities.ComputeSingle(len, start)).ToString();
+            start = stop + 1;
+            stop = start + 32 - 1;
+            this.ElectricalOutputAtPositiveFullScale32 = (Utilities.ComputeSingle(stop, start)).ToString();
 
-            start = len + 1;
-            len = start + 6 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 6 - 1;
+            res = Utilities.ComputeValue(stop, start);
             // This six-bit field uses the relative-resolution conversion (ConRelRes) rather than
             // the linear one. Its bounds of 0.000001 and 7.9 must match the InvConRelRes call in
             // Encode.
             this.ResponseTime = (Utilities.ConRelRes(0.000001, 7.9, res)).ToString();
 
-            start = len + 1;
-            len = start + 8 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ExcitationAmplitudeNominal = (Utilities.ConRes(0.1, 25.5, res)).ToString();
 
-            start = len + 1;
-            len = start + 8 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ExcitationAmplitudeMax = (Utilities.ConRes(0.1, 25.5, res)).ToString();
 
-            start = len + 1;
-            len = start + 12 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 12 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ExcitationFrequencyNominal = (Utilities.ConRes(1, 40.95, res)).ToString();
 
-            start = len + 1;
-            len = start + 12 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 12 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ExcitationFrequencyMin = (Utilities.ConRes(1, 40.95, res)).ToString();
 
-            start = len + 1;
-            len = start + 12 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 12 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.ExcitationFrequencyMax = (Utilities.ConRes(1, 40.95, res)).ToString();
 
-            start = len + 1;
-            len = start + 7 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 7 - 1;
+            res = Utilities.ComputeValue(stop, start);
             // Impedance uses the relative-resolution conversion over 1 to 32700 in a 7-bit field,
             // mirrored in Encode.
             this.SensorInputImpedance = (Utilities.ConRelRes(1, 32700, res)).ToString();
 
             // The calibration fields decoded from here on are not set by LoadFromModel or copied
             // by SaveToModel. They reach the view only through this method.
-            start = len + 1;
-            len = start + 16 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 16 - 1;
+            res = Utilities.ComputeValue(stop, start);
             DateTime dt = Utilities.ReturnDate(res);
             this.CalibrationDate = dt;
 
-            start = len + 1;
-            len = start + 15 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 15 - 1;
+            res = Utilities.ComputeValue(stop, start);
             string calibrationInitials = Utilities.DecodeCalibrationInitials(res);
             this.CalibrationInitials = calibrationInitials;
 
-            start = len + 1;
-            len = start + 12 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 12 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.CalibrationPeriod = res.ToString();
 
-            start = len + 1;
-            len = start + 11 - 1;
-            res = Utilities.ComputeValue(len, start);
+            start = stop + 1;
+            stop = start + 11 - 1;
+            res = Utilities.ComputeValue(stop, start);
             this.MeasurementLocationId = res.ToString();
         }
         /// <summary>
@@ -466,193 +466,193 @@ namespace TedsBasic.ViewModel
         /// <returns></returns>
         public byte[] Encode()
         {
-            int len = 0;
+            int stop = 0;
             int start = 0;
             int res = 0;
             double dres = 0;
 
             start = 0;
-            len = start + 14 - 1;
+            stop = start + 14 - 1;
             res = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 15 - 1;
+            start = stop + 1;
+            stop = start + 15 - 1;
             res = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 5 - 1;
+            start = stop + 1;
+            stop = start + 5 - 1;
             res = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 6 - 1;
+            start = stop + 1;
+            stop = start + 6 - 1;
             res = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 24 - 1;
+            start = stop + 1;
+            stop = start + 24 - 1;
             res = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 8 - 1;
+            start = stop + 1;
+            stop = start + 8 - 1;
             // A constant 80 is written into this 8-bit field. The range is also recorded in
             // GlobalData, with the higher bit index stored as ChecksumStart and the lower as
             // ChecksumStop.
             res = 80;
-            GlobalData.ChecksumStart = len;
+            GlobalData.ChecksumStart = stop;
             GlobalData.ChecksumStop = start;
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 2 - 1;
+            start = stop + 1;
+            stop = start + 2 - 1;
             // This 2-bit field is always written as zero.
             res = 0;
-            Utilities.FillData(len, start, res);
-            start = len + 1;
-            len = start + 8 - 1;
+            Utilities.FillData(stop, start, res);
+            start = stop + 1;
+            stop = start + 8 - 1;
             // The template ID.
             res = 34;
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 3 - 1;
-            Utilities.FillData(len, start, this.TypeOfPhysicalMeasurand);
+            start = stop + 1;
+            stop = start + 3 - 1;
+            Utilities.FillData(stop, start, this.TypeOfPhysicalMeasurand);
 
-            start = len + 1;
-            len = start + 32 - 1;
+            start = stop + 1;
+            stop = start + 32 - 1;
             float fres = 0;
             // Any text that does not parse aborts the whole encode with a plain Exception. Fields
             // already written into GlobalData.Data stay as they are.
             if (!float.TryParse(this.NegativeFullScalePosition, out fres))
                 throw new Exception();
-            Utilities.FillData(len, start, fres);
+            Utilities.FillData(stop, start, fres);
 
-            start = len + 1;
-            len = start + 32 - 1;
+            start = stop + 1;
+            stop = start + 32 - 1;
             float fres1 = 0;
             if (!float.TryParse(this.PositiveFullScalePosition, out fres1))
                 throw new Exception();
-            Utilities.FillData(len, start, fres1);
+            Utilities.FillData(stop, start, fres1);
 
-            start = len + 1;
+            start = stop + 1;
             // This is the single-bit ElectricalValuePrecision field. A value above 1 would not fit
             // in it.
-            len = start + 1 - 1;
-            Utilities.FillData(len, start, this.ElectricalValuePrecision);
+            stop = start + 1 - 1;
+            Utilities.FillData(stop, start, this.ElectricalValuePrecision);
 
-            start = len + 1;
-            len = start + 11 - 1;
+            start = stop + 1;
+            stop = start + 11 - 1;
             if (!double.TryParse(this.ElectricalOutputAtNegativeFullScale11, out dres))
                 throw new Exception();
             // The value is converted back to its 11-bit code over -1 to 1. This is the inverse of
             // the ConRes call in Decode.
             res = Utilities.InvConRes(-1, 1, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 11 - 1;
+            start = stop + 1;
+            stop = start + 11 - 1;
             if (!double.TryParse(this.ElectricalOutputAtPositiveFullScale11, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(-1, 1, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 32 - 1;
+            start = stop + 1;
+            stop = start + 32 - 1;
             float fres3 = 0;
             if (!float.TryParse(this.ElectricalOutputAtNegativeFullScale32, out fres3))
                 throw new Exception();
-            Utilities.FillData(len, start, fres3);
+            Utilities.FillData(stop, start, fres3);
 
-            start = len + 1;
-            len = start + 32 - 1;
+            start = stop + 1;
+            stop = start + 32 - 1;
             float fres4 = 0;
             if (!float.TryParse(this.ElectricalOutputAtPositiveFullScale32, out fres4))
                 throw new Exception();
-            Utilities.FillData(len, start, fres4);
+            Utilities.FillData(stop, start, fres4);
 
-            start = len + 1;
-            len = start + 6 - 1;
+            start = stop + 1;
+            stop = start + 6 - 1;
             if (!double.TryParse(this.ResponseTime, out dres))
                 throw new Exception();
             res = Utilities.InvConRelRes(0.000001, 7.9, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 8 - 1;
+            start = stop + 1;
+            stop = start + 8 - 1;
             if (!double.TryParse(this.ExcitationAmplitudeNominal, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(0.1, 25.5, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 8 - 1;
+            start = stop + 1;
+            stop = start + 8 - 1;
             if (!double.TryParse(this.ExcitationAmplitudeMax, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(0.1, 25.5, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 12 - 1;
+            start = stop + 1;
+            stop = start + 12 - 1;
             if (!double.TryParse(this.ExcitationFrequencyNominal, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(1, 40.95, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 12 - 1;
+            start = stop + 1;
+            stop = start + 12 - 1;
             if (!double.TryParse(this.ExcitationFrequencyMin, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(1, 40.95, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 12 - 1;
+            start = stop + 1;
+            stop = start + 12 - 1;
             if (!double.TryParse(this.ExcitationFrequencyMax, out dres))
                 throw new Exception();
             res = Utilities.InvConRes(1, 40.95, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 7 - 1;
+            start = stop + 1;
+            stop = start + 7 - 1;
             if (!double.TryParse(this.SensorInputImpedance, out dres))
                 throw new Exception();
             res = Utilities.InvConRelRes(1, 32700, dres);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 16 - 1;
+            start = stop + 1;
+            stop = start + 16 - 1;
             // The date is packed into 16 bits. Only values that InvReturnDate can represent will
             // survive a decode round trip.
             res = Utilities.InvReturnDate(this.CalibrationDate);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 15 - 1;
+            start = stop + 1;
+            stop = start + 15 - 1;
             res = Utilities.EncodeCalibrationInitials(this.CalibrationInitials);
-            Utilities.FillData(len, start, res);
+            Utilities.FillData(stop, start, res);
 
-            start = len + 1;
-            len = start + 12 - 1;
+            start = stop + 1;
+            stop = start + 12 - 1;
             int calPeriod = 0;
             // The calibration period and location id are stored as plain integers in 12 and 11
             // bits. That limits them to 0–4095 and 0–2047 respectively.
             if (!int.TryParse(this.CalibrationPeriod, out calPeriod))
                 throw new Exception();
-            Utilities.FillData(len, start, calPeriod);
+            Utilities.FillData(stop, start, calPeriod);
 
-            start = len + 1;
-            len = start + 11 - 1;
+            start = stop + 1;
+            stop = start + 11 - 1;
             int locId = 0;
             if (!int.TryParse(this.MeasurementLocationId, out locId))
                 throw new Exception();
-            Utilities.FillData(len, start, locId);
+            Utilities.FillData(stop, start, locId);
 
             // Bits records the last bit index written. The returned array is the shared
             // GlobalData.Data buffer, not a copy.
-            GlobalData.Bits = len;
+            GlobalData.Bits = stop;
             return GlobalData.Data;
         }
         #endregion

@@ -266,191 +266,191 @@ namespace TedsBasic.ViewModel
         }
 
         /// <summary>
-        /// Reads fields in bit order. Each step takes the next width, with bits as the last bit and
-        /// end as the first, and then moves end one past bits. Changing any width shifts every
+        /// Reads fields in bit order. Each step takes the next width, with last as the last bit and
+        /// start as the first, and then moves start one past last. Changing any width shifts every
         /// later field. The locked argument is not used.
         /// </summary>
         public void Decode(bool locked = false)
         {
             int data;
-            int bits = 0;
-            int end = 0;
+            int last = 0;
+            int start = 0;
             // Decoding starts at bit 8. The identity block then takes 14 bits for manufacturer, 15
             // for model, 5 for version letter, 6 for version number and 24 for serial number,
             // covering bits 8 to 71.
-            end = 8;
-            // With a width of 14 and a start of 8, bits is 8 + 14 - 1 = 21, so bits 8 through 21
+            start = 8;
+            // With a width of 14 and a start of 8, last is 8 + 14 - 1 = 21, so bits 8 through 21
             // are read.
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(data);
-            end = bits + 1;
+            start = last + 1;
 
-            bits = end + 15 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 15 - 1;
+            data = Utilities.ComputeValue(last, start);
             _parent.BasicTeds.ModelNumber = data;
-            end = bits + 1;
+            start = last + 1;
 
-            bits = end + 5 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 5 - 1;
+            data = Utilities.ComputeValue(last, start);
             string temp_four = Utilities.VersionLetter(data);
             _parent.BasicTeds.VersionLetter = temp_four;
-            end = bits + 1;
+            start = last + 1;
 
-            bits = end + 6 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 6 - 1;
+            data = Utilities.ComputeValue(last, start);
             _parent.BasicTeds.VersionNumber = data;
-            end = bits + 1;
+            start = last + 1;
 
-            bits = end + 24 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 24 - 1;
+            data = Utilities.ComputeValue(last, start);
             _parent.BasicTeds.SerialNumber = data;
-            end = bits + 1;
+            start = last + 1;
 
             // These three fields, 8, 2 and 8 bits wide, are read only to advance the position, and
             // their values are discarded. Encode writes the checksum placeholder, a 2-bit zero and
             // the template ID here.
-            bits = end + 8 - 1;
-            data = Utilities.ComputeValue(bits, end);
-            end = bits + 1;
+            last = start + 8 - 1;
+            data = Utilities.ComputeValue(last, start);
+            start = last + 1;
 
-            bits = end + 2 - 1;
-            data = Utilities.ComputeValue(bits, end);
-            end = bits + 1;
+            last = start + 2 - 1;
+            data = Utilities.ComputeValue(last, start);
+            start = last + 1;
 
-            bits = end + 8 - 1;
-            data = Utilities.ComputeValue(bits, end);
-            end = bits + 1;
+            last = start + 8 - 1;
+            data = Utilities.ComputeValue(last, start);
+            start = last + 1;
 
             //# NegativeFullScaleStrain
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             // The 14-bit code is mapped linearly into the range -0.4 to 0.4. Encode uses InvConRes
             // with the same bounds, so the two must change together.
             NegativeFullScaleStrain = Utilities.ConRes(-0.4, 0.4, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# PositiveFullScaleStrain
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             PositiveFullScaleStrain = Utilities.ConRes(-0.4, 0.4, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# MinimumElectricalOutput
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             MinimumElectricalOutput = Utilities.ConRes(-1, 1, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# MaxmimumElectricalOutput
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             MaxmimumElectricalOutput = Utilities.ConRes(-1, 1, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# GageType
-            bits = end + 5 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 5 - 1;
+            data = Utilities.ComputeValue(last, start);
             GageType = data;
-            end = bits + 1;
+            start = last + 1;
 
             //# GageFactor
-            bits = end + 13 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 13 - 1;
+            data = Utilities.ComputeValue(last, start);
             // Relative-resolution mapping starting at 1.5 with a step parameter of 1500. Encode
             // uses the same pair with InvConRelRes.
             GageFactor = Utilities.ConRelRes(1.5, 1500, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# TransverseSensitiviy
-            bits = end + 9 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 9 - 1;
+            data = Utilities.ComputeValue(last, start);
             TransverseSensitiviy = Utilities.ConRes(-5, 5, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# ZeroOffsetAfterInstallation
-            bits = end + 20 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 20 - 1;
+            data = Utilities.ComputeValue(last, start);
             ZeroOffsetAfterInstallation = Utilities.ConRes(-0.05, 0.05, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# PoissonCoefficientAfterInstallation
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             PoissonCoefficientAfterInstallation = Utilities.ConRes(0, 1, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# YoungsModulus
-            bits = end + 14 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 14 - 1;
+            data = Utilities.ComputeValue(last, start);
             // The upper bound is 1.6e12. The same expression is used in Encode.
             YoungsModulus = Utilities.ConRes(0, Math.Pow(10, 12) * 1.6, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# AreOfEachGageElement
-            bits = end + 7 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 7 - 1;
+            data = Utilities.ComputeValue(last, start);
             AreOfEachGageElement = Utilities.ConRelRes(0.2, 3250, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# TypeOfBridge
-            bits = end + 2 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 2 - 1;
+            data = Utilities.ComputeValue(last, start);
             TypeOfBridge = data;
-            end = bits + 1;
+            start = last + 1;
 
             //# ResistanceOfEachBridgeElement
-            bits = end + 13 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 13 - 1;
+            data = Utilities.ComputeValue(last, start);
             // 5e1 is 50, which matches the literal used in Encode.
             ResistanceOfEachBridgeElement = Utilities.ConRelRes(5e1, 7.9, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# ResponseTime
-            bits = end + 6 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 6 - 1;
+            data = Utilities.ComputeValue(last, start);
             ResponseTime = Utilities.ConRelRes(1e-6, 7.9, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# ExcitationVoltageNominal
-            bits = end + 8 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 8 - 1;
+            data = Utilities.ComputeValue(last, start);
             ExcitationVoltageNominal = Utilities.ConRes(0.1, 25.5, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# ExcitationVoltageMax
-            bits = end + 8 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 8 - 1;
+            data = Utilities.ComputeValue(last, start);
             ExcitationVoltageMax = Utilities.ConRes(0.1, 25.5, data).ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# CalibrationDate
-            bits = end + 16 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 16 - 1;
+            data = Utilities.ComputeValue(last, start);
             // The 16-bit date code is turned into a DateTime by ReturnDate. InvReturnDate in
             // Encode must be its inverse for a round trip to hold.
             var _calibrationDate = Utilities.ReturnDate(data);
             CalibrationDate = _calibrationDate;
-            end = bits + 1;
+            start = last + 1;
 
             //# CalibrationInitials
-            bits = end + 15 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 15 - 1;
+            data = Utilities.ComputeValue(last, start);
             var _calibrationInitials = Utilities.DecodeCalibrationInitials(data);
             CalibrationInitials = _calibrationInitials;
-            end = bits + 1;
+            start = last + 1;
 
             //# CalibrationPeriod
-            bits = end + 12 - 1;
-            data = Utilities.ComputeValue(bits, end);
+            last = start + 12 - 1;
+            data = Utilities.ComputeValue(last, start);
             // The period and location are stored as raw integers with no scaling.
             CalibrationPeriod = data.ToString();
-            end = bits + 1;
+            start = last + 1;
 
             //# Location
-            bits = end + 11 - 1;
-            data = Utilities.ComputeValue(bits, end);
-            // This is the last field, so end is not advanced.
+            last = start + 11 - 1;
+            data = Utilities.ComputeValue(last, start);
+            // This is the last field, so start is not advanced.
             MeasurementLocationId = data.ToString();
         }
 

@@ -366,7 +366,7 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public void Decode(bool locked=false)
         {
-            Int32 length;            
+            Int32 value;            
             Int32 first;
             Int32 last;
             
@@ -382,33 +382,33 @@ namespace TedsBasic.ViewModel
             // Field widths are written as first + width - 1, so last is inclusive. Example: 8 + 14
             // - 1 = 21 gives bits 8 to 21.
             last = first + 14 - 1;
-            length = Utilities.ComputeValue(last, first);
-            _parent.BasicTeds.ManufacturerId =_manufacturerService.ManufacturerCodeToId(length);
+            value = Utilities.ComputeValue(last, first);
+            _parent.BasicTeds.ManufacturerId =_manufacturerService.ManufacturerCodeToId(value);
             
             //modelnumber
             first = last + 1;
             last = first + 15 - 1;
-            length = Utilities.ComputeValue(last, first);
-            _parent.BasicTeds.ModelNumber = length;
+            value = Utilities.ComputeValue(last, first);
+            _parent.BasicTeds.ModelNumber = value;
             
             //versionletter
             first = last + 1;
             last = first + 5 - 1;
-            length = Utilities.ComputeValue(last, first);
-            string letter = Utilities.VersionLetter(length);
+            value = Utilities.ComputeValue(last, first);
+            string letter = Utilities.VersionLetter(value);
             _parent.BasicTeds.VersionLetter = letter;
             
             //versionnumber
             first = last + 1;
             last = first + 6 - 1;
-            length = Utilities.ComputeValue(last, first);
-            _parent.BasicTeds.VersionNumber = length;
+            value = Utilities.ComputeValue(last, first);
+            _parent.BasicTeds.VersionNumber = value;
             
             //serial
             first = last + 1;
             last = first + 24 - 1;
-            length = Utilities.ComputeValue(last, first);
-            _parent.BasicTeds.SerialNumber = length;
+            value = Utilities.ComputeValue(last, first);
+            _parent.BasicTeds.SerialNumber = value;
             
 
             //checksum start, stop
@@ -416,12 +416,12 @@ namespace TedsBasic.ViewModel
             last = first + 8 - 1;
             // The checksum start/stop and checksum values are read only to advance the position;
             // they are not stored.
-            length = Utilities.ComputeValue(last, first);
+            value = Utilities.ComputeValue(last, first);
 
             //checksum
             first = last + 1;
             last = first + 2 - 1;
-            length = Utilities.ComputeValue(last, first);
+            value = Utilities.ComputeValue(last, first);
 
 
             //Template38 TEDS
@@ -429,34 +429,34 @@ namespace TedsBasic.ViewModel
             first = last + 1;
             last = first + 8 - 1;
             // This 8-bit field is read only to keep the bit position in step and is not stored.
-            length = Utilities.ComputeValue(last, first);
+            value = Utilities.ComputeValue(last, first);
 
             //Min Temperature
             first = last + 1;
             last = first + 11 - 1;
-            length = Utilities.ComputeValue(last, first); 
+            value = Utilities.ComputeValue(last, first); 
             // The 11-bit code is scaled back into the range -200 to 1846 by ConRes; Encode uses
             // InvConRes with the same bounds, so both sides must change together.
-            MinimumTemperature = Utilities.ConRes(-200.0, 1846.0, length).ToString(); 
+            MinimumTemperature = Utilities.ConRes(-200.0, 1846.0, value).ToString(); 
 
             //Max Temperature
             first = last + 1;
             last = first + 11 - 1;
-            length = Utilities.ComputeValue(last, first);
-            MaximumTemperature = Utilities.ConRes(-200.0, 1846.0, length).ToString();  
+            value = Utilities.ComputeValue(last, first);
+            MaximumTemperature = Utilities.ConRes(-200.0, 1846.0, value).ToString();  
 
             //Min Res
             first = last + 1;
             last = first + 18 - 1;
-            length = Utilities.ComputeValue(last, first);
+            value = Utilities.ComputeValue(last, first);
             // Resistance uses 18 bits over the range 0 to 262000 with the same paired conversion.
-            MinimumResistanceOutput = Utilities.ConRes(0.0, 262000.0, length).ToString();   
+            MinimumResistanceOutput = Utilities.ConRes(0.0, 262000.0, value).ToString();   
 
             //Max Res
             first = last + 1;
             last = first + 18 - 1;
-            length = Utilities.ComputeValue(last, first);
-            MaximumResistanceOutput = Utilities.ConRes(0.0, 262000.0, length).ToString();   
+            value = Utilities.ComputeValue(last, first);
+            MaximumResistanceOutput = Utilities.ConRes(0.0, 262000.0, value).ToString();   
 
             //A
             first = last + 1;
@@ -478,55 +478,55 @@ namespace TedsBasic.ViewModel
             //Sensor Response
             first = last + 1;
             last = first + 6 - 1;
-            length = Utilities.ComputeValue(last, first); 
+            value = Utilities.ComputeValue(last, first); 
             // ConRelRes is used with the same bounds as InvConRelRes in Encode; keep each field's
             // bounds identical on both sides.
-            SensorResponseTime = Utilities.ConRelRes(0.000001, 7.9, length).ToString(); 
+            SensorResponseTime = Utilities.ConRelRes(0.000001, 7.9, value).ToString(); 
 
             //Nominal Current
             first = last + 1;
             last = first + 8 - 1;
-            length = Utilities.ComputeValue(last, first); 
-            NominalCurrentExcitation = Utilities.ConRelRes(0.000001, 0.12, length).ToString(); 
+            value = Utilities.ComputeValue(last, first); 
+            NominalCurrentExcitation = Utilities.ConRelRes(0.000001, 0.12, value).ToString(); 
 
             //Max Current
             first = last + 1;
             last = first + 8 - 1;
-            length = Utilities.ComputeValue(last, first);
-            MaximumCurrentExcitation = Utilities.ConRelRes(0.000001, 0.12, length).ToString();  
+            value = Utilities.ComputeValue(last, first);
+            MaximumCurrentExcitation = Utilities.ConRelRes(0.000001, 0.12, value).ToString();  
 
             //Self-Heating
             first = last + 1;
             last = first + 5 - 1;
-            length = Utilities.ComputeValue(last, first);
-            SelfHeatingConstant = Utilities.ConRelRes(0.00025, 0.016, length).ToString();              
+            value = Utilities.ComputeValue(last, first);
+            SelfHeatingConstant = Utilities.ConRelRes(0.00025, 0.016, value).ToString();              
 
             //cal date
             first = last + 1;
             last = first + 16 - 1;
-            length = Utilities.ComputeValue(last, first);
-            DateTime date = Utilities.ReturnDate(length);
+            value = Utilities.ComputeValue(last, first);
+            DateTime date = Utilities.ReturnDate(value);
             CalibrationDate = date;
 
             //cal initials
             first = last + 1;
             last = first + 15 - 1;
-            length = Utilities.ComputeValue(last, first);
-            string initials = Utilities.DecodeCalibrationInitials(length);
+            value = Utilities.ComputeValue(last, first);
+            string initials = Utilities.DecodeCalibrationInitials(value);
             CalibrationInitials = initials;
 
             //cal period
             first = last + 1;
             last = first + 12 - 1;
-            length = Utilities.ComputeValue(last, first);
+            value = Utilities.ComputeValue(last, first);
             // Calibration period and location id are stored as plain integers with no scaling.
-            CalibrationPeriod = length.ToString(); 
+            CalibrationPeriod = value.ToString(); 
             
             //measurement location id
             first = last + 1;
             last = first + 11 - 1;
-            length = Utilities.ComputeValue(last, first);
-            MeasurementLocationId = length.ToString();
+            value = Utilities.ComputeValue(last, first);
+            MeasurementLocationId = value.ToString();
         }
 
 
@@ -537,7 +537,7 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public Byte[] Encode()
         {
-            Int32 Initialize = 0;
+            Int32 first = 0;
             Int32 data = 0;
             double work = 0;
 
@@ -546,234 +546,211 @@ namespace TedsBasic.ViewModel
 
 
             //manufacturerID
-            Initialize = 0;
-            Int32 last1 = Initialize + 14 - 1;
+            first = 0;
+            Int32 last = first + 14 - 1;
             data = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //model number
-            Initialize = last1 + 1;
-            last1 = Initialize + 15 - 1;
+            first = last + 1;
+            last = first + 15 - 1;
             data = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //version letter
-            Initialize = last1 + 1;
-            last1 = Initialize + 5 - 1;
+            first = last + 1;
+            last = first + 5 - 1;
             data = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //version number
-            Initialize = last1 + 1;
-            last1 = Initialize + 6 - 1;
+            first = last + 1;
+            last = first + 6 - 1;
             data = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //serial number
-            Initialize = last1 + 1;
-            last1 = Initialize + 24 - 1;
+            first = last + 1;
+            last = first + 24 - 1;
             data = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //checksum start bits
-            Initialize = last1 + 1;
-            last1 = Initialize + 8 - 1;
+            first = last + 1;
+            last = first + 8 - 1;
             // The start-bits field is filled with the constant 80.
             data = 80;
             // The global checksum bounds are set from this field's inclusive range, with start
             // taking the upper bit and stop the lower one.
-            GlobalData.ChecksumStart = last1;
-            GlobalData.ChecksumStop = Initialize;
-            Utilities.FillData(last1, Initialize, data);
+            GlobalData.ChecksumStart = last;
+            GlobalData.ChecksumStop = first;
+            Utilities.FillData(last, first, data);
 
             //checksum bits
-            Initialize = last1 + 1;
-            last1 = Initialize + 2 - 1;
+            first = last + 1;
+            last = first + 2 - 1;
             // The two checksum bits are written as zero here.
             data = 0;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
             //template id
-            Initialize = last1 + 1;
-            last1 = Initialize + 8 - 1;
+            first = last + 1;
+            last = first + 8 - 1;
             data = 38;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //min temp
-            Initialize = last1 + 1;
-            last1 = Initialize + 11 - 1;
+            first = last + 1;
+            last = first + 11 - 1;
             // Values are parsed as double with TryParse under the current culture, then converted
             // to integer codes by InvConRes with the same bounds Decode uses.
-            double tempD = 0;
-            if(!double.TryParse(this.MinimumTemperature, out tempD))
+            if(!double.TryParse(this.MinimumTemperature, out work))
             {
                  throw new Exception();
             }
-            work = tempD;
             data = Utilities.InvConRes(-200.0, 1846.0, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
 
             //max temp
-            Initialize = last1 + 1;
-            last1 = Initialize + 11 - 1;               
-            double tempD2 = 0;
-            if(!double.TryParse(this.MaximumTemperature, out tempD2))
+            first = last + 1;
+            last = first + 11 - 1;               
+            if(!double.TryParse(this.MaximumTemperature, out work))
             {
                  throw new Exception();
             }
-            work = tempD2;
             data = Utilities.InvConRes(-200.0, 1846.0, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //min resistance
-            Initialize = last1 + 1;
-            last1 = Initialize + 18 - 1;
-            double tempD3 = 0;
-            if (!double.TryParse(this.MinimumResistanceOutput, out tempD3))
+            first = last + 1;
+            last = first + 18 - 1;
+            if (!double.TryParse(this.MinimumResistanceOutput, out work))
             {
                 throw new Exception();
             }            
-            work = tempD3;
             data = Utilities.InvConRes(0.0, 262000.0, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //max resistance
-            Initialize = last1 + 1;
-            last1 = Initialize + 18 - 1;
-            double tempD4 = 0;
-            if (!double.TryParse(this.MaximumResistanceOutput, out tempD4))
+            first = last + 1;
+            last = first + 18 - 1;
+            if (!double.TryParse(this.MaximumResistanceOutput, out work))
             {
                 throw new Exception();
             }   
-            work = tempD4;
             data = Utilities.InvConRes(0.0, 262000.0, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //A
-            Initialize = last1 + 1;
-            last1 = Initialize + 32 - 1;
-            float tempF = 0;
-            if (!float.TryParse(this.SteinhartHartCoefficientA, out tempF))
+            first = last + 1;
+            last = first + 32 - 1;
+            float steinhartHartCoefficientA = 0;
+            if (!float.TryParse(this.SteinhartHartCoefficientA, out steinhartHartCoefficientA))
             {
                 throw new Exception();
             }               
             // Coefficients go through the FillData overload that takes a float, so their 32 bits
             // are written as a single-precision value.
-            Utilities.FillData(last1, Initialize, tempF);
+            Utilities.FillData(last, first, steinhartHartCoefficientA);
 
             //B
-            Initialize = last1 + 1;
-            last1 = Initialize + 32 - 1;
-            float tempF2 = 0;
-            if (!float.TryParse(this.SteinhartHartCoefficientB, out tempF2))
+            first = last + 1;
+            last = first + 32 - 1;
+            float steinhartHartCoefficientB = 0;
+            if (!float.TryParse(this.SteinhartHartCoefficientB, out steinhartHartCoefficientB))
             {
                 throw new Exception();
             }  
-            Utilities.FillData(last1, Initialize, tempF2);
+            Utilities.FillData(last, first, steinhartHartCoefficientB);
 
             //C
-            Initialize = last1 + 1;
-            last1 = Initialize + 32 - 1;
-            float tempF3 = 0;
-            if (!float.TryParse(this.SteinhartHartCoefficientC, out tempF3))
+            first = last + 1;
+            last = first + 32 - 1;
+            float steinhartHartCoefficientC = 0;
+            if (!float.TryParse(this.SteinhartHartCoefficientC, out steinhartHartCoefficientC))
             {
                 throw new Exception();
             }  
-            Utilities.FillData(last1, Initialize, tempF3);
+            Utilities.FillData(last, first, steinhartHartCoefficientC);
 
             //Sensor Response
-            Initialize = last1 + 1;
-            last1 = Initialize + 6 - 1;
-            double tempD5 = 0;
-            if (!double.TryParse(this.SensorResponseTime, out tempD5))
+            first = last + 1;
+            last = first + 6 - 1;
+            if (!double.TryParse(this.SensorResponseTime, out work))
             {
                 throw new Exception();
             }                
-            work = tempD5;
             data = Utilities.InvConRelRes(0.000001, 7.9, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //Nominal Current
-            Initialize = last1 + 1;
-            last1 = Initialize + 8 - 1;
-            double tempD6 = 0;
-            if (!double.TryParse(this.NominalCurrentExcitation, out tempD6))
+            first = last + 1;
+            last = first + 8 - 1;
+            if (!double.TryParse(this.NominalCurrentExcitation, out work))
             {
                 throw new Exception();
             }                  
-            work = tempD6;
             data = Utilities.InvConRelRes(0.000001, 0.12, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //Max Current
-            Initialize = last1 + 1;
-            last1 = Initialize + 8 - 1;
-            double tempD7 = 0;
-            if (!double.TryParse(this.MaximumCurrentExcitation, out tempD7))
+            first = last + 1;
+            last = first + 8 - 1;
+            if (!double.TryParse(this.MaximumCurrentExcitation, out work))
             {
                 throw new Exception();
             }               
-            work = tempD7;
             data = Utilities.InvConRelRes(0.000001, 0.12, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //Self-Heating
-            Initialize = last1 + 1;
-            last1 = Initialize + 5 - 1;
-            double tempD8 = 0;
-            if (!double.TryParse(this.SelfHeatingConstant, out tempD8))
+            first = last + 1;
+            last = first + 5 - 1;
+            if (!double.TryParse(this.SelfHeatingConstant, out work))
             {
                 throw new Exception();
             }                  
-            work = tempD8;
             // The lower bound is written as 0.000250 here and as 0.00025 in Decode; both are the
             // same number.
             data = Utilities.InvConRelRes(0.000250, 0.016, work);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //cal date
-            Initialize = last1 + 1;
-            last1 = Initialize + 16 - 1;
+            first = last + 1;
+            last = first + 16 - 1;
             // The date is converted to its 16-bit code by InvReturnDate, which pairs with
             // ReturnDate in Decode.
             data = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //cal intitals
-            Initialize = last1 + 1;
-            last1 = Initialize + 15 - 1;
+            first = last + 1;
+            last = first + 15 - 1;
             data = Utilities.EncodeCalibrationInitials(this.CalibrationInitials);
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
 
             //cal period
-            Initialize = last1 + 1;
-            last1 = Initialize + 12 - 1;            
-            int tempInt = 0;
-            if(!int.TryParse(this.CalibrationPeriod, out tempInt))
+            first = last + 1;
+            last = first + 12 - 1;            
+            if(!int.TryParse(this.CalibrationPeriod, out data))
             {
                 throw new Exception();
             }           
-            // The value assigned to work is not used again; data alone is written.
-            work = tempInt;
-            data = tempInt;
-            Utilities.FillData(last1, Initialize, data);            
+            Utilities.FillData(last, first, data);            
 
             //measurement location
-            Initialize = last1 + 1;
-            last1 = Initialize + 11 - 1;
-            int tempInt2 = 0;
-            if (!int.TryParse(this.MeasurementLocationId, out tempInt2))
+            first = last + 1;
+            last = first + 11 - 1;
+            if (!int.TryParse(this.MeasurementLocationId, out data))
             {
                 throw new Exception();
             }  
-            work = tempInt2;
-            data = tempInt2;
-            Utilities.FillData(last1, Initialize, data);
+            Utilities.FillData(last, first, data);
             #endregion
                       
 
             // Records the last bit written so later steps know how many bits the image holds.
-            GlobalData.Bits = last1;
+            GlobalData.Bits = last;
             
             return GlobalData.Data;
         }
