@@ -143,16 +143,16 @@ namespace TedsBasic.ViewModel
 
                 if (columnName == "SensitivityAtRefCondition")
                 {
-                    double result0 = 0;
+                    double sensitivity = 0;
 
-                    if (!Double.TryParse(SensitivityAtRefCondition, out result0))
+                    if (!Double.TryParse(SensitivityAtRefCondition, out sensitivity))
                     {
                         result = "Sensitivty @ reference condition must include only numbers.";
                     }
 
-                    // The range check also runs when parsing fails, and then result0 is 0, so the
+                    // The range check also runs when parsing fails, and then sensitivity is 0, so the
                     // range message replaces the "only numbers" message.
-                    if (result0 < 0.001 || result0 > 49)
+                    if (sensitivity < 0.001 || sensitivity > 49)
                     {
                         result = "Sensitivity @ reference condition must be between 100E-5 and 49.";
                     }
@@ -160,16 +160,16 @@ namespace TedsBasic.ViewModel
 
                 if (columnName == "ReferenceFrequency")
                 {
-                    double result1 = 0;
+                    double referenceFrequency = 0;
 
-                    if (!Double.TryParse(ReferenceFrequency, out result1))
+                    if (!Double.TryParse(ReferenceFrequency, out referenceFrequency))
                     {
                         result = "Reference frequency must include only numbers.";
                     }
 
                     // As with sensitivity, a failed parse leaves 0, which fails this range and
                     // overrides the earlier message.
-                    if (result1 < 10.0 || result1 > 19000.0)
+                    if (referenceFrequency < 10.0 || referenceFrequency > 19000.0)
                     {
                         result = "Reference frequency must be between 10 and 19000.";
                     }
@@ -177,14 +177,14 @@ namespace TedsBasic.ViewModel
 
                 if (columnName == "HighPassCutOffFrequency")
                 {
-                    double result2 = 0;
+                    double highPassCutOffFrequency = 0;
 
-                    if (!Double.TryParse(HighPassCutOffFrequency, out result2))
+                    if (!Double.TryParse(HighPassCutOffFrequency, out highPassCutOffFrequency))
                     {
                         result = "High pass cut-off frequency must include only numbers.";
                     }
 
-                    if (result2 < 0.01 || result2 > 36.0)
+                    if (highPassCutOffFrequency < 0.01 || highPassCutOffFrequency > 36.0)
                     {
                         result = "High pass cut-off frequency must be between 0.01 and 36.";
                     }
@@ -192,13 +192,13 @@ namespace TedsBasic.ViewModel
 
                 if (columnName == "MeasurementLocationId")
                 {
-                    int result3 = 0;
+                    int measurementLocationId = 0;
 
-                    if (!Int32.TryParse(MeasurementLocationId, out result3))
+                    if (!Int32.TryParse(MeasurementLocationId, out measurementLocationId))
                     {
                         result = "Measurement location must include only numbers.";
                     }
-                    else if (result3 < 0 || result3 > 511)
+                    else if (measurementLocationId < 0 || measurementLocationId > 511)
                     {
                         result = "Measurement location must be between 0 and 511.";
                     }

@@ -640,68 +640,68 @@ namespace TedsBasic.ViewModel
         {
             byte[] t30data = new byte[336];
             Int32 _tempbits = 0;
-            Int32 _mask = 0;
+            Int32 value = 0;
             double temp = 0;
 
             _tempbits = 0;
             var _bits = (_tempbits + 14) - 1;
-            _mask = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 15) - 1;
-            _mask = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = _parent.BasicTeds.ModelNumber;
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 5) - 1;
-            _mask = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
-            _mask = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = _parent.BasicTeds.VersionNumber;
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 24) - 1;
-            _mask = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = _parent.BasicTeds.SerialNumber;
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 8) - 1;
             // The 8-bit field at 64-71 is written with the constant 80. Its end and start bits
             // are recorded as the checksum bounds, end first.
-            _mask = 80;
+            value = 80;
             GlobalData.ChecksumStart = _bits;
             GlobalData.ChecksumStop = _tempbits;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
             // The 2-bit field after it, bits 72-73, is always written as zero.
-            _mask = 0;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = 0;
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 8) - 1;
             // Template ID.
-            _mask = 30;
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = 30;
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
             Utilities.FillData(_bits, _tempbits, PhysicalMeasurand);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 32) - 1;
-            float f;
+            float minimumPhysicalValue;
             // Parsing uses the current culture, matching the ToString calls that filled these
             // fields.
-            if (!float.TryParse(MinimumPhysicalValue, out f))
+            if (!float.TryParse(MinimumPhysicalValue, out minimumPhysicalValue))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_bits, _tempbits, f); 
+            Utilities.FillData(_bits, _tempbits, minimumPhysicalValue); 
             _tempbits = _bits + 1;
             _bits = (_tempbits + 32) - 1;
-            float f1;
-            if (!float.TryParse(MaximumPhysicalValue, out f1))
+            float maximumPhysicalValue;
+            if (!float.TryParse(MaximumPhysicalValue, out maximumPhysicalValue))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_bits, _tempbits, f1);
+            Utilities.FillData(_bits, _tempbits, maximumPhysicalValue);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
             Utilities.FillData(_bits, _tempbits, ElectricalValuePrecision);
@@ -713,32 +713,32 @@ namespace TedsBasic.ViewModel
             }
             // InvConRes takes the same -20.5 to 20.4 limits that Decode passes to ConRes, so a
             // value survives a decode/encode round trip up to the field's resolution.
-            _mask = Utilities.InvConRes(-20.5, 20.4, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(-20.5, 20.4, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 11) - 1;
             if (!double.TryParse(MaximumVoltageOutput11, out temp))
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRes(-20.5, 20.4, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(-20.5, 20.4, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 32) - 1;
-            float f2;
-            if (!float.TryParse(MinimumVoltageOutput32, out f2))
+            float minimumVoltageOutput32;
+            if (!float.TryParse(MinimumVoltageOutput32, out minimumVoltageOutput32))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_bits, _tempbits, f2);
+            Utilities.FillData(_bits, _tempbits, minimumVoltageOutput32);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 32) - 1;
-            float f3;
-            if (!float.TryParse(MaximumVoltageOutput32, out f3))
+            float maximumVoltageOutput32;
+            if (!float.TryParse(MaximumVoltageOutput32, out maximumVoltageOutput32))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_bits, _tempbits, f3);
+            Utilities.FillData(_bits, _tempbits, maximumVoltageOutput32);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 1) - 1;
             Utilities.FillData(_bits, _tempbits, Acdc);
@@ -749,16 +749,16 @@ namespace TedsBasic.ViewModel
                 throw new Exception();
             }
             // The limits must match the ConRelRes call in Decode.
-            _mask = Utilities.InvConRelRes(1, 1100000, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRelRes(1, 1100000, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 6) - 1;
             if (!double.TryParse(ResponseTime, out temp))
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRelRes(0.000001, 7.9, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRelRes(0.000001, 7.9, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 1) - 1;
             Utilities.FillData(_bits, _tempbits, PowerRequirements);
@@ -768,24 +768,24 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRes(0.1, 51.1, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(0.1, 51.1, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
             if (!double.TryParse(PowerSupplyLevelMin, out temp))
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRes(0.1, 51.1, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(0.1, 51.1, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 9) - 1;
             if (!double.TryParse(PowerSupplyLevelMax, out temp))
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRes(0.1, 51.1, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(0.1, 51.1, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 2) - 1;
             Utilities.FillData(_bits, _tempbits, PowerSupplyType);
@@ -795,17 +795,17 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            _mask = Utilities.InvConRes(0.000001, 0.13, temp);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvConRes(0.000001, 0.13, temp);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 16) - 1;
             // Sixteen bits, the inverse of ReturnDate in Decode.
-            _mask = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.InvReturnDate(CalibrationDate);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 15) - 1;
-            _mask = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(_bits, _tempbits, _mask);
+            value = Utilities.EncodeCalibrationInitials(CalibrationInitials);
+            Utilities.FillData(_bits, _tempbits, value);
             _tempbits = _bits + 1;
             _bits = (_tempbits + 12) - 1;
             int calibrationPeriod;

@@ -583,21 +583,21 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 32 - 1;
-            float f = 0f;
+            float minimumPhysicalValue = 0f;
             // Unparsable text throws a plain Exception with no message, leaving the buffer partly
             // filled up to the previous field.
-            if (!float.TryParse(MinimumPhysicalValue, out f))
+            if (!float.TryParse(MinimumPhysicalValue, out minimumPhysicalValue))
                 throw new Exception();
             // The float overload of FillData packs the value as a 32-bit single, matching
             // ComputeSingle in Decode.
-            Utilities.FillData(stopBit, startBit, f);
+            Utilities.FillData(stopBit, startBit, minimumPhysicalValue);
 
             startBit = stopBit + 1;
             stopBit = startBit + 32 - 1;
-            float f1 = 0f;
-            if (!float.TryParse(MaximumPhysicalValue, out f1))
+            float maximumPhysicalValue = 0f;
+            if (!float.TryParse(MaximumPhysicalValue, out maximumPhysicalValue))
                 throw new Exception();
-            Utilities.FillData(stopBit, startBit, f1);
+            Utilities.FillData(stopBit, startBit, maximumPhysicalValue);
 
             startBit = stopBit + 1;
             stopBit = startBit + 2 - 1;
@@ -605,10 +605,8 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 7 - 1;
-            double d = 0.0;
-            if (!double.TryParse(MinimumResistance7,out d))
+            if (!double.TryParse(MinimumResistance7,out tempval))
                 throw new Exception();
-            tempval = d;
             // The parsed double is converted back to a bit code over the same 0 to 1300 range
             // Decode uses for this 7-bit width.
             dataBits = Utilities.InvConRes(0.0, 1300.0, tempval);
@@ -616,62 +614,52 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 7 - 1;
-            d = 0.0;
-            if (!double.TryParse(MaximumResistance7, out d))
+            if (!double.TryParse(MaximumResistance7, out tempval))
                 throw new Exception();
-            tempval = d;
             dataBits = Utilities.InvConRes(0.0, 1300.0, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 10 - 1;
-            d = 0.0;
-            if (!double.TryParse(MinimumResistance10, out d))
+            if (!double.TryParse(MinimumResistance10, out tempval))
                 throw new Exception();
-            tempval = d;
             dataBits = Utilities.InvConRes(0.0, 1e6, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 10 - 1;
-            d = 0.0;
-            if (!double.TryParse(MaximumResistance10, out d))
+            if (!double.TryParse(MaximumResistance10, out tempval))
                 throw new Exception();
-            tempval = d;
             dataBits = Utilities.InvConRes(0.0, 1e6, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 16 - 1;
-            d = 0.0;
-            if (!double.TryParse(MinimumResistance16, out d))
+            if (!double.TryParse(MinimumResistance16, out tempval))
                 throw new Exception();
-            tempval = d;
             dataBits = Utilities.InvConRes(0.0, 6.54e7, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 16 - 1;
-            d = 0.0;
-            if (!double.TryParse(MaximumResistance16, out d))
+            if (!double.TryParse(MaximumResistance16, out tempval))
                 throw new Exception();
-            tempval = d;
             dataBits = Utilities.InvConRes(0.0, 6.54e7, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 32 - 1;
-            float f2 = 0f;
-            if (!float.TryParse(MinimumResistance32, out f2))
+            float minimumResistance32 = 0f;
+            if (!float.TryParse(MinimumResistance32, out minimumResistance32))
                 throw new Exception();
-            Utilities.FillData(stopBit, startBit, f2);
+            Utilities.FillData(stopBit, startBit, minimumResistance32);
 
             startBit = stopBit + 1;
             stopBit = startBit + 32 - 1;
-            float f3 = 0f;
-            if (!float.TryParse(MaximumResistance32, out f3))
+            float maximumResistance32 = 0f;
+            if (!float.TryParse(MaximumResistance32, out maximumResistance32))
                 throw new Exception();
-            Utilities.FillData(stopBit, startBit, f3);
+            Utilities.FillData(stopBit, startBit, maximumResistance32);
 
             startBit = stopBit + 1;
             stopBit = startBit + 2 - 1;
@@ -679,10 +667,8 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 6 - 1;
-            double d1 = 0.0;
-            if (!double.TryParse(ResponseTime, out d1))
+            if (!double.TryParse(ResponseTime, out tempval))
                 throw new Exception();
-            tempval = d1;
             // The same start value and second argument as in Decode must be used, so that Decode
             // followed by Encode gives back the same code.
             dataBits = Utilities.InvConRelRes(1.0e-6, 7.8, tempval);
@@ -690,19 +676,15 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 8 - 1;
-            d1 = 0.0;
-            if (!double.TryParse(ExcitationCurrentNominal, out d1))
+            if (!double.TryParse(ExcitationCurrentNominal, out tempval))
                 throw new Exception();
-            tempval = d1;
             dataBits = Utilities.InvConRelRes(1.0e-6, 0.12, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
             startBit = stopBit + 1;
             stopBit = startBit + 8 - 1;
-            d1 = 0.0;
-            if (!double.TryParse(ExcitationCurrentMax, out d1))
+            if (!double.TryParse(ExcitationCurrentMax, out tempval))
                 throw new Exception();
-            tempval = d1;
             dataBits = Utilities.InvConRelRes(1.0e-6, 0.12, tempval);
             Utilities.FillData(stopBit, startBit, dataBits);
 
@@ -718,22 +700,20 @@ namespace TedsBasic.ViewModel
 
             startBit = stopBit + 1;
             stopBit = startBit + 12 - 1;
-            int _calPeriod = 0;
+            int calibrationPeriod = 0;
             // The calibration period must parse as an integer; decimal text throws here even
             // though the field is plain text in the view.
-            if (!int.TryParse(CalibrationPeriod, out _calPeriod))
+            if (!int.TryParse(CalibrationPeriod, out calibrationPeriod))
                 throw new Exception();
-            tempval = _calPeriod;
-            Utilities.FillData(stopBit, startBit, _calPeriod);
+            Utilities.FillData(stopBit, startBit, calibrationPeriod);
 
             startBit = stopBit + 1;
             stopBit = startBit + 11 - 1;
-            int _measID = 0;
+            int measurementLocationId = 0;
             // The location id must also be an integer, and it is written into an 11-bit field.
-            if (!int.TryParse(MeasurementLocationId, out _measID))
+            if (!int.TryParse(MeasurementLocationId, out measurementLocationId))
                 throw new Exception();
-            tempval = _measID;
-            Utilities.FillData(stopBit, startBit, _measID);
+            Utilities.FillData(stopBit, startBit, measurementLocationId);
             // Bits records the last bit written, which marks where the packed data sheet ends for
             // later processing.
             GlobalData.Bits = stopBit;

@@ -564,19 +564,19 @@ namespace TedsBasic.ViewModel
             // FormatException.
             start = stop + 1;
             stop = start + 32 - 1;
-            float _value =0;
-            if (!float.TryParse(MinimumPhysicalValue, out _value))
+            float minimumPhysicalValue = 0;
+            if (!float.TryParse(MinimumPhysicalValue, out minimumPhysicalValue))
 
                 throw new Exception();
-            Utilities.FillData(stop, start, _value);
+            Utilities.FillData(stop, start, minimumPhysicalValue);
             #endregion
             #region MaximumPhysicalValue
             start = stop + 1;
             stop = start + 32 - 1;
-            float _value2 = 0;
-            if (!float.TryParse(MaximumPhysicalValue, out _value2))
+            float maximumPhysicalValue = 0;
+            if (!float.TryParse(MaximumPhysicalValue, out maximumPhysicalValue))
                 throw new Exception();
-            Utilities.FillData(stop, start, _value2);
+            Utilities.FillData(stop, start, maximumPhysicalValue);
             #endregion
             #region ElectricalValuePrecision
             start = stop + 1;
@@ -667,10 +667,9 @@ namespace TedsBasic.ViewModel
             stop = start + 12 - 1;
             // The range fits 12 bits (0-4095). Values beyond that are handed to FillData
             // unchanged.
-            int _cySecIntervalOld = 0;
-            if (!int.TryParse(CalibrationPeriod, out _cySecIntervalOld))
+            if (!int.TryParse(CalibrationPeriod, out _intData))
                 throw new Exception();
-            Utilities.FillData(stop, start, _cySecIntervalOld);
+            Utilities.FillData(stop, start, _intData);
             #endregion
 
             #region MeasurementLocationIdenifier
