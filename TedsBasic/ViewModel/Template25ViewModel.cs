@@ -237,11 +237,11 @@ namespace TedsBasic.ViewModel
 
                 if (columnName == "MeasurementLocation")
                 {
-                    int m = 0;
+                    int measurementLocation = 0;
                     // Encode writes this value into an 11-bit field.
-                    if (!int.TryParse(MeasurementLocation, out m))
+                    if (!int.TryParse(MeasurementLocation, out measurementLocation))
                         result = "Measurement location must include only numbers.";
-                    else if (m < 0 || m > 2047)
+                    else if (measurementLocation < 0 || measurementLocation > 2047)
                         result = "Measurement location must be between 0 and 2047.";
                 }
                 return result;
@@ -1437,8 +1437,7 @@ namespace TedsBasic.ViewModel
             {
                 throw new Exception();
             }
-            double value1 = floatingIntermediate;
-            intermediate = Utilities.InvConRes(15, 0.5, value1);
+            intermediate = Utilities.InvConRes(15, 0.5, floatingIntermediate);
             Utilities.FillData(bitCount, bitStart, intermediate);
             // Calibration Date
             bitStart = bitCount + 1;
@@ -1453,25 +1452,21 @@ namespace TedsBasic.ViewModel
             // Calibration Period
             bitStart = bitCount + 1;
             bitCount = bitStart + 12 - 1;
-            int value2 = 0;
-            if (!int.TryParse(CalibrationPeriod, out value2))
+            if (!int.TryParse(CalibrationPeriod, out intermediate))
             {
                 throw new Exception();
             }
-            floatingIntermediate = value2;
             // The raw integer goes straight into 12 bits with no scaling, matching Decode.
-            Utilities.FillData(bitCount, bitStart, value2);
+            Utilities.FillData(bitCount, bitStart, intermediate);
             // Measurement Location
             bitStart = bitCount + 1;
             bitCount = bitStart + 11 - 1;
-            int value3 = 0;
-            if (!int.TryParse(MeasurementLocation, out value3))
+            if (!int.TryParse(MeasurementLocation, out intermediate))
             {
                 throw new Exception();
             }
-            floatingIntermediate = value3;
             // The raw integer goes into 11 bits.
-            Utilities.FillData(bitCount, bitStart, value3);
+            Utilities.FillData(bitCount, bitStart, intermediate);
             // Bits is set to the last bit index written, not to a count.
             GlobalData.Bits = bitCount;
             // Returns the shared global buffer, not a copy. Later encodes change the same array.

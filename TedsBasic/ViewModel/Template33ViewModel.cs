@@ -551,7 +551,7 @@ namespace TedsBasic.ViewModel
         public void Decode(bool locked = false)
         {
 
-            int test = 0;
+            int value = 0;
 
             int _begin = 0;
             int _end = 0;
@@ -560,56 +560,56 @@ namespace TedsBasic.ViewModel
             _begin = 8;
             _end = ((_begin + 14) - 1);
             // Manufacturer code, 14 bits.
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(test);
+            _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(value);
 
             _begin = _end + 1;
             _end = ((_begin + 15) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            _parent.BasicTeds.ModelNumber = test;
+            _parent.BasicTeds.ModelNumber = value;
 
             // The 5-bit version letter is followed by the 6-bit version number and the 24-bit
             // serial number; together with the first two fields this makes a 64-bit header.
             _begin = _end + 1;
             _end = ((_begin + 5) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            string _VersionLetter = Utilities.VersionLetter(test);
+            string _VersionLetter = Utilities.VersionLetter(value);
             _parent.BasicTeds.VersionLetter = _VersionLetter;
 
             _begin = _end + 1;
             _end = ((_begin + 6) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            _parent.BasicTeds.VersionNumber = test;
+            _parent.BasicTeds.VersionNumber = value;
 
             _begin = _end + 1;
             _end = ((_begin + 24) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            _parent.BasicTeds.SerialNumber = test;
+            _parent.BasicTeds.SerialNumber = value;
 
             // These three fields (8, 2 and 8 bits) are read only to advance the position. Encode
             // writes the checksum placeholder, a 2-bit zero and the template number 33 here.
             _begin = _end + 1;
             _end = ((_begin + 8) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
             _begin = _end + 1;
             _end = ((_begin + 2) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
             _begin = _end + 1;
             _end = ((_begin + 8) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
             _begin = _end + 1;
             _end = ((_begin + 6) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            Unit = test;
+            Unit = value;
 
             // 32-bit IEEE single, written by Utilities.FillData's float overload in Encode.
             _begin = _end + 1;
@@ -624,9 +624,9 @@ namespace TedsBasic.ViewModel
 
             _begin = _end + 1;
             _end = ((_begin + 2) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            ValuePrecision = test;
+            ValuePrecision = value;
 
             // The precision code decides how many bits follow: 22, 38 or 64 for the output pair.
             // An unknown code reads no output bits, so every later field would be misaligned.
@@ -635,29 +635,29 @@ namespace TedsBasic.ViewModel
                 case 0:
                     _begin = _end + 1;
                     _end = ((_begin + 11) - 1);
-                    test = Utilities.ComputeValue(_end, _begin);
+                    value = Utilities.ComputeValue(_end, _begin);
 
-                    MinimumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, test).ToString();
+                    MinimumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, value).ToString();
 
                     _begin = _end + 1;
                     _end = ((_begin + 11) - 1);
-                    test = Utilities.ComputeValue(_end, _begin);
+                    value = Utilities.ComputeValue(_end, _begin);
 
-                    MaximumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, test).ToString();
+                    MaximumElectricalOutput11 = Utilities.ConRes(-0.001, 0.000001, value).ToString();
                     break;
 
                 case 1:
                     _begin = _end + 1;
                     _end = ((_begin + 19) - 1);
-                    test = Utilities.ComputeValue(_end, _begin);
+                    value = Utilities.ComputeValue(_end, _begin);
 
-                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, test).ToString();
+                    MinimumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, value).ToString();
 
                     _begin = _end + 1;
                     _end = ((_begin + 19) - 1);
-                    test = Utilities.ComputeValue(_end, _begin);
+                    value = Utilities.ComputeValue(_end, _begin);
 
-                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, test).ToString();
+                    MaximumElectricalOutput19 = Utilities.ConRes(-0.00655, 0.000000025, value).ToString();
                     break;
 
                 case 2:
@@ -676,70 +676,70 @@ namespace TedsBasic.ViewModel
 
             _begin = _end + 1;
             _end = ((_begin + 2) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            BridgeType = test;
+            BridgeType = value;
 
             _begin = _end + 1;
             _end = ((_begin + 18) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            BridgeElementImpedance = Utilities.ConRes(1, 0.1, test).ToString();
+            BridgeElementImpedance = Utilities.ConRes(1, 0.1, value).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 6) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
             // Relative resolution: each step scales the previous value rather than adding to it.
-            ResponseTime = Utilities.ConRelRes(0.000001, 0.15, test).ToString();
+            ResponseTime = Utilities.ConRelRes(0.000001, 0.15, value).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 9) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            ExcitationLevelNominal = Utilities.ConRes(0.1, 0.1, test).ToString();
-
-            _begin = _end + 1;
-            _end = ((_begin + 9) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
-
-            ExcitationLevelMin = Utilities.ConRes(0.1, 0.1, test).ToString();
+            ExcitationLevelNominal = Utilities.ConRes(0.1, 0.1, value).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 9) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            ExcitationLevelMax = Utilities.ConRes(0.1, 0.1, test).ToString();
+            ExcitationLevelMin = Utilities.ConRes(0.1, 0.1, value).ToString();
+
+            _begin = _end + 1;
+            _end = ((_begin + 9) - 1);
+            value = Utilities.ComputeValue(_end, _begin);
+
+            ExcitationLevelMax = Utilities.ConRes(0.1, 0.1, value).ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 16) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
             // The 16-bit date is turned back into a DateTime by the Utilities helper;
             // InvReturnDate in Encode is its inverse.
-            DateTime _calibrationDate = Utilities.ReturnDate(test);
+            DateTime _calibrationDate = Utilities.ReturnDate(value);
 
             CalibrationDate = _calibrationDate;
 
             _begin = _end + 1;
             _end = ((_begin + 15) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            string _calibrationInitials = Utilities.DecodeCalibrationInitials(test);
+            string _calibrationInitials = Utilities.DecodeCalibrationInitials(value);
 
             CalibrationInitials = _calibrationInitials;
 
             _begin = _end + 1;
             _end = ((_begin + 12) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            CalibrationPeriod = test.ToString();
+            CalibrationPeriod = value.ToString();
 
             _begin = _end + 1;
             _end = ((_begin + 11) - 1);
-            test = Utilities.ComputeValue(_end, _begin);
+            value = Utilities.ComputeValue(_end, _begin);
 
-            MeasurementLocationId = test.ToString();
+            MeasurementLocationId = value.ToString();
         }
 
         /// <summary>
@@ -753,87 +753,87 @@ namespace TedsBasic.ViewModel
             int _end = 0;
             int _begin = 0;
 
-            int _data1 = 0;
-            int _data2 = 0;
-            int _data3 = 0;
-            double _data4 = 0;
-            float _data5 = 0;
+            int manufacturerCode = 0;
+            int value = 0;
+            int versionLetterCode = 0;
+            double doubleValue = 0;
+            float floatValue = 0;
 
             // Header layout from bit 0: manufacturer 0-13, model 14-28, version letter 29-33,
             // version number 34-39, serial 40-63.
             _begin = 0;
             _end = (_begin + 14) - 1;
-            _data1 = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(_end, _begin, _data1);
+            manufacturerCode = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
+            Utilities.FillData(_end, _begin, manufacturerCode);
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
-            _data2 = (_parent.BasicTeds.ModelNumber);
-            Utilities.FillData(_end, _begin, _data2);
+            value = (_parent.BasicTeds.ModelNumber);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 5) - 1;
-            _data3 = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(_end, _begin, _data3);
+            versionLetterCode = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
+            Utilities.FillData(_end, _begin, versionLetterCode);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
-            _data2 = (_parent.BasicTeds.VersionNumber);
-            Utilities.FillData(_end, _begin, _data2);
+            value = (_parent.BasicTeds.VersionNumber);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 24) - 1;
-            _data2 = (_parent.BasicTeds.SerialNumber);
-            Utilities.FillData(_end, _begin, _data2);
+            value = (_parent.BasicTeds.SerialNumber);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
             // Placeholder byte at bits 64-71. Its bounds are stored as ChecksumStart/ChecksumStop
             // (end first, then begin) so the real checksum can later be written over it.
-            _data2 = 80;
+            value = 80;
             Core.Common.GlobalData.ChecksumStart = _end;
             Core.Common.GlobalData.ChecksumStop = _begin;
-            Utilities.FillData(_end, _begin, _data2);
+            Utilities.FillData(_end, _begin, value);
             //checksum
 
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
-            _data2 = 0;
-            Utilities.FillData(_end, _begin, _data2);
+            value = 0;
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 8) - 1;
             // Template identifier. For this template it must be 33, or a reader will parse the
             // rest with the wrong layout.
-            _data2 = 33;
-            Utilities.FillData(_end, _begin, _data2);
+            value = 33;
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
             // Unit index goes in bits 82-87, so at most 64 units fit; the list here has 46.
-            _data2 = Unit;
-            Utilities.FillData(_end, _begin, _data2);
+            value = Unit;
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 32) - 1;
-            if (!Single.TryParse(MinimumPhysicalValue, out _data5))
+            if (!Single.TryParse(MinimumPhysicalValue, out floatValue))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_end, _begin, _data5);
+            Utilities.FillData(_end, _begin, floatValue);
 
             _begin = _end + 1;
             _end = (_begin + 32) - 1;
-            if (!Single.TryParse(MaximumPhysicalValue, out _data5))
+            if (!Single.TryParse(MaximumPhysicalValue, out floatValue))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_end, _begin, _data5);
+            Utilities.FillData(_end, _begin, floatValue);
 
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
-            _data2 = ValuePrecision;
-            Utilities.FillData(_end, _begin, _data2);
+            value = ValuePrecision;
+            Utilities.FillData(_end, _begin, value);
 
             // Only the pair for the chosen precision is written. If the other pairs hold invalid
             // text, nothing fails here.
@@ -842,159 +842,153 @@ namespace TedsBasic.ViewModel
                 case 0:
                     _begin = _end + 1;
                     _end = (_begin + 11) - 1;
-                    if (!Single.TryParse(MinimumElectricalOutput11, out _data5))
+                    if (!Single.TryParse(MinimumElectricalOutput11, out floatValue))
                     {
                         throw new Exception();
                     }
                     // The float is widened to double before the inverse conversion, so the encoded
                     // integer reflects the float-rounded value, not the typed decimal.
-                    _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, _data2);
+                    doubleValue = floatValue;
+                    value = Utilities.InvConRes(-0.001, 0.000001, doubleValue);
+                    Utilities.FillData(_end, _begin, value);
 
                     _begin = _end + 1;
                     _end = (_begin + 11) - 1;
-                    if (!Single.TryParse(MaximumElectricalOutput11, out _data5))
+                    if (!Single.TryParse(MaximumElectricalOutput11, out floatValue))
                     {
                         throw new Exception();
                     }
-                    _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.001, 0.000001, _data4);
-                    Utilities.FillData(_end, _begin, _data2);
+                    doubleValue = floatValue;
+                    value = Utilities.InvConRes(-0.001, 0.000001, doubleValue);
+                    Utilities.FillData(_end, _begin, value);
                     break;
 
                 case 1:
                     _begin = _end + 1;
                     _end = (_begin + 19) - 1;
-                    if (!Single.TryParse(MinimumElectricalOutput19, out _data5))
+                    if (!Single.TryParse(MinimumElectricalOutput19, out floatValue))
                     {
                         throw new Exception();
                     }
-                    _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
-                    Utilities.FillData(_end, _begin, _data2);
+                    doubleValue = floatValue;
+                    value = Utilities.InvConRes(-0.00655, 0.000000025, doubleValue);
+                    Utilities.FillData(_end, _begin, value);
 
                     _begin = _end + 1;
                     _end = (_begin + 19) - 1;
-                    if (!Single.TryParse(MaximumElectricalOutput19, out _data5))
+                    if (!Single.TryParse(MaximumElectricalOutput19, out floatValue))
                     {
                         throw new Exception();
                     }
-                    _data4 = _data5;
-                    _data2 = Utilities.InvConRes(-0.00655, 0.000000025, _data4);
-                    Utilities.FillData(_end, _begin, _data2);
+                    doubleValue = floatValue;
+                    value = Utilities.InvConRes(-0.00655, 0.000000025, doubleValue);
+                    Utilities.FillData(_end, _begin, value);
                     break;
 
                 case 2:
                     _begin = _end + 1;
                     _end = (_begin + 32) - 1;
-                    if (!Single.TryParse(MinimumElectricalOutput32, out _data5))
+                    if (!Single.TryParse(MinimumElectricalOutput32, out floatValue))
                     {
                         throw new Exception();
                     }
-                    Utilities.FillData(_end, _begin, _data5);
+                    Utilities.FillData(_end, _begin, floatValue);
 
                     _begin = _end + 1;
                     _end = (_begin + 32) - 1;
-                    if (!Single.TryParse(MaximumElectricalOutput32, out _data5))
+                    if (!Single.TryParse(MaximumElectricalOutput32, out floatValue))
                     {
                         throw new Exception();
                     }
-                    Utilities.FillData(_end, _begin, _data5);
+                    Utilities.FillData(_end, _begin, floatValue);
                     break;
             }
 
             _begin = _end + 1;
             _end = (_begin + 2) - 1;
-            _data2 = BridgeType;
-            Utilities.FillData(_end, _begin, _data2);
+            value = BridgeType;
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 18) - 1;
-            _data4 = 0;
+            doubleValue = 0;
             // Parsed as double, unlike the earlier float fields, so no float rounding happens
             // before conversion.
-            if (!Double.TryParse(BridgeElementImpedance, out _data4))
+            if (!Double.TryParse(BridgeElementImpedance, out doubleValue))
             {
                 throw new Exception();
             }
-            _data4 = _data4;
-            _data2 = Utilities.InvConRes(1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvConRes(1, 0.1, doubleValue);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 6) - 1;
-            _data4 = 0;
-            if (!Double.TryParse(ResponseTime, out _data4))
+            doubleValue = 0;
+            if (!Double.TryParse(ResponseTime, out doubleValue))
             {
                 throw new Exception();
             }
-            _data4 = _data4;
-            _data2 = Utilities.InvConRelRes(0.000001, 0.15, _data4);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvConRelRes(0.000001, 0.15, doubleValue);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
-            _data4 = 0;
-            if (!Double.TryParse(ExcitationLevelNominal, out _data4))
+            doubleValue = 0;
+            if (!Double.TryParse(ExcitationLevelNominal, out doubleValue))
             {
                 throw new Exception();
             }
-            _data4 = _data4;
-            _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvConRes(0.1, 0.1, doubleValue);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
-            _data4 = 0;
-            if (!Double.TryParse(ExcitationLevelMin, out _data4))
+            doubleValue = 0;
+            if (!Double.TryParse(ExcitationLevelMin, out doubleValue))
             {
                 throw new Exception();
             }
-            _data4 = _data4;
-            _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvConRes(0.1, 0.1, doubleValue);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 9) - 1;
-            _data4 = 0;
-            if (!Double.TryParse(ExcitationLevelMax, out _data4))
+            doubleValue = 0;
+            if (!Double.TryParse(ExcitationLevelMax, out doubleValue))
             {
                 throw new Exception();
             }
-            _data4 = _data4;
-            _data2 = Utilities.InvConRes(0.1, 0.1, _data4);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvConRes(0.1, 0.1, doubleValue);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 16) - 1;
-            _data2 = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.InvReturnDate(CalibrationDate);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 15) - 1;
             // Three letters at 5 bits each fill this 15-bit field.
-            _data2 = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(_end, _begin, _data2);
+            value = Utilities.EncodeCalibrationInitials(CalibrationInitials);
+            Utilities.FillData(_end, _begin, value);
 
             _begin = _end + 1;
             _end = (_begin + 12) - 1;
-            int _data6 = 0;
-            if (!Int32.TryParse(CalibrationPeriod, out _data6))
+            int calibrationPeriod = 0;
+            if (!Int32.TryParse(CalibrationPeriod, out calibrationPeriod))
             {
                 throw new Exception();
             }
-            _data4 = _data6;
-            Utilities.FillData(_end, _begin, _data6);
+            Utilities.FillData(_end, _begin, calibrationPeriod);
 
             _begin = _end + 1;
             _end = (_begin + 11) - 1;
-            int _data7 = 0;
-            if (!Int32.TryParse(MeasurementLocationId, out _data7))
+            int measurementLocationId = 0;
+            if (!Int32.TryParse(MeasurementLocationId, out measurementLocationId))
             {
                 throw new Exception();
             }
-            Utilities.FillData(_end, _begin, _data7);
+            Utilities.FillData(_end, _begin, measurementLocationId);
             // Records the last bit index written, which marks the end of the used part of the
             // buffer, for later stages such as checksum calculation.
             Core.Common.GlobalData.Bits = _end;

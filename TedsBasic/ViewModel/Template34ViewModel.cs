@@ -523,19 +523,19 @@ namespace TedsBasic.ViewModel
 
             start = stop + 1;
             stop = start + 32 - 1;
-            float fres = 0;
+            float negativeFullScalePosition = 0;
             // Any text that does not parse aborts the whole encode with a plain Exception. Fields
             // already written into GlobalData.Data stay as they are.
-            if (!float.TryParse(this.NegativeFullScalePosition, out fres))
+            if (!float.TryParse(this.NegativeFullScalePosition, out negativeFullScalePosition))
                 throw new Exception();
-            Utilities.FillData(stop, start, fres);
+            Utilities.FillData(stop, start, negativeFullScalePosition);
 
             start = stop + 1;
             stop = start + 32 - 1;
-            float fres1 = 0;
-            if (!float.TryParse(this.PositiveFullScalePosition, out fres1))
+            float positiveFullScalePosition = 0;
+            if (!float.TryParse(this.PositiveFullScalePosition, out positiveFullScalePosition))
                 throw new Exception();
-            Utilities.FillData(stop, start, fres1);
+            Utilities.FillData(stop, start, positiveFullScalePosition);
 
             start = stop + 1;
             // This is the single-bit ElectricalValuePrecision field. A value above 1 would not fit
@@ -561,17 +561,17 @@ namespace TedsBasic.ViewModel
 
             start = stop + 1;
             stop = start + 32 - 1;
-            float fres3 = 0;
-            if (!float.TryParse(this.ElectricalOutputAtNegativeFullScale32, out fres3))
+            float electricalOutputAtNegativeFullScale32 = 0;
+            if (!float.TryParse(this.ElectricalOutputAtNegativeFullScale32, out electricalOutputAtNegativeFullScale32))
                 throw new Exception();
-            Utilities.FillData(stop, start, fres3);
+            Utilities.FillData(stop, start, electricalOutputAtNegativeFullScale32);
 
             start = stop + 1;
             stop = start + 32 - 1;
-            float fres4 = 0;
-            if (!float.TryParse(this.ElectricalOutputAtPositiveFullScale32, out fres4))
+            float electricalOutputAtPositiveFullScale32 = 0;
+            if (!float.TryParse(this.ElectricalOutputAtPositiveFullScale32, out electricalOutputAtPositiveFullScale32))
                 throw new Exception();
-            Utilities.FillData(stop, start, fres4);
+            Utilities.FillData(stop, start, electricalOutputAtPositiveFullScale32);
 
             start = stop + 1;
             stop = start + 6 - 1;

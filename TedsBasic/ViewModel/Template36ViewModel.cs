@@ -505,21 +505,14 @@ namespace TedsBasic.ViewModel
             bitend = offset + 12 - 1;
             // The calibration period is parsed as a whole number with no scaling and written into
             // 12 bits, 244..255. Text such as "1.5" throws.
-            int inputValue7 = 0;
-            if (!Int32.TryParse(CalibrationPeriod, out inputValue7)) {throw new Exception();}
-            // temp is assigned here but never read after this point.
-            temp = inputValue7;
-            value = inputValue7;
+            if (!Int32.TryParse(CalibrationPeriod, out value)) {throw new Exception();}
             Utilities.FillData(bitend, offset, value);
             offset = bitend + 1;
 
             //measurement location id
             bitend = offset + 11 - 1;
             // The location id covers bits 256..266.
-            int inputValue8 = 0;
-            if (!Int32.TryParse(MeasurementLocationId, out inputValue8)) {throw new Exception();}
-            temp = inputValue8;
-            value = inputValue8;
+            if (!Int32.TryParse(MeasurementLocationId, out value)) {throw new Exception();}
             Utilities.FillData(bitend, offset, value);
 
             // Records 266, the last bit written, so later code knows how far the encoded data
