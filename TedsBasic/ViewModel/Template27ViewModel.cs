@@ -506,59 +506,59 @@ namespace TedsBasic.ViewModel
 
         /// <summary>
         /// Reads the bit layout field by field into this view model and into the parent's basic
-        /// data. Each field spans to..bo inclusive: "bo = to + n - 1" gives an n-bit field, and the
-        /// next field starts at bo + 1. Fields must be read in this exact order, because later
-        /// offsets depend on every earlier width and on the selector bits.
+        /// data. Each field spans start..stop inclusive: "stop = start + n - 1" gives an n-bit
+        /// field, and the next field starts at stop + 1. Fields must be read in this exact order,
+        /// because later offsets depend on every earlier width and on the selector bits.
         /// </summary>
         public void Decode(bool locked = false)
         {
             int temp;
-            int bo = 0;
-            int to = 0;
+            int stop = 0;
+            int start = 0;
 
             // Decoding starts at bit 8, so the manufacturer field covers bits 8..21 here. Encode
             // writes the same field at bits 0..13.
-            to = 8;
-            bo = to + 14 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = 8;
+            stop = start + 14 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.ManufacturerId = _manufacturerService.ManufacturerCodeToId(temp);
 
-            to = bo + 1;
-            bo = to + 15 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 15 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.ModelNumber = temp;
 
-            to = bo + 1;
-            bo = to + 5 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 5 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             string letter = Utilities.VersionLetter(temp);
             _parent.BasicTeds.VersionLetter = letter;
-            to = bo + 1;
-            bo = to + 6 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 6 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.VersionNumber = temp;
-            to = bo + 1;
-            bo = to + 24 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 24 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             _parent.BasicTeds.SerialNumber = temp;
             // Three fields are read into temp and then dropped: 8 bits, 2 bits and 8 bits. Encode
             // fills these positions with the checksum placeholder, a zero and the template ID.
             // They are still read so the offsets stay aligned.
-            to = bo + 1;
-            bo = to + 8 - 1;
-            temp = Utilities.ComputeValue(bo, to);
-            to = bo + 1;
-            bo = to + 2 - 1;
-            temp = Utilities.ComputeValue(bo, to);
-            to = bo + 1;
-            bo = to + 8 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            temp = Utilities.ComputeValue(stop, start);
+            start = stop + 1;
+            stop = start + 2 - 1;
+            temp = Utilities.ComputeValue(stop, start);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             // This single bit selects which sensitivity layout follows. 0 gives one 16-bit
             // sensitivity, and 1 gives 2 + 1 + 16 + 16 bits. Any other value throws, which stops
             // the decode before later fields are set.
-            to = bo + 1;
-            bo = to + 1 - 1;
-            ExtendedFunctionality = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            ExtendedFunctionality = Utilities.ComputeValue(stop, start);
 
             // The two branches use different widths, so the bit offset after this switch depends
             // on which branch ran.
@@ -566,30 +566,30 @@ namespace TedsBasic.ViewModel
             {
                 case 0:
 
-                    to = bo + 1;
-                    bo = to + 16 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 16 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     SensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
 
                     break;
                 case 1:
 
-                    to = bo + 1;
-                    bo = to + 2 - 1;
-                    DefaultSensitivity = Utilities.ComputeValue(bo, to).ToString();
-                    to = bo + 1;
-                    bo = to + 1 - 1;
-                    SupportsMultiplexerMode = Utilities.ComputeValue(bo, to).ToString();
-                    to = bo + 1;
-                    bo = to + 16 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 2 - 1;
+                    DefaultSensitivity = Utilities.ComputeValue(stop, start).ToString();
+                    start = stop + 1;
+                    stop = start + 1 - 1;
+                    SupportsMultiplexerMode = Utilities.ComputeValue(stop, start).ToString();
+                    start = stop + 1;
+                    stop = start + 16 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     // Each 16-bit raw value goes through ConRelRes with the same two constants
                     // that Encode passes to InvConRelRes. Keep both sides' constants equal, or
                     // saved and reloaded values will not match.
                     LowSensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 16 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 16 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     HighSensitivityAtRefCondition = Utilities.ConRelRes(0.00001, 0.0001, temp).ToString();
 
 
@@ -597,18 +597,18 @@ namespace TedsBasic.ViewModel
                 default:
                     throw new Exception();
             }
-            to = bo + 1;
-            bo = to + 8 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 8 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             // 8-bit reference frequency. The constants 0.35 and 0.0175 must match the InvConRelRes
             // call in Encode.
             ReferenceFrequency = Utilities.ConRelRes(0.35, 0.0175, temp).ToString();
-            to = bo + 1;
-            bo = to + 2 - 1;
-            PolarizationVoltage = Utilities.ComputeValue(bo, to);
-            to = bo + 1;
-            bo = to + 1 - 1;
-            SystemTestAvailable = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 2 - 1;
+            PolarizationVoltage = Utilities.ComputeValue(stop, start);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            SystemTestAvailable = Utilities.ComputeValue(stop, start);
             // Test fields exist only when the bit is 1. In that case they add 10 + 2 + 2 + 8 = 22
             // bits before the transfer-function bit. When the bit is 0, none of these properties
             // are updated, so they keep their previous values.
@@ -619,19 +619,19 @@ namespace TedsBasic.ViewModel
 
                 case 1:
 
-                    to = bo + 1;
-                    bo = to + 10 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 10 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     TestGain = Utilities.ConRes(0.0, 0.1, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 2 - 1;
-                    MicophoneType = Utilities.ComputeValue(bo, to);
-                    to = bo + 1;
-                    bo = to + 2 - 1;
-                    MicrophoneSize = Utilities.ComputeValue(bo, to);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 2 - 1;
+                    MicophoneType = Utilities.ComputeValue(stop, start);
+                    start = stop + 1;
+                    stop = start + 2 - 1;
+                    MicrophoneSize = Utilities.ComputeValue(stop, start);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     // The 8-bit volume uses ConRes with start 0.0 and a step of 0.000000001,
                     // unlike the relative form used for frequencies.
                     EquivMicrophoneVolume = Utilities.ConRes(0.0, 0.000000001, temp).ToString();
@@ -641,9 +641,9 @@ namespace TedsBasic.ViewModel
                     throw new Exception();
             }
 
-            to = bo + 1;
-            bo = to + 1 - 1;
-            TransferFunctionSpecified = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            TransferFunctionSpecified = Utilities.ComputeValue(stop, start);
             // When the bit is 1, the curve block adds 1 + 7 + 8 + 7 + 8 + 8 + 8 + 6 + 7 = 60 bits.
             // When it is 0, those properties keep their earlier values. An unexpected value skips
             // the block rather than throwing.
@@ -653,40 +653,40 @@ namespace TedsBasic.ViewModel
                     break;
 
                 case 1:
-                    to = bo + 1;
-                    bo = to + 1 - 1;
-                    ActuatorCorrectedResponse = Utilities.ComputeValue(bo, to);
-                    to = bo + 1;
-                    bo = to + 7 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 1 - 1;
+                    ActuatorCorrectedResponse = Utilities.ComputeValue(stop, start);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     LowestHighPassCutOffFrequency = Utilities.ConRelRes(0.005, 0.05, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 8 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     HighPassCutOffFrequency = Utilities.ConRelRes(0.05, 0.01, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 7 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     FLowLift = Utilities.ConRelRes(5.0, 0.02, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 8 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     FHighFLowLift = Utilities.ConRelRes(1.0, 0.0015, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 8 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     ResonanceFrequency = Utilities.ConRelRes(1000.0, 0.01, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 8 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     QualityFactorAtFRes = Utilities.ConRelRes(0.2, 0.01, temp).ToString();
-                    to = bo + 1; 
-                    bo = to + 6 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1; 
+                    stop = start + 6 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     SecondResonanceFrequency = Utilities.ConRelRes(10000.0, 0.03, temp).ToString();
-                    to = bo + 1;
-                    bo = to + 7 - 1;
-                    temp = Utilities.ComputeValue(bo, to);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
+                    temp = Utilities.ComputeValue(stop, start);
                     QualityFactorAtSecondFRes = Utilities.ConRelRes(0.2, 0.03, temp).ToString();
                     break;
 
@@ -695,28 +695,28 @@ namespace TedsBasic.ViewModel
             }
             // Polarity and the calibration fields come after all optional blocks, so their
             // positions shift with every selector bit above.
-            to = bo + 1;
-            bo = to + 1 - 1;
-            Polarity = Utilities.ComputeValue(bo, to);
-            to = bo + 1;
-            bo = to + 16 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            Polarity = Utilities.ComputeValue(stop, start);
+            start = stop + 1;
+            stop = start + 16 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             // 16 raw bits become a DateTime through ReturnDate. Encode uses InvReturnDate for the
             // reverse step.
             DateTime tempDate = Utilities.ReturnDate(temp);
             CalibrationDate = tempDate;
-            to = bo + 1;
-            bo = to + 15 - 1;
-            temp = Utilities.ComputeValue(bo, to);
+            start = stop + 1;
+            stop = start + 15 - 1;
+            temp = Utilities.ComputeValue(stop, start);
             string tempi = Utilities.DecodeCalibrationInitials(temp);
              CalibrationInitials = tempi;
-             to = bo + 1;
-             bo = to + 12 - 1;
-             temp = Utilities.ComputeValue(bo, to);
+             start = stop + 1;
+             stop = start + 12 - 1;
+             temp = Utilities.ComputeValue(stop, start);
               CalibrationPeriod = temp.ToString();
-              to = bo + 1;
-              bo = to + 11 - 1;
-              temp = Utilities.ComputeValue(bo, to);
+              start = stop + 1;
+              stop = start + 11 - 1;
+              temp = Utilities.ComputeValue(stop, start);
              MeasurementLocationId = temp.ToString();
 
 
@@ -731,56 +731,56 @@ namespace TedsBasic.ViewModel
         {
             byte[] data = new byte[336];
 
-            int bo = 0;
-            int to = 0;
+            int stop = 0;
+            int start = 0;
             int temp = 0;
             double tempDouble = 0.0;
 
 
 
 
-            to = 0;
-            bo = to + 14 - 1;
+            start = 0;
+            stop = start + 14 - 1;
             temp = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 15 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 15 - 1;
             temp = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 5 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 5 - 1;
             temp = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 6 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 6 - 1;
             temp = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 24 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 24 - 1;
             temp = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 8 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 8 - 1;
             // The checksum field is written as a fixed value for now. Its bit range is recorded in
-            // GlobalData so the real sum can be placed there later. ChecksumStart receives bo (the
-            // last bit) and ChecksumStop receives to (the first bit).
+            // GlobalData so the real sum can be placed there later. ChecksumStart receives stop (the
+            // last bit) and ChecksumStop receives start (the first bit).
             temp = 80; //CheckSum
-            GlobalData.ChecksumStart = bo;
-            GlobalData.ChecksumStop = to;
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 2 - 1;
+            GlobalData.ChecksumStart = stop;
+            GlobalData.ChecksumStop = start;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 2 - 1;
             temp = 0;
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 8 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 8 - 1;
             // Template ID written into its 8-bit field, bits 74..81 when counting from bit 0.
             temp = 27; //Template ID
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 1 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 1 - 1;
             temp = ExtendedFunctionality;
-            Utilities.FillData(bo, to, temp);
+            Utilities.FillData(stop, start, temp);
 
 
             // Must mirror Decode's branch for the same bit. The field widths here decide where
@@ -788,8 +788,8 @@ namespace TedsBasic.ViewModel
             switch (ExtendedFunctionality)
             {
                 case 0:
-                    to = bo + 1;
-                    bo = to + 16 - 1;
+                    start = stop + 1;
+                    stop = start + 16 - 1;
                     // TryParse uses the current culture, as ToString did in Decode. Text written
                     // under one culture may fail to parse under another.
                     if (!double.TryParse(SensitivityAtRefCondition, out tempDouble))
@@ -797,83 +797,83 @@ namespace TedsBasic.ViewModel
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
-                    Utilities.FillData(bo, to, temp);
+                    Utilities.FillData(stop, start, temp);
                     break;
                 case 1:
-                    to = bo + 1;
-                    bo = to + 2 - 1;
+                    start = stop + 1;
+                    stop = start + 2 - 1;
                     // int.Parse throws FormatException on bad text, unlike the TryParse checks
                     // elsewhere, which throw a plain Exception.
                     temp = int.Parse(DefaultSensitivity);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 1 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 1 - 1;
                     temp = int.Parse(SupportsMultiplexerMode);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 16 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 16 - 1;
                     if (!double.TryParse(LowSensitivityAtRefCondition, out tempDouble))
                     {
                         throw new Exception();
                     }
 
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 16 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 16 - 1;
                     if (!double.TryParse(HighSensitivityAtRefCondition, out tempDouble))
                     {
                         throw new Exception();
                     }
 
                     temp = Utilities.InvConRelRes(0.00001, 0.0001, tempDouble);
-                    Utilities.FillData(bo, to, temp);
+                    Utilities.FillData(stop, start, temp);
                     break;
                 default:
                     throw new Exception();
             }
-            to = bo + 1;
-            bo = to + 8 - 1;
+            start = stop + 1;
+            stop = start + 8 - 1;
             if (!double.TryParse(ReferenceFrequency, out tempDouble))
             {
                 throw new Exception();
             }
             temp = Utilities.InvConRelRes(0.35, 0.0175, tempDouble);
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 2 - 1;
-            Utilities.FillData(bo, to, PolarizationVoltage);
-            to = bo + 1;
-            bo = to + 1 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 2 - 1;
+            Utilities.FillData(stop, start, PolarizationVoltage);
+            start = stop + 1;
+            stop = start + 1 - 1;
 
             // The selector bit is written before the switch, so it is stored even for values the
             // switch ignores. A value other than 0 or 1 writes no test fields.
             int systemTestAvailable = SystemTestAvailable;
-            Utilities.FillData(bo, to, systemTestAvailable);
+            Utilities.FillData(stop, start, systemTestAvailable);
             switch (systemTestAvailable)
             {
                 case 0:
                     break;
                 case 1:
-                    to = bo + 1;
-                    bo = to + 10 - 1;
+                    start = stop + 1;
+                    stop = start + 10 - 1;
                     if (!double.TryParse(TestGain, out tempDouble))
                     {
                         throw new Exception();
                     }
                     // InvConRes with 0.0 and 0.1 mirrors the ConRes call in Decode.
                     temp = Utilities.InvConRes(0.0, 0.1, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 2 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 2 - 1;
                     int microphoneType = MicophoneType;
-                    Utilities.FillData(bo, to, microphoneType);
-                    to = bo + 1;
-                    bo = to + 2 - 1;
+                    Utilities.FillData(stop, start, microphoneType);
+                    start = stop + 1;
+                    stop = start + 2 - 1;
                     int microphoneSize = MicrophoneSize;
-                    Utilities.FillData(bo, to, microphoneSize);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
+                    Utilities.FillData(stop, start, microphoneSize);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
                     double volume;
                     if(!double.TryParse(EquivMicrophoneVolume, out volume))
                     {
@@ -881,122 +881,122 @@ namespace TedsBasic.ViewModel
                     }
                     tempDouble = volume;
                     temp = Utilities.InvConRes(0.0, 0.000000001, tempDouble);
-                    Utilities.FillData(bo, to, temp);
+                    Utilities.FillData(stop, start, temp);
                     break;
                 default:
                     break;
             }
-            to = bo + 1;
-            bo = to + 1 - 1;
-            Utilities.FillData(bo, to, TransferFunctionSpecified);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            Utilities.FillData(stop, start, TransferFunctionSpecified);
             // Must mirror Decode's curve block for the same bit.
             switch (TransferFunctionSpecified)
             {
                 case 1:
-                    to = bo + 1;
-                    bo = to + 1 - 1;
-                    Utilities.FillData(bo, to, ActuatorCorrectedResponse);
-                    to = bo + 1;
-                    bo = to + 7 - 1;
+                    start = stop + 1;
+                    stop = start + 1 - 1;
+                    Utilities.FillData(stop, start, ActuatorCorrectedResponse);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
                     if (!double.TryParse(LowestHighPassCutOffFrequency, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(0.005, 0.05, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
                     if (!double.TryParse(HighPassCutOffFrequency, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(0.05, 0.01, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 7 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
                     if (!double.TryParse(FLowLift, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(5.0, 0.02, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
                     if (!double.TryParse(FHighFLowLift, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(1.0, 0.0015, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
                     if (!double.TryParse(ResonanceFrequency, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(1000.0, 0.01, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 8 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 8 - 1;
                     if (!double.TryParse(QualityFactorAtFRes, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(0.2, 0.01, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 6 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 6 - 1;
                     if (!double.TryParse(SecondResonanceFrequency, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(10000.0, 0.03, tempDouble);
-                    Utilities.FillData(bo, to, temp);
-                    to = bo + 1;
-                    bo = to + 7 - 1;
+                    Utilities.FillData(stop, start, temp);
+                    start = stop + 1;
+                    stop = start + 7 - 1;
                     if (!double.TryParse(QualityFactorAtSecondFRes, out tempDouble))
                     {
                         throw new Exception();
                     }
                     temp = Utilities.InvConRelRes(0.2, 0.03, tempDouble);
-                    Utilities.FillData(bo, to, temp);
+                    Utilities.FillData(stop, start, temp);
                     break;
                 default:
                     break;
             }
-            to = bo + 1;
-            bo = to + 1 - 1;
-            Utilities.FillData(bo, to, Polarity);
+            start = stop + 1;
+            stop = start + 1 - 1;
+            Utilities.FillData(stop, start, Polarity);
             // Calibration fields follow the polarity bit: date 16 bits, initials 15, period 12,
             // location 11.
-            to = bo + 1;
-            bo = to + 16 - 1;
+            start = stop + 1;
+            stop = start + 16 - 1;
             temp = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 15 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 15 - 1;
             temp = Utilities.EncodeCalibrationInitials(CalibrationInitials);
-            Utilities.FillData(bo, to, temp);
-            to = bo + 1;
-            bo = to + 12 - 1;
+            Utilities.FillData(stop, start, temp);
+            start = stop + 1;
+            stop = start + 12 - 1;
             int calibrationPeriod = 0;
             if (!int.TryParse(CalibrationPeriod, out calibrationPeriod))
             {
                 throw new Exception();
             }
-            Utilities.FillData(bo, to, calibrationPeriod);
-            to = bo + 1;
-            bo = to + 11 - 1;
+            Utilities.FillData(stop, start, calibrationPeriod);
+            start = stop + 1;
+            stop = start + 11 - 1;
             int id = 0;
             if (!int.TryParse(MeasurementLocationId, out id))
             {
                 throw new Exception();
             }
-            Utilities.FillData(bo, to, id);
+            Utilities.FillData(stop, start, id);
 
             // Records the last bit index written, which is the inclusive end of the location
             // field.
-            GlobalData.Bits = bo;
+            GlobalData.Bits = stop;
             return GlobalData.Data;
         }
     }
