@@ -363,12 +363,9 @@ namespace TedsBasic.ViewModel
         private int ComputeChecksum(byte[] data)
         {
             var sum = 0;
-            int data1 = 0;
-            sum = 0;
             for (var i = 0; i < 40; i++)
             {
-                data1 = data[i];
-                sum = sum + data1;
+                sum = sum + data[i];
             }
             //General checksum computing
             sum = sum & 0xFF; // Get the least 8 bits
@@ -473,8 +470,6 @@ namespace TedsBasic.ViewModel
             GlobalData.Data = new byte[336];
             var dat = 0;
             var i = 0;
-            byte current;
-            var myData = new byte[42];
 
             switch (SelectedTemplate)
             {
@@ -508,8 +503,6 @@ namespace TedsBasic.ViewModel
                 i = i + (GlobalData.Data[(dat * 8) + 6] << 6);
                 i = i + (GlobalData.Data[(dat * 8) + 7] << 7);
                 outData[dat] = (byte)i;
-                current = (byte)i;
-                myData[dat] = current;
             }
             // The 41-byte frame is 40 data bytes followed by the axis character as ASCII: 'x' is
             // 0x78, 'y' is 0x79 and 'z' is 0x7A.

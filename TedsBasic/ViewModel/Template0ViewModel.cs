@@ -358,12 +358,11 @@ namespace TedsBasic.ViewModel
         }
 
         /// <summary>
-        /// Fills the shared bit image through FillData and returns GlobalData.Data, not whole. The
+        /// Fills the shared bit image through FillData and returns GlobalData.Data. The
         /// caller must have set GlobalData.Data to a 336-entry array before calling.
         /// </summary>
         public byte[] Encode()
         {
-            var whole = new byte[336];
             int finishPosition;
             int value;
             double check;

@@ -436,7 +436,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-            byte[] xData = new byte[336];
             int TMPLOffset = 0;
             int iValue = 0;
             double dblVal = 0.0;

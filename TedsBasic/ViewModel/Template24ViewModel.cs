@@ -395,8 +395,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-            // Only GlobalData.Data is returned; nothing is ever written to this array.
-            byte[] resultBin = new byte[336];
 
             int endBit = 0;
             int data = 0;

@@ -724,12 +724,11 @@ namespace TedsBasic.ViewModel
 
         /// <summary>
         /// Writes the fields into the bit layout through Utilities.FillData, starting at bit 0. It
-        /// returns GlobalData.Data rather than the local 336-byte array. Unparsable numeric text
+        /// returns GlobalData.Data. Unparsable numeric text
         /// throws before the remaining fields are written.
         /// </summary>
         public byte[] Encode()
         {
-            byte[] data = new byte[336];
 
             int stop = 0;
             int start = 0;

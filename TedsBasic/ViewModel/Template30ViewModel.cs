@@ -638,7 +638,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-            byte[] t30data = new byte[336];
             Int32 _tempbits = 0;
             Int32 value = 0;
             double temp = 0;

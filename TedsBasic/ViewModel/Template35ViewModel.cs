@@ -456,11 +456,10 @@ namespace TedsBasic.ViewModel
 
         /// <summary>
         /// Packs the fields into the shared bit buffer through FillData and returns
-        /// GlobalData.Data. The local 336-byte array is never written or returned.
+        /// GlobalData.Data.
         /// </summary>
         public byte[] Encode()
         {
-            byte[] all_data = new byte[336];
             int start = 0;
             int data = 0;
             double data2;

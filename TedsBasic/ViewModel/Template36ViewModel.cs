@@ -356,12 +356,11 @@ namespace TedsBasic.ViewModel
         }
 
         /// <summary>
-        /// Writes each field with FillData and returns GlobalData.Data, not the local data array.
+        /// Writes each field with FillData and returns GlobalData.Data.
         /// Fields are laid out in the same order and widths that Decode reads.
         /// </summary>
         public byte[] Encode()
         {
-            byte[] data = new byte[336];
 
             int offset = 0, value = 0;
             double temp = 0;
