@@ -1,6 +1,3 @@
-using Core.Common;
-using Core.Services;
-
 namespace TedsBasic.ViewModel
 {
     /// <summary>

@@ -1,5 +1,3 @@
-using System;
-
 namespace TedsBasic.ViewModel
 {    
     /// <summary>
@@ -11,17 +9,17 @@ namespace TedsBasic.ViewModel
         /// The setters are internal, so code outside this assembly can read the fields but cannot
         /// set them.
         /// </summary>
-        public Int32 ElectricalValuePrecision { get; internal set; }
-        public Single ExcitationLevelMax { get; internal set; }
-        public Single ExcitationLevelMin { get; internal set; }
-        public Single ExcitationLevelNominal { get; internal set; }
-        public Single MaximumElectricalOutput { get; internal set; }
-        public Single MaximumPhysicalValue { get; internal set; }
-        public Single MinimumElectricalOutput { get; internal set; }
-        public Single MinimumPhysicalValue { get; internal set; }
-        public Int32 PowerSupplyType { get; internal set; }
-        public Single SensorInputImpedance { get; internal set; }
-        public Single SensorResponseTime { get; internal set; }
-        public Int32 TypeOfPhysicalMeasurand { get; internal set; }
+        public int ElectricalValuePrecision { get; internal set; }
+        public float ExcitationLevelMax { get; internal set; }
+        public float ExcitationLevelMin { get; internal set; }
+        public float ExcitationLevelNominal { get; internal set; }
+        public float MaximumElectricalOutput { get; internal set; }
+        public float MaximumPhysicalValue { get; internal set; }
+        public float MinimumElectricalOutput { get; internal set; }
+        public float MinimumPhysicalValue { get; internal set; }
+        public int PowerSupplyType { get; internal set; }
+        public float SensorInputImpedance { get; internal set; }
+        public float SensorResponseTime { get; internal set; }
+        public int TypeOfPhysicalMeasurand { get; internal set; }
     }
 }
