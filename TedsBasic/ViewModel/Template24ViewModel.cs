@@ -299,13 +299,13 @@ namespace TedsBasic.ViewModel
             data = Utilities.ComputeValue(EndBitreserved0, startBit);
 
             startBit = EndBitreserved0 + 1;
-            // Despite the name, this 16-bit field holds the calibration date (bits 89..104).
-            int EndBitReadabilaty_Writability = startBit + 16 - 1;
-            data = Utilities.ComputeValue(EndBitReadabilaty_Writability, startBit);
+            // This 16-bit field holds the calibration date (bits 89..104).
+            int EndBitCalibrationDate = startBit + 16 - 1;
+            data = Utilities.ComputeValue(EndBitCalibrationDate, startBit);
             DateTime calibration = Utilities.ReturnDate(data);
             CalibrationDate = calibration;
 
-            startBit = EndBitReadabilaty_Writability + 1;
+            startBit = EndBitCalibrationDate + 1;
             int EndBitSensitivity = startBit + 16 - 1;
             data = Utilities.ComputeValue(EndBitSensitivity, startBit);
             // Sensitivity is a relative-resolution value: raw 0..65535 is scaled with a start of
@@ -396,76 +396,76 @@ namespace TedsBasic.ViewModel
         public byte[] Encode()
         {
 
-            int endBit = 0;
+            int startBit = 0;
             int data = 0;
             double tmp = 0;
 
             //Manufacturer
-            endBit = 0;
-            int endBit_CreatorID = endBit + 12 - 1;
+            startBit = 0;
+            int endBit_CreatorID = startBit + 12 - 1;
             // The manufacturer ID is mapped back to its 12-bit code, the inverse of
             // ManufacturerCodeToId in Decode.
             data = _manufacturerService.EncodeManufacturer(_parent.BasicTeds.ManufacturerId);
-            Utilities.FillData(endBit_CreatorID, endBit, data);
+            Utilities.FillData(endBit_CreatorID, startBit, data);
 
             //Model Number
-            endBit = endBit_CreatorID + 1;
-            int endBit_ModelNumber = endBit + 16 - 1;
+            startBit = endBit_CreatorID + 1;
+            int endBit_ModelNumber = startBit + 16 - 1;
             data = _parent.BasicTeds.ModelNumber;
-            Utilities.FillData(endBit_ModelNumber, endBit, data);
+            Utilities.FillData(endBit_ModelNumber, startBit, data);
 
             //Version Letter
-            endBit = endBit_ModelNumber + 1;
-            int endBit_VersionLetter = endBit + 5 - 1;
+            startBit = endBit_ModelNumber + 1;
+            int endBit_VersionLetter = startBit + 5 - 1;
             data = Utilities.EncodeVersionLetter(_parent.BasicTeds.VersionLetter);
-            Utilities.FillData(endBit_VersionLetter, endBit, data);
+            Utilities.FillData(endBit_VersionLetter, startBit, data);
 
             //VersionNumber
-            endBit = endBit_VersionLetter + 1;
-            int endBit_VersionNumber = endBit + 6 - 1;
+            startBit = endBit_VersionLetter + 1;
+            int endBit_VersionNumber = startBit + 6 - 1;
             data = _parent.BasicTeds.VersionNumber;
-            Utilities.FillData(endBit_VersionNumber, endBit, data);
+            Utilities.FillData(endBit_VersionNumber, startBit, data);
 
             //SerialNumber
-            endBit = endBit_VersionNumber + 1;
-            int endBit_SerialNumber = endBit + 24 - 1;
+            startBit = endBit_VersionNumber + 1;
+            int endBit_SerialNumber = startBit + 24 - 1;
             data = _parent.BasicTeds.SerialNumber;
-            Utilities.FillData(endBit_SerialNumber, endBit, data);
+            Utilities.FillData(endBit_SerialNumber, startBit, data);
 
             //Type
-            endBit = endBit_SerialNumber + 1;
-            int endBitType = endBit + 8 - 1;
+            startBit = endBit_SerialNumber + 1;
+            int endBitType = startBit + 8 - 1;
             // The type and reserved values are fixed constants, and the CRC flag is always 0. They
             // are written regardless of what Decode read.
             data = 80;
             // Records the type field's bit range (start in ChecksumStart, end in ChecksumStop,
             // swapped relative to the names) for use by checksum code elsewhere.
             GlobalData.ChecksumStart = endBitType;
-            GlobalData.ChecksumStop = endBit;
+            GlobalData.ChecksumStop = startBit;
 
-            Utilities.FillData(endBitType, endBit, data);
+            Utilities.FillData(endBitType, startBit, data);
 
             //CRC flag
-            endBit = endBitType + 1;
-            int endBitCrcFlag = endBit + 2 - 1;
+            startBit = endBitType + 1;
+            int endBitCrcFlag = startBit + 2 - 1;
             data = 0;
-            Utilities.FillData(endBitCrcFlag, endBit, data);
+            Utilities.FillData(endBitCrcFlag, startBit, data);
 
             //Reserved
-            endBit = endBitCrcFlag + 1;
-            int endBitreserved0 = endBit + 8 - 1;
+            startBit = endBitCrcFlag + 1;
+            int endBitreserved0 = startBit + 8 - 1;
             data = 24;
-            Utilities.FillData(endBitreserved0, endBit, data);
+            Utilities.FillData(endBitreserved0, startBit, data);
 
             //Calibration date
-            endBit = endBitreserved0 + 1;
-            int endBitReadabilaty_Writability = endBit + 16 - 1;
+            startBit = endBitreserved0 + 1;
+            int endBitCalibrationDate = startBit + 16 - 1;
             data = Utilities.InvReturnDate(CalibrationDate);
-            Utilities.FillData(endBitReadabilaty_Writability, endBit, data);
+            Utilities.FillData(endBitCalibrationDate, startBit, data);
 
             //Sensitivity
-            endBit = endBitReadabilaty_Writability + 1;
-            int endBitSensitivity = endBit + 16 - 1;
+            startBit = endBitCalibrationDate + 1;
+            int endBitSensitivity = startBit + 16 - 1;
             double dTryBits;
             // TryParse guards the Parse below, so only text that parses in the current culture
             // reaches the converter. Empty or null text throws a plain Exception with no message.
@@ -478,11 +478,11 @@ namespace TedsBasic.ViewModel
 
             // Scaling constants must stay identical to Decode's ConRelRes call for this field.
             data = Utilities.InvConRelRes(5e-7, 0.00015, tmp);
-            Utilities.FillData(endBitSensitivity, endBit, data);
+            Utilities.FillData(endBitSensitivity, startBit, data);
 
             //Frequency
-            endBit = endBitSensitivity + 1;
-            int endBitFrequency = endBit + 8 - 1;
+            startBit = endBitSensitivity + 1;
+            int endBitFrequency = startBit + 8 - 1;
             if (!Double.TryParse(ReferenceFrequency, out dTryBits))
             {
                 throw new Exception();
@@ -491,18 +491,18 @@ namespace TedsBasic.ViewModel
             tmp = double.Parse(ReferenceFrequency);
 
             data = Utilities.InvConRelRes(8, 0.015, tmp);
-            Utilities.FillData(endBitFrequency, endBit, data);
+            Utilities.FillData(endBitFrequency, startBit, data);
 
             //Polarity
-            endBit = endBitFrequency + 1;
-            int endBitPolarity = endBit + 1 - 1;
+            startBit = endBitFrequency + 1;
+            int endBitPolarity = startBit + 1 - 1;
             // Written as is. A value above 1 does not fit the 1-bit field.
             data = Polarity;
-            Utilities.FillData(endBitPolarity, endBit, data);
+            Utilities.FillData(endBitPolarity, startBit, data);
 
             //HighPassCutOffFrequency
-            endBit = endBitPolarity + 1;
-            int endBitHighPassCutOffFrequency = endBit + 12 - 1;
+            startBit = endBitPolarity + 1;
+            int endBitHighPassCutOffFrequency = startBit + 12 - 1;
             if (!Double.TryParse(HighPassCutOffFrequency, out dTryBits))
             {
                 throw new Exception();
@@ -510,11 +510,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(HighPassCutOffFrequency);
             data = Utilities.InvConRelRes(0.01, 0.0015, tmp);
-            Utilities.FillData(endBitHighPassCutOffFrequency, endBit, data);
+            Utilities.FillData(endBitHighPassCutOffFrequency, startBit, data);
 
             //LowPassCutOffFrequency
-            endBit = endBitHighPassCutOffFrequency + 1;
-            int endBitLowPassCutOffFrequency = endBit + 12 - 1;
+            startBit = endBitHighPassCutOffFrequency + 1;
+            int endBitLowPassCutOffFrequency = startBit + 12 - 1;
             if (!Double.TryParse(LowPassCutOffFrequency, out dTryBits))
             {
                 throw new Exception();
@@ -522,11 +522,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(LowPassCutOffFrequency);
             data = Utilities.InvConRelRes(20, 0.0015, tmp);
-            Utilities.FillData(endBitLowPassCutOffFrequency, endBit, data);
+            Utilities.FillData(endBitLowPassCutOffFrequency, startBit, data);
 
             //ResonanceFrequency
-            endBit = endBitLowPassCutOffFrequency + 1;
-            int endBitResonanceFrequency = endBit + 9 - 1;
+            startBit = endBitLowPassCutOffFrequency + 1;
+            int endBitResonanceFrequency = startBit + 9 - 1;
             if (!Double.TryParse(ResonanceFrequency, out dTryBits))
             {
                 throw new Exception();
@@ -534,11 +534,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(ResonanceFrequency);
             data = Utilities.InvConRelRes(100, 0.01, tmp);
-            Utilities.FillData(endBitResonanceFrequency, endBit, data);
+            Utilities.FillData(endBitResonanceFrequency, startBit, data);
 
             //QualityFactorAtFres
-            endBit = endBitResonanceFrequency + 1;
-            int endBitQualityFactorAtFres = endBit + 7 - 1;
+            startBit = endBitResonanceFrequency + 1;
+            int endBitQualityFactorAtFres = startBit + 7 - 1;
             if (!Double.TryParse(QualityFactorAtFres, out dTryBits))
             {
                 throw new Exception();
@@ -546,11 +546,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(QualityFactorAtFres);
             data = Utilities.InvConRelRes(0.3, 0.03, tmp);
-            Utilities.FillData(endBitQualityFactorAtFres, endBit, data);
+            Utilities.FillData(endBitQualityFactorAtFres, startBit, data);
 
             //AmplitudeSlope
-            endBit = endBitQualityFactorAtFres + 1;
-            int endBitAmplitudeSlope = endBit + 7 - 1;
+            startBit = endBitQualityFactorAtFres + 1;
+            int endBitAmplitudeSlope = startBit + 7 - 1;
             if (!Double.TryParse(AmplitudeSlope, out dTryBits))
             {
                 throw new Exception();
@@ -558,11 +558,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(AmplitudeSlope);
             data = Utilities.InvConRes(-6.3, 0.1, tmp);
-            Utilities.FillData(endBitAmplitudeSlope, endBit, data);
+            Utilities.FillData(endBitAmplitudeSlope, startBit, data);
 
             //TemperatureCoefficient
-            endBit = endBitAmplitudeSlope + 1;
-            int endBitTemperatureCoefficient = endBit + 9 - 1;
+            startBit = endBitAmplitudeSlope + 1;
+            int endBitTemperatureCoefficient = startBit + 9 - 1;
             if (!Double.TryParse(TemperatureCoefficient, out dTryBits))
             {
                 throw new Exception();
@@ -570,11 +570,11 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(TemperatureCoefficient);
             data = Utilities.InvConRes(-0.5, 0.002, tmp);
-            Utilities.FillData(endBitTemperatureCoefficient, endBit, data);
+            Utilities.FillData(endBitTemperatureCoefficient, startBit, data);
 
             //ReferenceTemperature
-            endBit = endBitTemperatureCoefficient + 1;
-            int endBitReferenceTemperature = endBit + 5 - 1;
+            startBit = endBitTemperatureCoefficient + 1;
+            int endBitReferenceTemperature = startBit + 5 - 1;
             if (!Double.TryParse(ReferenceTemperature, out dTryBits))
             {
                 throw new Exception();
@@ -582,17 +582,17 @@ namespace TedsBasic.ViewModel
             else
                 tmp = double.Parse(ReferenceTemperature);
             data = Utilities.InvConRes(15, 0.5, tmp);
-            Utilities.FillData(endBitReferenceTemperature, endBit, data);
+            Utilities.FillData(endBitReferenceTemperature, startBit, data);
 
             //SensitivityDirection
-            endBit = endBitReferenceTemperature + 1;
-            int endBitSensitivityDirection = endBit + 2 - 1;
+            startBit = endBitReferenceTemperature + 1;
+            int endBitSensitivityDirection = startBit + 2 - 1;
             data = SensitivityDirection;
-            Utilities.FillData(endBitSensitivityDirection, endBit, data);
+            Utilities.FillData(endBitSensitivityDirection, startBit, data);
 
             //MeasurementLocationId
-            endBit = endBitSensitivityDirection + 1;
-            int endBitMeasurementLocationId = endBit + 11 - 1;
+            startBit = endBitSensitivityDirection + 1;
+            int endBitMeasurementLocationId = startBit + 11 - 1;
             // TryParse already stores the parsed ID in data. The double.Parse that follows only
             // sets tmp, which is not used afterwards.
             if (!int.TryParse(MeasurementLocationId, out data))
@@ -601,7 +601,7 @@ namespace TedsBasic.ViewModel
             }
             else
             tmp = double.Parse(MeasurementLocationId);
-            Utilities.FillData(endBitMeasurementLocationId, endBit, data);
+            Utilities.FillData(endBitMeasurementLocationId, startBit, data);
 
             // Records the last packed bit index (195 with the bit-0 start) so later code knows the
             // used length.
