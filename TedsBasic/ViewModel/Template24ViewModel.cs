@@ -395,7 +395,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-
             int startBit = 0;
             int data = 0;
             double tmp = 0;

@@ -729,7 +729,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-
             int stop = 0;
             int start = 0;
             int temp = 0;

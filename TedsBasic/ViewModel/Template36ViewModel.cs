@@ -361,7 +361,6 @@ namespace TedsBasic.ViewModel
         /// </summary>
         public byte[] Encode()
         {
-
             int offset = 0, value = 0;
             double temp = 0;
 
